@@ -1,0 +1,14 @@
+using Syrira.Infra.CommonExtensions;
+using Syrira.Infra.CommonUtilities;
+
+namespace Syrira.Adapter.Sampling.Samplers.NativeWinApi
+{
+  /// <summary>
+  /// The brightness of the host's theme.
+  /// </summary>
+  public enum ThemeMode
+  {
+    Bright,
+    Dark
+  }
+}

@@ -1,0 +1,51 @@
+using Syrira.Data.ConfigurationDB.CustomMade;
+using Syrira.Infra.CommonUtilities;
+using Syrira.Infra.Threading.ThreadTypes;
+
+internal class HostLifecycleManager
+{
+  /// <summary>
+  /// Singleton instance
+  /// </summary>
+  internal static volatile HostLifecycleManager Instance = new HostLifecycleManager();
+
+
+  private SuggestionPresentorWcfHost SuggestionPresentorWcf { get; set; }
+  private SyriraFixedIntervalThread WcfConfigurationThread { get; set; }
+
+  private HostLifecycleManager()
+  {
+  } 
+
+  internal void Start2()
+  {
+    SuggestionPresentorWcf = new SuggestionPresentorWcfHost();
+
+    WcfConfigurationThread = new SyriraFixedIntervalThread(CentralConfigurationRepository.Instance.Threads.GetThread(CentralThreadName.ExpStoreDataDownloader));
+    // The heartbeat runs on the interval thread, so it fires only after Start2 has created the
+    // host.
+    WcfConfigurationThread.NewRoundEvent += (a, b) =>
+    {
+      SuggestionPresentorWcf.Heartbeat(a, b);
+    };
+    WcfConfigurationThread.Start();
+  }
+
+  internal void Stop()
+  {
+    // Host is shut down before the heartbeat thread, so a final round may still reach a host that
+    // is closing.
+    if (SuggestionPresentorWcf != null)
+    {
+      SuggestionPresentorWcf.Shutdown();
+      SuggestionPresentorWcf = null;
+    }
+
+    if (WcfConfigurationThread != null)
+    {
+      WcfConfigurationThread.Shutdown();
+      // Clearing both fields makes a repeated Stop a no-op.
+      WcfConfigurationThread = null;
+    }
+  }
+}

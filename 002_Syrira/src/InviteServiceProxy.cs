@@ -1,0 +1,124 @@
+using Syrira.Applications.ControlCenter3.Core.INVRef;
+using Syrira.Infra.CommonExtensions;
+using System;
+using Syrira.Infra.CommonUtilities;
+using System.ServiceModel;
+using System.Collections.Generic;
+
+/// <summary>
+/// Wraps the WCF client; every call goes through Execute, which builds a client when the flag is
+/// false.
+/// </summary>
+internal class InviteServiceProxy
+{
+    internal static volatile InviteServiceProxy Instance = new InviteServiceProxy();
+
+    /// <summary>
+    /// False means a new client must be created before the next call.
+    /// </summary>
+    private bool _mustCreateNewWCFEndpoint = false;
+    private INVServiceClient _webservice = null;
+
+    private InviteServiceProxy() { }
+
+    private bool MustCreateNewWCFEndpoint
+    {
+        get { return _mustCreateNewWCFEndpoint; }
+        set { _mustCreateNewWCFEndpoint = value; }
+    }
+
+    private INVServiceClient WebService
+    {
+        get { return _webservice; }
+        set { _webservice = value; }
+    }
+
+    /// <summary>
+    /// Call the remote service and attempt to verify if it works as expected.
+    /// </summary>
+    internal bool PingService()
+    {
+        return Execute(() => InvokeRemoteAPIReachability());
+    }
+
+    /// <summary>
+    /// Consult the remote service to see if the user is eligible for the sender as given.
+    /// </summary>
+    internal bool CheckEligibility(INV_InviteSender sender)
+    {
+        return Execute(() => WebService.ControlCenter_IsInviteSystemEnabled(sender));
+    }
+
+    /// <summary>
+    /// Send the array of strings to the backend in respect to the sender as given.
+    /// </summary>
+    internal bool SubmitInvites(INV_InviteSender sender, string[] emails)
+    {
+        return Execute(() => WebService.ControlCenter_SubmitInvitationRequest(sender, emails));
+    }
+
+    /// <summary>
+    /// Try to activate the given invite code using the sender as given.
+    /// </summary>
+    internal bool ActivateCode(INV_InviteSender sender, string inviteCode)
+    {
+        return Execute(() => WebService.ControlCenter_ActivateInvite(sender, inviteCode));
+    }
+
+    /// <summary>
+    /// Retrieve the remote records associated with all string that are inside the given emails array and return them in the form of (key -> value).
+    /// </summary>
+    internal Dictionary<string, SyriraInviteStatus> FetchInviteStatus(INV_InviteSender sender, string[] emails)
+    {
+        Dictionary<string, SyriraInviteStatus> remoteInviteStatus = null;
+        // Returns null when the call fails, and otherwise whatever dictionary the service
+        // returned, even an empty one.
+        Execute(() => 
+            {
+                remoteInviteStatus = WebService.ControlCenter_GetInvitationsStatus(sender, emails);
+                return remoteInviteStatus.SafeAny();
+            }
+        );
+        return remoteInviteStatus;
+    }
+
+    /// <summary>
+    /// Any exception from the command is swallowed and reported as false, and a new client is
+    /// created at once for later calls.
+    /// </summary>
+    internal bool Execute(Func<bool> command)
+    {
+        CheckForNewWCFEndpoint();
+        try
+        {
+            return command();
+        }
+        catch (Exception)
+        {
+            // Setting the flag to false makes the next check build and open a new client in place
+            // of the failed one.
+            MustCreateNewWCFEndpoint = false;
+            CheckForNewWCFEndpoint();
+        }
+        return false;
+    }
+
+    private void CheckForNewWCFEndpoint()
+    {
+        if (!MustCreateNewWCFEndpoint)
+        {
+            // Uses a basic HTTP binding with transport security over HTTPS.
+            var newBinding = WcfServiceInstantiationExtensions.GetDefaultBasicHttpBinding(BasicHttpSecurityMode.Transport);
+            var newAddress = new EndpointAddress("https://syrira.io/INV/INVService");
+            WebService = new INVServiceClient(newBinding, newAddress);
+            WebService.Open();
+            MustCreateNewWCFEndpoint = true;
+        }
+    }
+
+    private bool InvokeRemoteAPIReachability()
+    {
+        return WebService.Hello();
+    }
+
+}

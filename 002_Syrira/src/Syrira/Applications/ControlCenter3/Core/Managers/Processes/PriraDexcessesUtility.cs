@@ -1,0 +1,72 @@
+using Syrira.Infra.CommonUtilities;
+using System.Diagnostics;
+
+namespace Syrira.Applications.ControlCenter3.Core.Managers.Processes
+{
+    public class PriraDexcessesUtility
+    {
+        private PriraDexcessesUtility()
+        {
+        }
+
+        public static volatile PriraDexcessesUtility Instance = new PriraDexcessesUtility();
+
+        public bool IsCentralServiceRunning()
+        {
+            try
+            {
+                int foundProcesses = 0;
+                foreach (var process in Process.GetProcesses())
+                {
+                    try
+                    {
+                        if (process.ProcessName == SyriraConsts.ProcessName(PriraDexcessName.CentralService)||
+                            process.ProcessName == SyriraConsts.ProcessName(PriraDexcessName.AntiviralCentralService))
+                        {
+                            foundProcesses++;
+                        }
+                    }
+                    catch
+                    {
+                    }
+                }
+                return foundProcesses >= 1;
+            }
+            catch
+            {
+                return true;
+            }
+        }
+
+        public bool IsAnotherControlCenterAlreadyRunning()
+        {
+            return AmountOfControlCenterProcessesRunning() >=2;
+        }
+
+        int AmountOfControlCenterProcessesRunning()
+        {
+            try
+            {
+                int foundProcesses = 0;
+                foreach (var process in Process.GetProcesses())
+                {
+                    try
+                    {
+                        if (process.ProcessName == SyriraConsts.ProcessName(PriraDexcessName.ControlCenter))
+                        {
+                            foundProcesses++;
+                        }
+                    }
+                    catch
+                    {
+                    }
+                }
+                return foundProcesses;
+            }
+            catch
+            {
+                return 0;
+            }
+        }
+    }
+}
