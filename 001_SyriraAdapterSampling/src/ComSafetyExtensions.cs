@@ -4,11 +4,14 @@ using System;using System.Collections.Generic;using System.Runtime.InteropServic
 	{
 		/// <summary>
 		/// Decrements the runtime-callable wrapper's reference count; later use of the same wrapper
-		/// from .NET may throw.
+		/// from .NET may throw. An object that is not COM has no wrapper and is left alone.
 		/// </summary>
 		private static void ReleaseComObject<T>(this T o)
 		{
-			Marshal.ReleaseComObject(o);
+			if(Marshal.IsComObject(o))
+			{
+				Marshal.ReleaseComObject(o);
+			}
 		}
 
 		/// <summary>

@@ -1,10 +1,10 @@
 using System.Linq;
 using Syrira.Adapter.Sampling.Interfaces;
 using Syrira.Adapter.CentralWcfConnector.Clients;
-using Outlook = Microsoft.Office.Interop.Outlook;
 
 namespace Syrira.Adapter.Sampling.Samplers.Outlook
 {
+    using Outlook = Microsoft.Office.Interop.Outlook;
     /// <summary>
     /// Answers whether the active Outlook window holds an editable email worth sampling, cached
     /// once per accessor round.

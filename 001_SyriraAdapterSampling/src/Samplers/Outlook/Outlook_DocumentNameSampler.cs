@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Syrira.Adapter.Sampling.Interfaces;
-using Outlook = Microsoft.Office.Interop.Outlook;
 using Syrira.Model.TextAnalysis.Token.Analysis;
 using Syrira.Adapter.CentralWcfConnector.Clients;
 using Syrira.Infra.Auditing;
@@ -10,6 +9,7 @@ using Syrira.Infra.CommonExtensions;
 
 namespace Syrira.Adapter.Sampling.Samplers.Outlook
 {
+    using Outlook = Microsoft.Office.Interop.Outlook;
     /// <summary>
     /// Names the conversation by its recipient addresses and keeps the first recipient's display
     /// name, both cached per round.

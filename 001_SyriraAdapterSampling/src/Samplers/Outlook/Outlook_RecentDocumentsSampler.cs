@@ -7,12 +7,12 @@ using Syrira.Adapter.Sampling.Interfaces;
 using Syrira.Adapter.CentralWcfConnector.SuggestionMakerWcfRef;
 using Syrira.Adapter.CentralWcfConnector.Clients;
 using Syrira.Infra.CommonExtensions;
-using Outlook = Microsoft.Office.Interop.Outlook;
 using Syrira.Infra.Auditing;
 using System.Diagnostics;
 
 namespace Syrira.Adapter.Sampling.Samplers.Outlook
 {
+    using Outlook = Microsoft.Office.Interop.Outlook;
     /// <summary>
     /// Collects recent sent emails grouped by recipient set, as training text for the prediction
     /// model.
@@ -90,6 +90,12 @@ namespace Syrira.Adapter.Sampling.Samplers.Outlook
                                 // Zero Check
                                 if (parsedItem != null)
                                 {
+                                    // Stop after N Days (before the item is added)
+                                    if (parsedItem.SentOn.RelativeToNow().TotalDays > maxDaysAgo)
+                                    {
+                                        break;
+                                    }
+
                                     // Get Title
                                     string title = parsedItem.Title;
 
@@ -113,12 +119,6 @@ namespace Syrira.Adapter.Sampling.Samplers.Outlook
                                     // The item that reaches the limit is still added first; for
                                     // example, maxItems=50 stops right after the 50th mail.
                                     if (collected >= maxItems)
-                                    {
-                                        break;
-                                    }
-
-                                    // Stop after N Days
-                                    if (parsedItem.SentOn.RelativeToNow().TotalDays > maxDaysAgo)
                                     {
                                         break;
                                     }

@@ -4,7 +4,6 @@ using Syrira.Infra.PortableLibrary.GraphicsExtensions;
 using Syrira.Infra.CommonExtensions;
 using System.Windows.Controls;
 using System.Windows;
-using FuzzyText.Caching;
 using Syrira.Adapter.Sampling.Samplers;
 
 namespace Syrira.Adapter.Sampling.Samplers.Telneren

@@ -5,7 +5,6 @@ using Syrira.Adapter.Sampling.Interfaces;
 using Syrira.Infra.Auditing;
 using Syrira.Infra.CommonExtensions;
 using Syrira.Infra.PortableLibrary.GraphicsExtensions;
-using FuzzyText.Caching;
 using Microsoft.Office.Interop.Word;
 using System.Windows.Documents;
 

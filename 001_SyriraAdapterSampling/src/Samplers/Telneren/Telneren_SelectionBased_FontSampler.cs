@@ -7,7 +7,6 @@ using Syrira.Adapter.CentralWcfConnector.SuggestionMakerWcfRef;
 using Syrira.Model.TextAnalysis.Token.Analysis;
 using System.Windows.Media;
 using Syrira.Infra.PortableLibrary.GraphicsExtensions;
-using FuzzyText.Caching;
 using Syrira.Infra.Auditing;
 using System.Windows.Documents;
 using System.Windows.Automation.Text;

@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using Syrira.Adapter.Sampling.Interfaces;
 using Syrira.Infra.CommonExtensions;
 using Syrira.Infra.PortableLibrary.GraphicsExtensions;
-using FuzzyText.Caching;
 using System.Windows;
 using Syrira.Infra.Auditing;
 using System.Windows.Documents;

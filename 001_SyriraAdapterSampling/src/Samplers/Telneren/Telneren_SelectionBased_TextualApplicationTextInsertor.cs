@@ -72,6 +72,10 @@ namespace Syrira.Adapter.Sampling.Samplers.Telneren
                                                                   replacementArgs.CharactersToRemove,
                                                                   replacementArgs.StringToRemove,
                                                                   out detectedIndex);
+                if (detectedIndex < 0)
+                {
+                    return null;
+                }
                 textToInject = Accessor.Document.IncludeSpaceInInjectedTextIfNeeded(textToInject);
                 range.ReplaceTextInTextRange(textToInject);
                 // Advances from wherever the caret ends up after the replacement, which assumes

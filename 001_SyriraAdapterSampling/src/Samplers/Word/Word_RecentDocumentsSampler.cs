@@ -164,7 +164,15 @@ namespace Syrira.Adapter.Sampling.Samplers.Word
                     collectedFiles.AddRange(filesFromFileAccessor);
                 }
 
-                var filesFromDirectoryAccessor = GetRecentDocumentsViaRecentFiles();
+                // A Recent folder that can't be read leaves Word's own list in place.
+                List<string> filesFromDirectoryAccessor = null;
+                try
+                {
+                    filesFromDirectoryAccessor = GetRecentDocumentsViaRecentFiles();
+                }
+                catch
+                {
+                }
                 if (filesFromDirectoryAccessor.SafeAny())
                 {
                     collectedFiles.AddRange(filesFromDirectoryAccessor);

@@ -60,6 +60,8 @@ namespace Syrira.Adapter.Sampling.Samplers.WordAndOutlook
                                 selection.Delete();
                             }
                         });
+                        // A prefix left in place keeps its selection; collapse it back to the caret.
+                        selection.Start = selection.End;
                     }
 
                     selection.InsertAfter(text); // auto-complete the suggestion
@@ -128,9 +130,9 @@ namespace Syrira.Adapter.Sampling.Samplers.WordAndOutlook
                                     if (spaceRange.Text == " ")
                                         selection.Delete();
                                 });
-                                // After the deletion, the caret is put back after the delimiter as
-                                // a collapsed selection.
-                                selection.Start = selection.Start + 1;
+                                // The caret is put back after the delimiter as a collapsed
+                                // selection, whether or not a space was deleted.
+                                selection.Start = selection.End + 1;
                                 selection.End = selection.Start;
                             }
                         });

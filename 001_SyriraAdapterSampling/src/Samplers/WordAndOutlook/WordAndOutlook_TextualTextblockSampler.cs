@@ -59,7 +59,7 @@ namespace Syrira.Adapter.Sampling.Samplers.WordAndOutlook
                         });
                     });
                     // If selection has changed since last time we updated mPreviousSentenceStartingIndex then we clear the cache (this can occur if the property is sampled even after text analysis is done, for example as part of telemetry):
-                    if (mPreviousSentenceStartingIndex.LastModifiedRound != Accessor.Round)
+                    if (mPreviousSentenceStartingIndex.ShouldEvaluate(Accessor.Round))
                     {
                         mPreviousSentenceStartingIndex.SetValue(-1, Accessor.Round);
                         mPreviousSentenceText.SetValue(null, Accessor.Round);
@@ -104,7 +104,7 @@ namespace Syrira.Adapter.Sampling.Samplers.WordAndOutlook
                         });
                     });
                     // If selection has changed since last time we updated mPreviousSentenceStartingIndex then we clear the cache (this can occur if the property is sampled even after text analysis is done, for example as part of telemetry):
-                    if (mPreviousSentenceStartingIndex.LastModifiedRound != Accessor.Round)
+                    if (mPreviousSentenceStartingIndex.ShouldEvaluate(Accessor.Round))
                     {
                         mPreviousSentenceStartingIndex.SetValue(-1, Accessor.Round);
                         mPreviousSentenceText.SetValue(null, Accessor.Round);
@@ -195,7 +195,7 @@ namespace Syrira.Adapter.Sampling.Samplers.WordAndOutlook
                         });
                     });
                     // If selection has changed since last time we updated mNextSentenceStartingIndex then we clear the cache (this can occur if the property is sampled even after text analysis is done, for example as part of telemetry):
-                    if (mNextSentenceStartingIndex.LastModifiedRound != Accessor.Round)
+                    if (mNextSentenceStartingIndex.ShouldEvaluate(Accessor.Round))
                     {
                         mNextSentenceStartingIndex.SetValue(-1, Accessor.Round);
                         mNextSentenceText.SetValue(null, Accessor.Round);
@@ -234,7 +234,7 @@ namespace Syrira.Adapter.Sampling.Samplers.WordAndOutlook
                         });
                     });
                     // If selection has changed since last time we updated mNextSentenceStartingIndex then we clear the cache (this can occur if the property is sampled even after text analysis is done, for example as part of telemetry):
-                    if (mNextSentenceStartingIndex.LastModifiedRound != Accessor.Round)
+                    if (mNextSentenceStartingIndex.ShouldEvaluate(Accessor.Round))
                     {
                         mNextSentenceStartingIndex.SetValue(-1, Accessor.Round);
                         mNextSentenceText.SetValue(null, Accessor.Round);
