@@ -1,0 +1,415 @@
+// Stand-in for the Syrira Central Service (a separate program of the product, not among the files): the
+// ICentralPeripheralsWcf service that AdapterPeripheralsWcfClient calls. It keeps what it is given, in memory,
+// and saves the configuration blocks to its data folder (when it has one) so that Config_RestoreUserConfig can
+// bring them back in a later run, as after an upgrade.
+namespace Syrira.Stubs.Servers.CentralService
+{
+    #region
+
+    using System;
+    using System.Collections.Generic;
+    using System.IO;
+    using System.Linq;
+    using System.ServiceModel;
+    using Syrira.Adapter.CentralWcfConnector.CentralPeripheralsWcfRef;
+    using Syrira.Data.ConfigurationDB;
+    using Syrira.Data.UserDB;
+    using Syrira.Infra.CommonExtensions;
+    using Syrira.Model.ExperienceDataTypes.Generation3.Experience;
+    using Syrira.Model.ExperienceDataTypes.Generation3.User;
+
+    #endregion
+
+    [ServiceBehavior(InstanceContextMode = InstanceContextMode.Single, ConcurrencyMode = ConcurrencyMode.Multiple)]
+    public class CentralPeripheralsService : ICentralPeripheralsWcf
+    {
+        #region Constants
+
+        /// <summary>
+        /// Content type of the uninstallation report (the installer's G3 reports use 10 and 15).
+        /// </summary>
+        public const int G4_Uninstallation_ContentID = 16;
+
+        /// <summary>
+        /// Learning time of one fed document.
+        /// </summary>
+        public const int SecondsToLearnOneDocument = 20;
+
+        private const string ConfigurationFileName = "CentralConfiguration.json";
+
+        #endregion
+
+        #region Fields
+
+        private readonly object mSync = new object();
+
+        private readonly string mDataFolder;
+
+        private ConfigurationBlocks mBlocks = new ConfigurationBlocks();
+
+        private readonly List<PeripheralsStatisticsEntry> mPendingStatistics = new List<PeripheralsStatisticsEntry>();
+
+        private readonly List<PeripheralsStatisticsEntry> mStatistics = new List<PeripheralsStatisticsEntry>();
+
+        private bool mStatisticsChanged;
+
+        private PeripheralsProgressResponse mProgress = new PeripheralsProgressResponse();
+
+        #endregion
+
+        #region Constructors and Destructors
+
+        /// <param name="dataFolder">Where the configuration blocks are saved; null keeps them in memory only.</param>
+        public CentralPeripheralsService(string dataFolder = null)
+        {
+            mDataFolder = dataFolder;
+            FedDocuments = new List<FedDocument>();
+            AdapterErrors = new List<KeyValuePair<string, string>>();
+        }
+
+        #endregion
+
+        #region What the service was given (read by tests and examples)
+
+        public List<FedDocument> FedDocuments { get; private set; }
+
+        public List<KeyValuePair<string, string>> AdapterErrors { get; private set; }
+
+        public int CorpusSyncRequests { get; private set; }
+
+        public int? ActiveAdapter { get; private set; }
+
+        public DateTime? LatestUserActivity { get; private set; }
+
+        /// <summary>
+        /// The categories the prediction model linked most, as the model reports them.
+        /// </summary>
+        public string TopLinkedCategories { get; set; }
+
+        #endregion
+
+        #region What the adapters report besides the contract
+
+        /// <summary>
+        /// An adapter's usage report; it is published by the next statistics update.
+        /// </summary>
+        public void ReportStatistics(PeripheralsStatisticsEntry entry)
+        {
+            lock (mSync)
+            {
+                mPendingStatistics.Add(entry);
+            }
+        }
+
+        /// <summary>
+        /// The user typed in the adapter's host application at the given time.
+        /// </summary>
+        public void ReportUserActivity(int adapter, DateTime when)
+        {
+            lock (mSync)
+            {
+                ActiveAdapter = adapter;
+                LatestUserActivity = when;
+            }
+        }
+
+        #endregion
+
+        #region Configuration
+
+        public V2_Configuration_Master GetMasterConfiguration()
+        {
+            lock (mSync) return mBlocks.Master;
+        }
+
+        public void SetMasterConfiguration(V2_Configuration_Master configuration)
+        {
+            Keep(b => b.Master = configuration);
+        }
+
+        public V2_Configuration_Interface GetInterfaceConfig()
+        {
+            lock (mSync) return mBlocks.Interface;
+        }
+
+        public void SetInterfaceConfig(V2_Configuration_Interface configuration)
+        {
+            Keep(b => b.Interface = configuration);
+        }
+
+        public V2_Configuration_PredictionProfile GetPredictionProfile()
+        {
+            lock (mSync) return mBlocks.PredictionProfile;
+        }
+
+        public void SetPredictionProfile(V2_Configuration_PredictionProfile configuration)
+        {
+            Keep(b => b.PredictionProfile = configuration);
+        }
+
+        public User_Main GetUserEntry()
+        {
+            lock (mSync) return mBlocks.User;
+        }
+
+        public void SetUserEntry(User_Main user)
+        {
+            Keep(b => b.User = user);
+        }
+
+        public V2_Configuration_Version GetVersionInformation()
+        {
+            lock (mSync) return mBlocks.Version;
+        }
+
+        public void SetVersionInformation(V2_Configuration_Version configuration)
+        {
+            Keep(b => b.Version = configuration);
+        }
+
+        public V2_Configuration_Anywhere GetAnywhereConfiguration()
+        {
+            lock (mSync) return mBlocks.Anywhere;
+        }
+
+        public void SetAnywhereConfiguration(V2_Configuration_Anywhere configuration)
+        {
+            Keep(b => b.Anywhere = configuration);
+        }
+
+        public V2_Configuration_Invites GetInvitesConfiguration()
+        {
+            lock (mSync) return mBlocks.Invites;
+        }
+
+        public void SetInvitesConfiguration(V2_Configuration_Invites configuration)
+        {
+            Keep(b => b.Invites = configuration);
+        }
+
+        /// <summary>
+        /// Loads the blocks saved in the data folder by an earlier run; without a saved file nothing changes.
+        /// </summary>
+        public void Config_RestoreUserConfig()
+        {
+            lock (mSync)
+            {
+                var path = ConfigurationFilePath();
+                if (path != null && File.Exists(path))
+                {
+                    mBlocks = File.ReadAllText(path).JsonDeserialize<ConfigurationBlocks>() ?? mBlocks;
+                    mBlocks.FillMissing();
+                }
+            }
+        }
+
+        #endregion
+
+        #region Data
+
+        public int? Data_CurrentlyActiveAdapter()
+        {
+            lock (mSync) return ActiveAdapter;
+        }
+
+        public DateTime? Data_UserLatestActivity()
+        {
+            lock (mSync) return LatestUserActivity;
+        }
+
+        /// <summary>
+        /// The published entries; Changes is true once after each update that published new ones.
+        /// </summary>
+        public PeripheralsStatisticsResponse Data_GetStatistics()
+        {
+            lock (mSync)
+            {
+                var response = new PeripheralsStatisticsResponse { Changes = mStatisticsChanged, Entries = mStatistics.ToArray() };
+                mStatisticsChanged = false;
+                return response;
+            }
+        }
+
+        public string Data_TopLinkedCategories()
+        {
+            lock (mSync) return TopLinkedCategories;
+        }
+
+        #endregion
+
+        #region Services
+
+        public void Services_RequestOnDemandStatisticsUpdate()
+        {
+            lock (mSync)
+            {
+                if (mPendingStatistics.Count == 0)
+                {
+                    return;
+                }
+
+                mStatistics.AddRange(mPendingStatistics);
+                mPendingStatistics.Clear();
+                mStatisticsChanged = true;
+            }
+        }
+
+        /// <summary>
+        /// The base of the uninstallation report: the user it belongs to; the Control Center fills the payload.
+        /// </summary>
+        public string Services_CreateUninstallBaseAsJson()
+        {
+            lock (mSync)
+            {
+                return new Experience_G4_Uninstallation
+                           {
+                               Metadata = new Experience_Metadata { UserGuid = mBlocks.User.UserGuid, ExperienceContentTypeID = G4_Uninstallation_ContentID },
+                               Uninstallation = new G4_Uninstallation()
+                           }.JsonSerialize();
+            }
+        }
+
+        public string Services_DetectDominatingLanguage(string[] texts)
+        {
+            return LanguageDetector.DetectDominatingLanguage(texts);
+        }
+
+        public void Services_FeedDocumentToStore(string language3Iso, int adapter, string documentPath, string documentContent, int dataType, DateTime lastEdited)
+        {
+            lock (mSync)
+            {
+                FedDocuments.Add(new FedDocument
+                                     {
+                                         Language3Iso = language3Iso,
+                                         Adapter = adapter,
+                                         DocumentPath = documentPath,
+                                         DocumentContent = documentContent,
+                                         DataType = dataType,
+                                         LastEdited = lastEdited
+                                     });
+            }
+        }
+
+        public void Services_SyncCorpusWithLanguageSettings(bool force)
+        {
+            lock (mSync) CorpusSyncRequests++;
+        }
+
+        /// <summary>
+        /// Seconds still needed for the documents of the adapter that were counted but not yet fed.
+        /// </summary>
+        public int Services_TimeLeftToFeedRemainingDocuments(int adapter, int previouslyLearnt)
+        {
+            lock (mSync)
+            {
+                int fed = FedDocuments.Count(d => d.Adapter == adapter);
+                return Math.Max(0, previouslyLearnt - fed) * SecondsToLearnOneDocument;
+            }
+        }
+
+        #endregion
+
+        #region Progress and reporting
+
+        public PeripheralsProgressResponse GetProgress()
+        {
+            lock (mSync) return mProgress;
+        }
+
+        public void SetProgress(string label, int current, int max)
+        {
+            lock (mSync) mProgress = new PeripheralsProgressResponse { ProgressLabelString = label, CurrentlyProcessedItems = current, TotalItemsToProcess = max };
+        }
+
+        public void StopProgress()
+        {
+            lock (mSync) mProgress = new PeripheralsProgressResponse();
+        }
+
+        public void Reporting_ReportAdapterError(string errorKey, string details)
+        {
+            lock (mSync) AdapterErrors.Add(new KeyValuePair<string, string>(errorKey, details));
+        }
+
+        #endregion
+
+        #region Methods
+
+        private void Keep(Action<ConfigurationBlocks> set)
+        {
+            lock (mSync)
+            {
+                set(mBlocks);
+                mBlocks.FillMissing();
+                var path = ConfigurationFilePath();
+                if (path != null)
+                {
+                    Directory.CreateDirectory(mDataFolder);
+                    File.WriteAllText(path, mBlocks.JsonSerialize());
+                }
+            }
+        }
+
+        private string ConfigurationFilePath()
+        {
+            return mDataFolder == null ? null : Path.Combine(mDataFolder, ConfigurationFileName);
+        }
+
+        #endregion
+
+        #region Nested Types
+
+        /// <summary>
+        /// The configuration database: one row per block, created empty as on a fresh installation.
+        /// </summary>
+        public class ConfigurationBlocks
+        {
+            public ConfigurationBlocks()
+            {
+                FillMissing();
+            }
+
+            public V2_Configuration_Master Master { get; set; }
+
+            public V2_Configuration_Interface Interface { get; set; }
+
+            public V2_Configuration_PredictionProfile PredictionProfile { get; set; }
+
+            public User_Main User { get; set; }
+
+            public V2_Configuration_Version Version { get; set; }
+
+            public V2_Configuration_Anywhere Anywhere { get; set; }
+
+            public V2_Configuration_Invites Invites { get; set; }
+
+            internal void FillMissing()
+            {
+                Master = Master ?? new V2_Configuration_Master();
+                Interface = Interface ?? new V2_Configuration_Interface();
+                PredictionProfile = PredictionProfile ?? new V2_Configuration_PredictionProfile();
+                User = User ?? new User_Main();
+                Version = Version ?? new V2_Configuration_Version();
+                Anywhere = Anywhere ?? new V2_Configuration_Anywhere();
+                Invites = Invites ?? new V2_Configuration_Invites();
+            }
+        }
+
+        public class FedDocument
+        {
+            public string Language3Iso { get; set; }
+
+            public int Adapter { get; set; }
+
+            public string DocumentPath { get; set; }
+
+            public string DocumentContent { get; set; }
+
+            public int DataType { get; set; }
+
+            public DateTime LastEdited { get; set; }
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,31 @@
+// Console entry of the server stand-ins: `SyriraStubServers central <port> [dataFolder]` runs the Central
+// Service stand-in until Enter is pressed.
+namespace Syrira.Stubs.Servers
+{
+    #region
+
+    using System;
+    using Syrira.Stubs.Servers.CentralService;
+
+    #endregion
+
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            if (args.Length >= 2 && args[0] == "central")
+            {
+                using (var central = CentralServiceStandIn.Start(int.Parse(args[1]), args.Length > 2 ? args[2] : null))
+                {
+                    Console.WriteLine("Central Service stand-in at {0}. Press Enter to stop.", central.Address);
+                    Console.ReadLine();
+                }
+
+                return 0;
+            }
+
+            Console.WriteLine("usage: SyriraStubServers central <port> [dataFolder]");
+            return 1;
+        }
+    }
+}
