@@ -1,11 +1,12 @@
 // Console entry of the server stand-ins: `SyriraStubServers central <port> [dataFolder]` runs the Central
-// Service stand-in until Enter is pressed.
+// Service stand-in, `SyriraStubServers experience <port>` the experience server stand-in, until Enter is pressed.
 namespace Syrira.Stubs.Servers
 {
     #region
 
     using System;
     using Syrira.Stubs.Servers.CentralService;
+    using Syrira.Stubs.Servers.ExperienceService;
 
     #endregion
 
@@ -24,7 +25,18 @@ namespace Syrira.Stubs.Servers
                 return 0;
             }
 
-            Console.WriteLine("usage: SyriraStubServers central <port> [dataFolder]");
+            if (args.Length >= 2 && args[0] == "experience")
+            {
+                using (var experience = ExperienceServiceStandIn.Start(int.Parse(args[1])))
+                {
+                    Console.WriteLine("Experience server stand-in at {0}. Press Enter to stop.", experience.Address);
+                    Console.ReadLine();
+                }
+
+                return 0;
+            }
+
+            Console.WriteLine("usage: SyriraStubServers central <port> [dataFolder] | experience <port>");
             return 1;
         }
     }
