@@ -62,6 +62,24 @@ namespace Syrira.Infra.CommonExtensions
             return source == null ? new List<T>() : source.GroupBy(property).Select(g => g.First()).ToList();
         }
 
+        /// <summary>
+        /// Same as <see cref="DistinctProperty{T,TKey}"/>.
+        /// </summary>
+        public static List<T> DistinctSubset<T, TKey>(this IEnumerable<T> source, Func<T, TKey> property)
+        {
+            return source.DistinctProperty(property);
+        }
+
+        public static List<T> ToOneItemList<T>(this T item)
+        {
+            return new List<T> { item };
+        }
+
+        public static void IfNotNullDo<T>(this T obj, Action<T> action) where T : class
+        {
+            if (obj != null) action(obj);
+        }
+
         #endregion
     }
 }

@@ -37,6 +37,11 @@ namespace Syrira.Infra.CommonExtensions
             }
         }
 
+        public static byte[] CompressStringToZipBytes(this string text)
+        {
+            return Compress(text, 9);
+        }
+
         #endregion
 
         #region Methods

@@ -49,11 +49,6 @@ namespace Syrira.Infra.CommonExtensions
             return File.Exists(path);
         }
 
-        public static bool DirectoryExists(this string path)
-        {
-            return Directory.Exists(path);
-        }
-
         /// <summary>
         /// 0 when the file does not exist.
         /// </summary>

@@ -8,7 +8,6 @@ using Syrira.Deployment.Wix.Setup2.SmartUninstaller;
 using Syrira.Infra.CommonExtensions;
 using Syrira.Infra.CommonUtilities.Metadata;
 using Syrira.Infra.PortableLibrary;
-using Syrira.Infra.PortableLibrary.CoreExtensions;
 using Syrira.Model.CustomInfosModel;
 using Syrira.Model.ProtocolEnums;
 using Syrira.Model.WixModels;

@@ -1,7 +1,6 @@
 using Syrira.Deployment.Wix.Setup2.Controllers.Install.SmartMigrator;
 using Syrira.Deployment.Wix.Setup2.SmartUninstaller.Core;
 using Syrira.Infra.CommonExtensions;
-using Syrira.Infra.PortableLibrary.CoreExtensions;
 using Syrira.UnifiedKernel.Migration;
 using Syrira.UnifiedKernel.Private._Contract;
 using Syrira.UnifiedKernel.ProjectStructure;

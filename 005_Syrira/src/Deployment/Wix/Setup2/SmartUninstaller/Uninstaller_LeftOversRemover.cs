@@ -1,6 +1,5 @@
 using Syrira.Deployment.Wix.Setup2.Extensions;
 using Syrira.Infra.CommonExtensions;
-using Syrira.Infra.PortableLibrary.CoreExtensions;
 using Syrira.UnifiedKernel.Migration;
 using Syrira.UnifiedKernel.Private._Contract;
 using Syrira.UnifiedKernel.ProjectStructure;

@@ -4,7 +4,6 @@ using Microsoft.Tools.WindowsInstallerXml.Bootstrapper;
 using Syrira.Deployment.WiX.Setup.Extensions;
 using Syrira.Infra.CommonExtensions;
 using Syrira.Infra.PortableLibrary.GraphicsExtensions;
-using Syrira.Infra.PortableLibrary.CoreExtensions;
 
 namespace Syrira.Deployment.Wix.Setup2.Bootstrapper.Components
 {

@@ -1,5 +1,4 @@
 using System;
-using Syrira.Infra.PortableLibrary.CoreExtensions;
 using Syrira.Infra.CommonExtensions;
 
 namespace Syrira.Deployment.Wix.Setup2.Bootstrapper.Components

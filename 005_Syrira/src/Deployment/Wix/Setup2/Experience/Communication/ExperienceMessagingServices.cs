@@ -4,7 +4,6 @@ using Syrira.Deployment.Wix.Setup2.Controllers.Uninstall.G4;
 using Syrira.Deployment.Wix.Setup2.Extensions;
 using Syrira.Deployment.Wix.Setup2.SmartUninstaller.Core;
 using Syrira.Infra.CommonExtensions;
-using Syrira.Infra.PortableLibrary.CoreExtensions;
 using Syrira.Model.CustomInfosModel;
 using Syrira.Model.ExperienceDataTypes.Generation3.User;
 using Syrira.Model.ExperienceModel.ClientSender;
