@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using Syrira.Infra.PortableLibrary.CoreExtensions;
 using Syrira.Deployment.Wix.Setup2.Bootstrapper.Components;
+using Syrira.Infra.CommonUtilities;
 
 namespace Syrira.Deployment.Wix.Setup2.SmartUninstaller
 {

@@ -4,6 +4,7 @@ using Syrira.Deployment.Wix.Setup2.SmartUninstaller.Core;
 using Syrira.Infra.PortableLibrary.CoreExtensions;
 using System;
 using Microsoft.Win32;
+using Syrira.Infra.CommonUtilities;
 
 namespace Syrira.Deployment.Wix.Setup2.Utilities
 {

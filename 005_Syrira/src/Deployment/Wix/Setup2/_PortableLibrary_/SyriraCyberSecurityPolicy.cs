@@ -1,4 +1,5 @@
 using Syrira.Deployment.Wix.Setup2.Bootstrapper.Components;
+using Syrira.Infra.CommonUtilities;
 
 namespace Syrira.Deployment.Wix.Setup2._PortableLibrary_
 {

@@ -1,5 +1,6 @@
 using System;
 using Syrira.Deployment.Wix.Setup2._PortableLibrary_;
+using Syrira.Infra.CommonUtilities;
 
 namespace Syrira.Deployment.Wix.Setup2.Bootstrapper.Components
 {

@@ -14,6 +14,7 @@ using Microsoft.Win32;
 using System;
 using System.IO;
 using System.Threading;
+using Syrira.Infra.CommonUtilities;
 
 namespace Syrira.Deployment.Wix.Setup2.Experience.Communication
 {
