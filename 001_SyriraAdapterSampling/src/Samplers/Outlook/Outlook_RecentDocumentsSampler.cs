@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using Syrira.Model.TextAnalysis.Common;
 using Syrira.Adapter.Sampling.Interfaces;
 using Syrira.Adapter.CentralWcfConnector.SuggestionMakerWcfRef;
 using Syrira.Adapter.CentralWcfConnector.Clients;

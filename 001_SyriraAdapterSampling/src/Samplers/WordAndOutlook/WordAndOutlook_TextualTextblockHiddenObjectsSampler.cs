@@ -1,4 +1,3 @@
-using Syrira.Infra.CommonUtilities.Interfaces;
 using Microsoft.Office.Interop.Word;
 using Syrira.Adapter.Sampling.Interfaces;
 using System;
