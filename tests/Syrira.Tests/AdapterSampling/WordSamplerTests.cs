@@ -83,6 +83,15 @@ namespace Syrira.Tests.AdapterSampling
         }
 
         [Fact]
+        public void Insert_AfterAOneLetterPrefixKeepsWhatFollows()
+        {
+            var sampler = Open(5, "Say h", "Next.");
+            var args = new PrefixReplacementArgs { StartIndexToRemoveString = 4, CharactersToRemove = 1, StringToRemove = "h" };
+            sampler.Textual_InsertTextIntoCurrentCaret("hello", args);
+            Assert.Equal("Say hello\rNext.\r", mDocument.Text);
+        }
+
+        [Fact]
         public void RemoveLastTypedSpace_OnlyBeforeDelimiterAndCaretStaysAfterIt()
         {
             var sampler = Open(5, "Say ,");

@@ -19,13 +19,7 @@ namespace Syrira.Adapter.Sampling.Samplers.Word
             var fullDocumentContent = new StringBuilder();
             using (WordprocessingDocument wordDocument = WordprocessingDocument.Open(filename, false))
             {
-                var body = wordDocument.MainDocumentPart?.Document?.Body;
-                if (body == null)
-                {
-                    return string.Empty;
-                }
-
-                foreach (Paragraph paragraph in body.Descendants<Paragraph>())
+                foreach (Paragraph paragraph in wordDocument.MainDocumentPart.Document.Body.Descendants<Paragraph>())
                 {
                     string paragraphText = paragraph.InnerText;
                     if (paragraphText.WithStringContent())

@@ -57,7 +57,12 @@ namespace Syrira.Adapter.Sampling.Samplers.WordAndOutlook
                             if (actualNormalText == prefix2Replace)
                             {
                                 text = text.Substring(1);
-                                selection.Delete();
+                                // An empty selection (a one-letter prefix) would delete the
+                                // character after the caret.
+                                if (prefixLength > 0)
+                                {
+                                    selection.Delete();
+                                }
                             }
                         });
                         // A prefix left in place keeps its selection; collapse it back to the caret.
