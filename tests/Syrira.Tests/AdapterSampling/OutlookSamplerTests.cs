@@ -67,6 +67,14 @@ namespace Syrira.Tests.AdapterSampling
         }
 
         [Fact]
+        public void Office2010_CaretPositionComesFromTheInspectorsWordWindow()
+        {
+            mOutlook.Version = "14.0.0.7";
+            Compose();
+            Assert.Equal(new System.Drawing.Point(128, 100), Sampler().Visual_CaretPosition());
+        }
+
+        [Fact]
         public void Insert_GoesIntoTheMailBody()
         {
             var mail = Compose();
