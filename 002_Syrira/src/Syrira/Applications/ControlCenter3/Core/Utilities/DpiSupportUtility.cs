@@ -23,8 +23,7 @@ namespace Syrira.Applications.ControlCenter3.Core.Utilities
         /// </summary>
         public static bool AllOfficeAdaptersSupportScaling()
         {
-            int year;
-            return int.TryParse(Convert.ToString(G3_OfficeMetadataUtility.OfficeVersionInYearFormat()), out year) && year >= 2016;
+            return G3_OfficeMetadataUtility.OfficeVersionInYearFormat() >= 2016;
         }
     }
 }
