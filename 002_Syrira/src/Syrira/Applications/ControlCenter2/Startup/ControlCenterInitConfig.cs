@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Syrira.Applications.ControlCenter3.Core.Managers.FileSystem;
-using Syrira.Applications.ControlCenter3.Core.Properties;
 
 namespace Syrira.Applications.ControlCenter2.Startup
 {

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Threading;
 using Syrira.Adapter.CentralWcfConnector.Clients;
 using Syrira.Adapter.CentralWcfConnector.SuggestionMakerWcfRef;
-using Syrira.Applications.ControlCenter3.Core.Locators;
 using Syrira.Applications.ControlCenter3.Core.Managers.Configuration;
 using Syrira.Applications.ControlCenter3.Core.Managers.FileSystem;
 using Syrira.Applications.ControlCenter3.Core.Utilities;

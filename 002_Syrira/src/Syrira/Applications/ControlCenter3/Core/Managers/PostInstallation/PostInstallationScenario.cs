@@ -1,0 +1,9 @@
+namespace Syrira.Applications.ControlCenter3.Core.Managers.PostInstallation
+{
+    public enum PostInstallationScenario
+    {
+        FirstTimeInstallation = 0,
+
+        UpgradedInstallation = 1,
+    }
+}

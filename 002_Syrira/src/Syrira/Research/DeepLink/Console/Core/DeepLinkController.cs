@@ -1,0 +1,110 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Packaging;
+using System.Linq;
+using System.Xml.Linq;
+using Syrira.Infra.CommonExtensions;
+using Syrira.Infra.CommonUtilities;
+
+namespace Syrira.Research.DeepLink.Console.Core
+{
+    /// <summary>
+    /// Picks the documents a user worked on lately, from the shortcuts in the user's Recent folder,
+    /// and reads their text. Word documents (.docx) are read from their package; mail and
+    /// spreadsheets need their Office application, which is not read here, so they give no
+    /// documents.
+    /// </summary>
+    public class DeepLinkController
+    {
+        #region Singleton
+
+        public static volatile DeepLinkController Instance = new DeepLinkController();
+
+        #endregion
+
+        #region Settings
+
+        private static readonly XNamespace WordMain = "http://schemas.openxmlformats.org/wordprocessingml/2006/main";
+
+        private Func<string[], string> mLanguageDetector;
+
+        #endregion
+
+        #region Init
+
+        private DeepLinkController()
+        {
+        }
+
+        #endregion
+
+        #region API
+
+        public void Initialize(Func<string[], string> languageDetector)
+        {
+            mLanguageDetector = languageDetector;
+        }
+
+        /// <summary>
+        /// The most recently edited documents of the application, at most maxDocuments of them and
+        /// none edited more than maxDaysBack days ago, each with its text and detected language.
+        /// </summary>
+        public List<DocumentToLearn> SmartEvaluateDocumentsToLearn(DeepLinkApplication application, int maxDaysBack, int maxDocuments)
+        {
+            if (application != DeepLinkApplication.Word)
+                return new List<DocumentToLearn>();
+
+            string recentFolder = Environment.GetFolderPath(Environment.SpecialFolder.Recent);
+            if (!recentFolder.DirectoryExists())
+                return new List<DocumentToLearn>();
+
+            DateTime oldest = DateTime.Now.AddDays(-maxDaysBack);
+
+            var documents = Directory.GetFiles(recentFolder, "*.lnk")
+                .Select(ResolveShortcutHelper.ResolveShortcut)
+                .Where(path => path.WithStringContent() && Path.GetExtension(path).IgnoreCaseEquals(".docx") && path.IsFileExists())
+                .Distinct(StringComparer.OrdinalIgnoreCase)
+                .Select(path => new DocumentToLearn { DocumentPath = path, LastEdited = File.GetLastWriteTime(path) })
+                .Where(doc => doc.LastEdited >= oldest)
+                .OrderByDescending(doc => doc.LastEdited)
+                .Take(maxDocuments)
+                .ToList();
+
+            foreach (var doc in documents)
+            {
+                doc.DocumentContent = ReadWordDocumentText(doc.DocumentPath);
+                doc.Language3Iso = mLanguageDetector == null ? null : mLanguageDetector(new[] { doc.DocumentContent });
+            }
+
+            return documents.Where(doc => doc.DocumentContent.WithStringContent()).ToList();
+        }
+
+        #endregion
+
+        #region Internal
+
+        private static string ReadWordDocumentText(string path)
+        {
+            try
+            {
+                using (var package = Package.Open(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+                {
+                    var part = package.GetPart(new Uri("/word/document.xml", UriKind.Relative));
+                    using (var stream = part.GetStream(FileMode.Open, FileAccess.Read))
+                    {
+                        var paragraphs = XDocument.Load(stream).Descendants(WordMain + "p")
+                            .Select(p => string.Concat(p.Descendants(WordMain + "t").Select(t => t.Value)));
+                        return string.Join(Environment.NewLine, paragraphs).Trim();
+                    }
+                }
+            }
+            catch
+            {
+                return null;
+            }
+        }
+
+        #endregion
+    }
+}
