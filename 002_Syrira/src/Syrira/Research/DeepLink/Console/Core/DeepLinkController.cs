@@ -56,7 +56,7 @@ namespace Syrira.Research.DeepLink.Console.Core
                 return new List<DocumentToLearn>();
 
             string recentFolder = Environment.GetFolderPath(Environment.SpecialFolder.Recent);
-            if (!recentFolder.DirectoryExists())
+            if (!Directory.Exists(recentFolder))
                 return new List<DocumentToLearn>();
 
             DateTime oldest = DateTime.Now.AddDays(-maxDaysBack);

@@ -1,0 +1,59 @@
+namespace Syrira.Tests.ControlCenter
+{
+    using System;
+    using System.IO;
+    using System.Net;
+    using System.Net.Sockets;
+
+    using Syrira.Adapter.CentralWcfConnector.Clients;
+    using Syrira.Stubs.Servers.CentralService;
+
+    /// <summary>
+    /// Starts the Central Service stand-in on a free loopback port, points the client at it and gives the test its
+    /// own data folder (the product's data dir, read from HKLM\SOFTWARE\Syrira\SyriraDatadir).
+    /// </summary>
+    public sealed class CentralServiceFixture : IDisposable
+    {
+        public CentralServiceFixture()
+        {
+            Root = Path.Combine(Path.GetTempPath(), "syrira-test-" + Guid.NewGuid().ToString("N"));
+            DataFolder = Directory.CreateDirectory(Path.Combine(Root, "Database")).FullName;
+            using (var key = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Syrira"))
+            {
+                key.SetValue("SyriraDatadir", DataFolder);
+            }
+
+            Server = CentralServiceStandIn.Start(FreePort());
+            AdapterPeripheralsWcfClient.ServiceAddress = Server.Address;
+        }
+
+        public string Root { get; private set; }
+
+        /// <summary>The product's data dir; its parent, Root, also holds the file messages (FMSG).</summary>
+        public string DataFolder { get; private set; }
+
+        public CentralServiceStandIn Server { get; private set; }
+
+        public static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        public void Dispose()
+        {
+            Server.Stop();
+            Microsoft.Win32.Registry.LocalMachine.DeleteSubKeyTree(@"SOFTWARE\Syrira", false);
+            try
+            {
+                Directory.Delete(Root, true);
+            }
+            catch (IOException)
+            {
+            }
+        }
+    }
+}
