@@ -1,4 +1,3 @@
-using Syrira.Deployment.Wix.Setup2.SmartUninstaller.Core;
 using Syrira.Infra.PortableLibrary.CoreExtensions;
 using Microsoft.Win32;
 using System;
@@ -7,7 +6,7 @@ using System.Linq;
 using System.Management;
 using System.Text;
 
-namespace Syrira.Deployment.Wix.Setup2.Extensions
+namespace Syrira.Infra.CommonUtilities.Metadata
 {
     /// <summary>
     /// Derives a machine identifier from the Windows cryptography MachineGuid and the SMBIOS
@@ -67,8 +66,10 @@ namespace Syrira.Deployment.Wix.Setup2.Extensions
             string value = "";
             try
             {
-                value = SyriraFlexibleRegistryServices.Instance.GetString(RegistryHive.LocalMachine, @"SOFTWARE\Microsoft\Cryptography", "MachineGUID");
-                value = value.EmptyStringInCaseOfNull();
+                using (var key = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry64).OpenSubKey(@"SOFTWARE\Microsoft\Cryptography"))
+                {
+                    value = (key?.GetValue("MachineGUID") as string).EmptyStringInCaseOfNull();
+                }
             }
             catch (Exception)
             {
@@ -90,7 +91,7 @@ namespace Syrira.Deployment.Wix.Setup2.Extensions
                     value += mo["UUID"]?.ToString();
                 }
             }
-            catch (ManagementException) { }
+            catch (Exception) { }
 
             return value;
         }
