@@ -12,8 +12,5 @@ namespace Syrira.Data.ConfigurationDB
     [DataContract(Namespace = "http://schemas.datacontract.org/2004/07/Syrira.Data.ConfigurationDB")]
     public class V2_Configuration_Anywhere
     {
-        #region Public Properties
-
-        #endregion
     }
 }
