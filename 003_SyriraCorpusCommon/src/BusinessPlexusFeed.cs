@@ -81,10 +81,10 @@ namespace Syrira.Corpus.Common
 
             if (Words.SafeAny())
                 wordsString = Words.SafeConvertAll(e =>
-                    "Frequency".SafeFormat(e.Frequency, e.WordString)).JoinByString(Environment.NewLine);
+                    "{0}:{1}".SafeFormat(e.Frequency, e.WordString)).JoinByString(Environment.NewLine);
 
             if (Sequences.SafeAny())
-                sequensesString = Sequences.SafeConvertAll(e => "Frequency".SafeFormat(e.Frequency, e.Words.JoinByString(" "))).JoinByString(Environment.NewLine);
+                sequensesString = Sequences.SafeConvertAll(e => "{0}:{1}".SafeFormat(e.Frequency, e.Words.JoinByString(" "))).JoinByString(Environment.NewLine);
        
             // The lower-case GUID string here must match the one StreamWords and StreamSequences
             // pass when extracting.

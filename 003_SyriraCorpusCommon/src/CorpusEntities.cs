@@ -9,7 +9,8 @@ namespace Syrira.Corpus.Common
     public enum PlexusDataKind
     {
         Factual,
-        Communicational
+        Communicational,
+        Words
     }
 
     public enum ContentType

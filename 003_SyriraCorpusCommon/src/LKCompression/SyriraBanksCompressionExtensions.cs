@@ -15,7 +15,7 @@ namespace Syrira.Corpus.Common.LKCompression
     using System.Linq;
     using System.Text;
 
-    public static class SyriraBanksCompressionExtensions
+    public static partial class SyriraBanksCompressionExtensions
     {
         private const string ModelLkString = "model.lk";
         private const int AesKeySize = 256;
@@ -171,8 +171,8 @@ namespace Syrira.Corpus.Common.LKCompression
 
         /// <summary>
         /// Creates a .Zip file, based on the predictions directory. 
-        /// The directory should contain a file named 'trends.lk.json' with the language's Top3 predictions and a file named 'categories.lk.json'
-        /// with the language's category Top3 predictions
+        /// The directory should contain a file named 'model.lk.json' with the language's Top3 predictions and a file named 'categories.[category].lk.json'
+        /// with each category's Top3 predictions
         /// </summary>
         /// <param name="threeCharacterLanguageBankInnerDirectory">Language inner directory</param>
         /// <param name="outputDirectoryToSaveZipFile">Output directory to save the zip file to</param>
@@ -228,8 +228,8 @@ namespace Syrira.Corpus.Common.LKCompression
 
         /// <summary>
         /// Creates a .Zip file, based on the LanguagePackage instance.
-        /// The directory should contain a file named 'trends.lk.json' with the language's Top3 predictions and a file named 'categories.lk.json'
-        /// with the language's category Top3 predictions
+        /// The pack holds an entry named 'model.lk.json' with the language's Top3 predictions and an entry named 'categories.[category].lk.json'
+        /// with each category's Top3 predictions
         /// </summary>
         /// <param name="outputDirectoryToSaveZipFile">Output directory to save the zip file to</param>
         /// <returns>bool generated or not</returns>
@@ -250,10 +250,10 @@ namespace Syrira.Corpus.Common.LKCompression
                 var dic = new Dictionary<string, SyriraPredictionsBank>();
 
                 // Trends is added first, so it is written as the first entry of the archive.
-                dic.Add("trends.lk.json".SafeFormat(pack.Language3Iso), pack.LanguageTrendingPredictionsBank);
+                dic.Add("model.lk.json".SafeFormat(pack.Language3Iso), pack.LanguageTrendingPredictionsBank);
 
                 //Run all instance categories
-                pack.CategoryPredictionsBanks.ToList().ForEach(e => dic.Add("categories.{0}.lk.json".SafeFormat(pack.Language3Iso, e.Key), e.Value));
+                pack.CategoryPredictionsBanks.ToList().ForEach(e => dic.Add("categories.{1}.lk.json".SafeFormat(pack.Language3Iso, e.Key), e.Value));
 
                 //Create all files from the instance
                 foreach (var filePair in dic)
@@ -325,7 +325,7 @@ namespace Syrira.Corpus.Common.LKCompression
                     // Entry names are scrambled with EncryptFilename. ExtractNNZipFileToDirectory
                     // restores them with DecryptFilename, so both must stay paired. No AESKeySize
                     // is set here, unlike the backup entries.
-                    ZipEntry entry = new ZipEntry(filename.EncryptFilename()) { DateTime = DateTime.Now, Size = fileContent.Length, IsCrypted = true };
+                    ZipEntry entry = new ZipEntry(filename.EncryptFilename()) { DateTime = DateTime.Now, Size = fileContent.Length, IsCrypted = true, IsUnicodeText = true };
 
                     stream.PutNextEntry(entry);
 

@@ -68,7 +68,7 @@ namespace Syrira.Corpus.Common.UserCategories
 
         public static CustomCategory Load(string sourcePath)
         {
-            return sourcePath.LKSafeLoadCustomCategoryFromCustomCategorySerializedFile();
+            return sourcePath.ReadCustomCategoryPacket();
         }
 
         /// <summary>
@@ -78,7 +78,7 @@ namespace Syrira.Corpus.Common.UserCategories
         {
             var saveToPath = CustomCategoryDirectoryServices.Instance.GenerateCategoryFilePath(CustomCategoryName);
             
-            if (this.LKSafeSaveToCustomCategorySerializedFile(saveToPath))
+            if (this.SaveNugget(saveToPath))
                 return saveToPath;
 
             return null;
@@ -119,11 +119,11 @@ namespace Syrira.Corpus.Common.UserCategories
 
         public void SavePerLanguageEntries(Dictionary<string, CustomCategoryLanguageEntry> perLanguageEntries)
         {
-            // Metadata is reset here, so IsEmptyCategory returns true afterwards.
-            // PerLanguageEntriesJson is left as it was.
+            // Metadata and entries are reset here, so IsEmptyCategory returns true afterwards.
             if (perLanguageEntries.IsNullOrEmpty())
             {
                 PerLanguageEntriesMetadata = new Dictionary<string, uint>();
+                PerLanguageEntriesJson = null;
                 return;
             }
 

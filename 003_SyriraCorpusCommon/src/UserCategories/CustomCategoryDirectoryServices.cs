@@ -58,7 +58,7 @@ namespace Syrira.Corpus.Common.UserCategories
 
 		public List<FileInfo> Local_ListAllSharedCategories()
 		{
-			return SafeFileServices.Instance.ListFiles(CollaborationDirectoryServices.Instance.Local_SharedCategories_Directory(), "*.lkcat");
+			return SafeFileServices.Instance.ListFiles(CollaborationDirectoryServices.Instance.Local_SharedCategories_Directory(), Token_CategoryFileExtension);
 		}
 
 		/// <summary>
@@ -132,7 +132,7 @@ namespace Syrira.Corpus.Common.UserCategories
 				// Files that fail to load or hold an empty category are skipped, so the result can
 				// be shorter than the selection or even empty. Null instead means nothing was
 				// listed, selected or matched.
-				var category = item.FullName.kt();
+				var category = item.FullName.ReadCustomCategoryPacket();
 				if (category == null)
 				{
 					continue;

@@ -76,7 +76,7 @@ namespace Syrira.Model.Semantix.IO
         {
             if (ensureLicenseFolder)
             {
-                Syrira.Infra.CommonUtilities.SafeFileServices.Instance.EnsureDirectory(NetworkPath.AppendPath(Token_Config));
+                Syrira.Infra.CommonUtilities.SafeFileServices.Instance.EnsureDirectory(NetworkPath.AppendPath(Token_License));
             }
 
             return

@@ -36,8 +36,8 @@ namespace Syrira.Model.Semantix.IO
 
         public string PlexusFeed_FilenameWithExtension(string userGuid)
         {
-            // Example: "Feed-" + lowercased GUID + ".lflog".
-            return "Feed-{0}{1}".SafeFormat(userGuid.ToLower(), FeedFileExtension);
+            // Example: lowercased GUID + ".lflog", the name the feed loaders parse back.
+            return "{0}{1}".SafeFormat(userGuid.ToLower(), FeedFileExtension);
         }
 
         public string StatistixFeed_FilenameWithExtension(Guid userGuid)
@@ -47,7 +47,7 @@ namespace Syrira.Model.Semantix.IO
 
         public string StatistixFeed_FilenameWithExtension(string userGuid)
         {
-            return "StatistixFeed-{0}{1}".SafeFormat(userGuid.ToLower(), FeedFileExtension);
+            return "{0}{1}".SafeFormat(userGuid.ToLower(), FeedFileExtension);
         }
 
 
