@@ -7,7 +7,6 @@ namespace Syrira.Corpus.Common.LKCompression
     using Syrira.Corpus.Common.Grammar;
     using Syrira.Corpus.Common.UserCategories;
     using Syrira.Infra.CommonExtensions;
-    using Syrira.Infra.CommonUtilities.Extensions;
     using Syrira.Model.TextAnalysis;
     using System;
     using System.Collections.Generic;
