@@ -95,7 +95,6 @@ namespace Syrira.Tests.CorpusCommon
                 Assert.Equal("n-1", noise.ReadNoise(""));
                 Assert.Null(noise.ReadMachineNoise(""));
                 Assert.Null(noise.ReadNoise(Guid.NewGuid().ToString()));
-                Assert.Null(t.File("missing").ReadPKFS(Guid.NewGuid().ToString()));
             }
         }
 

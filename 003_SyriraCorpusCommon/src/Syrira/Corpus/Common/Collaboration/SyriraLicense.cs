@@ -120,7 +120,7 @@ namespace Syrira.Corpus.Common.Collaboration
 
         public bool HasExpired()
         {
-            return DateTime.Now >= Expiration;
+            return DateTime.Now > Expiration;
         }
 
         /// <summary>
@@ -136,7 +136,7 @@ namespace Syrira.Corpus.Common.Collaboration
         /// </summary>
         public bool MatchesActivationCode(string activationCode)
         {
-            return !string.IsNullOrEmpty(ActivationCode) && string.Equals(ActivationCode.Trim(), (activationCode ?? string.Empty).Trim(), StringComparison.OrdinalIgnoreCase);
+            return !string.IsNullOrEmpty(ActivationCode) && string.Equals(ActivationCode, activationCode, StringComparison.OrdinalIgnoreCase);
         }
 
         public bool IsPaidLicense()
