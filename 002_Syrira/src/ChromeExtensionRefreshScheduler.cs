@@ -3,10 +3,7 @@ using Syrira.Applications.ControlCenter3.Core.Managers.Notifications.Notificatio
 using Syrira.Applications.ControlCenter3.Core.Managers.PostInstallation;
 using Syrira.Applications.ControlCenter3.Core.Managers.ChromeExtension;
 using Syrira.Applications.ControlCenter3.Core.Managers.Configuration;
-using Syrira.Applications.ControlCenter3.Core.Managers.MyAccount;
 
-using Syrira.Applications.ControlCenter3.Core.Managers.Notifications.NotificationSchedulers.DaySchedulers;
-using Syrira.Applications.ControlCenter3.Core.Managers.Notifications.NotificationSchedulers.JustInTimeSchedulers;
 using Syrira.Infra.CommonUtilities;
 using Syrira.Applications.ControlCenter3.Core.Managers;
 

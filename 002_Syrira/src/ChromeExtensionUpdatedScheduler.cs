@@ -5,8 +5,6 @@ using Syrira.Applications.ControlCenter3.Core.Managers.Notifications.Notificatio
 using Syrira.Applications.ControlCenter3.Core.Managers.PostInstallation;
 using Syrira.Applications.ControlCenter3.Core.Managers.ChromeExtension;
 using Syrira.Applications.ControlCenter3.Core.Managers.Configuration;
-using Syrira.Applications.ControlCenter3.Core.Managers.Notifications.NotificationSchedulers.DaySchedulers;
-using Syrira.Applications.ControlCenter3.Core.Managers.Notifications.NotificationSchedulers.JustInTimeSchedulers;
 using Syrira.Infra.CommonUtilities;
 using Syrira.Data.ConfigurationDB;
 using Syrira.Applications.ControlCenter3.Core.Managers;

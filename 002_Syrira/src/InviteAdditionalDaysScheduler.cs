@@ -1,8 +1,6 @@
 using Syrira.Applications.ControlCenter3.Core.Managers.Configuration;
 using Syrira.Applications.ControlCenter3.Core.Managers.InviteCenter;
 using Syrira.Applications.ControlCenter3.Core.Managers.Notifications.NotificationSchedulers;
-using Syrira.Applications.ControlCenter3.Core.Managers.Notifications.NotificationSchedulers.JustInTimeSchedulers;
-using Syrira.Applications.ControlCenter3.Core.Managers.Notifications.NotificationSchedulers.DaySchedulers;
 
 
 using Syrira.Infra.CommonUtilities;

@@ -2,8 +2,6 @@ using Syrira.Applications.ControlCenter3.Core.Managers.Configuration;
 using Syrira.Applications.ControlCenter3.Core.Managers.NetworkStatistics;
 using Syrira.Applications.ControlCenter3.Core.Managers.Notifications;
 using Syrira.Applications.ControlCenter3.Core.Managers.Notifications.NotificationSchedulers;
-using Syrira.Applications.ControlCenter3.Core.Managers.Notifications.NotificationSchedulers.DaySchedulers;
-using Syrira.Applications.ControlCenter3.Core.Managers.Notifications.NotificationSchedulers.JustInTimeSchedulers;
 
 using Syrira.Infra.CommonUtilities;
 using Syrira.Applications.ControlCenter3.Core.Managers;

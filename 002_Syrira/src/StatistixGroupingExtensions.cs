@@ -39,6 +39,7 @@ static class StatistixGroupingExtensions {
       }
 
       groups[label].Value += entry.SecondsGained;
+      groups[label].OriginatingEntriesCount++;
     }
 
     if (groups.IsNullOrEmpty()) {

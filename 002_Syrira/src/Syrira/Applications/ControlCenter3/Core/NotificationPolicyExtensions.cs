@@ -1,13 +1,9 @@
 using System.Windows.Controls;
-using Syrira.Applications.ControlCenter3.Core.Help_Information;
 using Syrira.Applications.ControlCenter3.Core.Managers;
-using Syrira.Applications.ControlCenter3.Core.Managers.Charts.ChromeAndWeb_PageData;
 using Syrira.Applications.ControlCenter3.Core.Managers.Configuration;
 using Syrira.Applications.ControlCenter3.Core.Managers.Notifications;
-using Syrira.Applications.ControlCenter3.Core.Style.Buttons;
 using Syrira.Data.ConfigurationDB;
 using Syrira.Data.UserDB;
-using Syrira.Model.EW.Analysis;
 using Syrira.Infra.CommonExtensions;
 
 
@@ -15,7 +11,6 @@ using Syrira.Adapter.CentralWcfConnector.Clients;
 using Syrira.Adapter.CentralWcfConnector.SuggestionMakerWcfRef;
 
 using AdapterName = Syrira.Adapter.CentralWcfConnector.SuggestionMakerWcfRef.AdapterName;
-using Syrira.Applications.ControlCenter3.Core.Managers.Pdf;
 using System.Windows;
 
 namespace Syrira.Applications.ControlCenter3.Core

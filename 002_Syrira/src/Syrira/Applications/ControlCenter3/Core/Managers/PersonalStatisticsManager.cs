@@ -186,7 +186,7 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers
 
             // Built from all three filter values. The cache is cleared whenever Entries are
             // replaced.
-            var queryKey = "{0}{1}{2}".SafeFormat((byte)adapterID, timeFrameInDaysAgo, language3Iso);
+            var queryKey = "{0}_{1}_{2}".SafeFormat((byte)adapterID, timeFrameInDaysAgo, language3Iso);
 
             // First of all, go check if we haven't already computed this analysis!
             PersonalMetricsResponse result = PersonalMetricsResponse.Empty;
@@ -296,7 +296,7 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers
 
                 if (statisticsEntriesToRepresent.IsNullOrEmpty()) return;
 
-                sb.AppendLine("Date\t\t\tAdapter\t\t\tLanguage3Iso\t\tManuallyIncrementaltyKeystrokes\t\tSyriraedIncrementKeystrokes\t\tWordsPredictiveSpelling\t\tTotalTimeGainedMinutesTotalTypingEfficiency\tWordsPerMinute");
+                sb.AppendLine("Date\t\t\tAdapter\t\t\tLanguage3Iso\t\tManuallyIncrementaltyKeystrokes\t\tSyriraedIncrementKeystrokes\t\tWordsPredictiveSpelling\t\tTotalTimeGainedMinutes\t\tTotalTypingEfficiency\tWordsPerMinute");
                 foreach (var s in statisticsEntriesToRepresent)
                 {
                     var day = s.LastUpdated; 

@@ -1,3 +1,4 @@
+using Syrira.Applications.ControlCenter3.Core.Managers.Graphing;
 using Syrira.Infra.CommonExtensions;
 using System;
 using System.Collections.Generic;
@@ -6,7 +7,7 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers
 {
     public class TimeBasedGraph
     {
-        public static TimeBasedGraph Create(Dictionary<DateTime, double> dailyStats, TimeMeasureUnit unit)
+        public static TimeBasedGraph Create(Dictionary<DateTime, double> dailyStats, TimeUnit unit)
         {
             return new TimeBasedGraph()
             {
@@ -21,7 +22,7 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers
             set;
         }
 
-        public TimeMeasureUnit MeasureUnit
+        public TimeUnit MeasureUnit
         {
             get;
             set;

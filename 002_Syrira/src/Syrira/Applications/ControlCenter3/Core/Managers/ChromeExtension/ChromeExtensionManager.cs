@@ -1,11 +1,9 @@
 using System.Threading;
-using Syrira.Applications.ControlCenter3.Core.Locators;
 using Syrira.Applications.ControlCenter3.Core.Managers.ChromeExtension.Detection;
 using Syrira.Applications.ControlCenter3.Core.Managers.FileSystem;
 using Syrira.Applications.ControlCenter3.Core.Managers.Configuration;
 using Syrira.Applications.ControlCenter3.Core.Managers.Notifications;
 using Syrira.Applications.ControlCenter3.Core.Managers.PostInstallation;
-using Syrira.Applications.ControlCenter3.Core.Managers.Tasks;
 using Syrira.Applications.ControlCenter3.Core.Utilities;
 using Syrira.Infra.CommonExtensions;
 using Syrira.Infra.CommonUtilities;

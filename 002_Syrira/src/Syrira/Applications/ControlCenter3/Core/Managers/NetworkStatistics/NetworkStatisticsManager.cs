@@ -355,7 +355,7 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.NetworkStatistics
                 // Metadata comes from every user, not only the filtered ones. A user without
                 // metadata gets a default instance, so their rows are still written.
                 Dictionary<Guid, V2_PerUserData_Metadata> usersMetadata = Data.AggregatedMonthlyEntries.PerUserData.ToDictionary(kvp => kvp.Key, kvp => kvp.Value.Metadata);
-                _ = report!.AppendLine("UserGuid; Date; InstalledVersion; CompletedPredictiveTypingTutorial; CompletedAnywhereTutorial; FirstTimeInstallationDate; LastTimeUpgradeDate; IsSyriraEnabled; IsAnywhereEnabled; IsSoundAssistanceEnabled; KeystrokesManuallyTyped; KeystrokesPredicted; SpellingCorrections; Seconds Gained; Working Seconds");
+                _ = report!.AppendLine("UserGuid; InstalledVersion; CompletedPredictiveTypingTutorial; CompletedAnywhereTutorial; FirstTimeInstallationDate; LastTimeUpgradeDate; IsSyriraEnabled; IsAnywhereEnabled; IsSoundAssistanceEnabled; Date; KeystrokesManuallyTyped; KeystrokesPredicted; SpellingCorrections; Minutes Gained; Working Minutes; TypingEfficiency; WordsPerMinute");
                 foreach (KeyValuePair<Guid, Dictionary<DateTime, BusinessStatistixOutput_V2_PerUserData_MonthlyStatistics>> userDetails in filteredEntries)
                     {
                     Guid userID = userDetails.Key;
@@ -442,7 +442,7 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.NetworkStatistics
                     return;
                     }
 
-                _ = report!.AppendLine("Date; ApplicationName; InputDeviceLanguage; KeystrokesManuallyTyped; KeystrokesPredicted; SpellingCorrections; Seconds Gained; Working Seconds");
+                _ = report!.AppendLine("Date; ApplicationName; InputDeviceLanguage; KeystrokesManuallyTyped; KeystrokesPredicted; SpellingCorrections; Minutes Gained; Working Minutes; TypingEfficiency; WordsPerMinute");
                 foreach(BusinessStatistixEntry filteredEntry in filteredEntries)
                     {
                     DateTime entryDate = new DateTime(filteredEntry.Year, filteredEntry.Month, 1);

@@ -3,36 +3,24 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Timers;
 using System.Windows.Forms;
-using Syrira.Applications.ControlCenter3.Core._3rdParty;
-using Syrira.Applications.ControlCenter3.Core.Instrumentation.Logging;
-using Syrira.Applications.ControlCenter3.Core.Instrumentation.Operations;
-using Syrira.Applications.ControlCenter3.Core.Managers.Authentication;
 using Syrira.Applications.ControlCenter3.Core.Managers.Collaboration;
 using Syrira.Applications.ControlCenter3.Core.Managers.Configuration;
-using Syrira.Applications.ControlCenter3.Core.Managers.Device.Status;
-using Syrira.Applications.ControlCenter3.Core.Managers.EOL;
-using Syrira.Applications.ControlCenter3.Core.Managers.Licensing;
 using Syrira.Applications.ControlCenter3.Core.Managers.NetworkStatistics;
 using Syrira.Applications.ControlCenter3.Core.Utilities;
-using Syrira.Corpus.Common.Model.ExperienceExchange;
 using Syrira.Data.ConfigurationDB;
 using Syrira.Infra.CommonExtensions;
-using Syrira.Infra.CommonExtensions.Extensions;
 using Syrira.Infra.CommonUtilities;
-using Syrira.Infra.CommonUtilities.Utilities;
 using Syrira.Infra.Threading;
 using Syrira.Model.Semantix.IO;
 using Microsoft.Win32;
-using SemantixTrace;
-using Semantix.Infra.Instrumentation;
 
 namespace Syrira.Applications.ControlCenter3.Core.Managers.Notifications.NotificationSchedulers
 {
   public class NotificationSchedulerEntry_ScalingMistmatch : AbsNotificationScheduler
   {
-    internal override NotificationName NotificationName
+    internal override NotificationName GetNotificationName()
     {
-      get { return Managers.Notifications.NotificationName.System_ScalingMismatch; }
+      return Managers.Notifications.NotificationName.System_ScalingMismatch;
     }
 
     protected override bool Internal_IsNotificationMeetingItsConditions()
@@ -55,7 +43,7 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.Notifications.Notific
       if (DpiSupportUtility.IsWindowsVersionSupportsDpiScaling() && DpiSupportUtility.AllOfficeAdaptersSupportScaling())
         return false;
 
-      var scalingListPerScreen = ScalingRegistryReader.Instance.ReadSubKeyValues("", "");
+      var scalingListPerScreen = ScalingRegistryReader.Instance.ReadSubKeyValues(@"Control Panel\Desktop\PerMonitorSettings", "DpiValue");
 
       if (scalingListPerScreen.IsNullOrEmpty())
         return false;

@@ -1,0 +1,13 @@
+namespace Syrira.Applications.ControlCenter3.Core
+{
+    /// <summary>
+    /// Control Center texts that are not shown to the user.
+    /// </summary>
+    internal static class ApplicationResources
+    {
+        /// <summary>
+        /// Year and month as one key: {0} year, {1} month.
+        /// </summary>
+        internal const string CharacterTyped_122 = "{0}/{1}";
+    }
+}
