@@ -6,6 +6,7 @@ using Syrira.Applications.ControlCenter3.Core;
 using Syrira.Applications.ControlCenter3.Core.Managers.Categories;
 using Syrira.Applications.ControlCenter3.Core.Managers.Categories.Custom;
 using Syrira.Corpus.Common.UserCategories;
+using CustomCategoryType = Syrira.Applications.ControlCenter3.Core.Managers.Categories.Custom.CustomCategoryType;
 
 internal static partial class ControlExtensions
 {

@@ -7,6 +7,7 @@ using Syrira.Applications.ControlCenter3.Core;
 using Syrira.Applications.ControlCenter3.Core.Managers.Categories;
 using Syrira.Applications.ControlCenter3.Core.Managers.Categories.Custom;
 using Syrira.Corpus.Common.UserCategories;
+using CustomCategoryType = Syrira.Applications.ControlCenter3.Core.Managers.Categories.Custom.CustomCategoryType;
 using Syrira.Infra.CommonExtensions;
 
 internal static partial class ControlExtensions

@@ -80,4 +80,27 @@ public static class WindowExtensions
             }
         };
     }
+
+    /// <summary>
+    /// Converts a screen position in device pixels into the window's WPF units (1/96 inch); a
+    /// window without a presentation source yet is taken as unscaled.
+    /// </summary>
+    public static Point TransformPixelPositionToWpfPosition(this Window window, Point pixelPosition)
+    {
+        var source = PresentationSource.FromVisual(window);
+        if (source == null || source.CompositionTarget == null)
+        {
+            return pixelPosition;
+        }
+
+        return source.CompositionTarget.TransformFromDevice.Transform(pixelPosition);
+    }
+
+    /// <summary>
+    /// Converts a horizontal screen position in device pixels into the window's WPF units.
+    /// </summary>
+    public static double TransformXPosition(this Window window, int pixelX)
+    {
+        return window.TransformPixelPositionToWpfPosition(new Point(pixelX, 0)).X;
+    }
 }
