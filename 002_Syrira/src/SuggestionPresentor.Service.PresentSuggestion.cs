@@ -112,7 +112,7 @@ internal class SuggestionPresentationCoordinator
         if (i.Suggestion != input.Suggestion)
             return false;
 
-        if (i.FontIsItalic != input.FontIsItalic)
+        if (i.FontName != input.FontName || i.FontIsItalic != input.FontIsItalic)
             return false;
 
         if (i.InsideATable != input.InsideATable)
@@ -135,6 +135,9 @@ internal class SuggestionPresentationCoordinator
             return false;
 
         if (i.TextBlock_CaretPositionInBlock != input.TextBlock_CaretPositionInBlock)
+            return false;
+
+        if (i.Override_CaretPosition?.X != input.Override_CaretPosition?.X || i.Override_CaretPosition?.Y != input.Override_CaretPosition?.Y)
             return false;
 
         if (i.TextBlock_FullText != input.TextBlock_FullText)

@@ -21,11 +21,10 @@ namespace Syrira.Applications.ControlCenter2.Controllers.OnDemand
 
         public static void HandleDocumentsDropEvent(this DragEventArgs e, Action<System.Collections.Generic.List<string>> filesOrFolderItemsToProcess)
         {
+            if (e == null || e.Data == null)
+                return;
             if (e.Data.GetDataPresent(System.Windows.DataFormats.FileDrop))
             {
-                // Too late to guard: e.Data has already been used above.
-                if (e == null || e.Data == null)
-                    return;
                 var fileOrFolders = (string[])e.Data.GetData(System.Windows.DataFormats.FileDrop);
                 if (fileOrFolders.IsNullOrEmpty())
                     return;

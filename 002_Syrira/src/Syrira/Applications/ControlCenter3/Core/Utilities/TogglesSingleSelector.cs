@@ -51,8 +51,8 @@ namespace Syrira.Applications.ControlCenter3.Core.Utilities
                         {
                             IsUpdating = true;
                             UncheckOthers(toggle);
+                            IsUpdating = false;
                         }
-                        IsUpdating = false;
                     };
                 toggle.Unchecked += (a, b) =>
                     {
@@ -62,8 +62,8 @@ namespace Syrira.Applications.ControlCenter3.Core.Utilities
                             // Unchecking the selected toggle, for example by clicking it again,
                             // moves the selection on instead of leaving none.
                             CheckNextIfNoneChecked(toggle);
+                            IsUpdating = false;
                         }
-                        IsUpdating = false;
                     };
             }
         }
