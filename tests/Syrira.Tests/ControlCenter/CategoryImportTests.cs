@@ -5,6 +5,10 @@ namespace Syrira.Tests.ControlCenter
     using System.IO;
     using System.Threading;
 
+    using DocumentFormat.OpenXml;
+    using DocumentFormat.OpenXml.Packaging;
+    using DocumentFormat.OpenXml.Wordprocessing;
+
     using Syrira.Adapter.CentralWcfConnector.Clients;
     using Syrira.Corpus.Common.UserCategories;
     using Syrira.Model.OnDemandLearning;
@@ -46,10 +50,13 @@ namespace Syrira.Tests.ControlCenter
         [Fact]
         public void DroppedFolderIsScannedAndImportedAsACategoryThatCorpusCommonReadsBack()
         {
-            Write("a.txt", "The cat and the dog.");
+            using (var document = WordprocessingDocument.Create(Write("a.docx", ""), WordprocessingDocumentType.Document))
+            {
+                document.AddMainDocumentPart().Document = new Document(new Body(new Paragraph(new Run(new Text("The cat and"))), new Paragraph(new Run(new Text("the dog.")))));
+            }
             Write(@"sub/b.txt", "\u05E9\u05DC\u05D5\u05DD \u05E2\u05D5\u05DC\u05DD");
             Write("notes.log", "the and of");
-            var state = Scan(new ImportConfiguration { EnabledExtensions = new Dictionary<string, bool> { { "txt", true }, { "log", false } }, IncludeSubDirectories = true });
+            var state = Scan(new ImportConfiguration { EnabledExtensions = new Dictionary<string, bool> { { "txt", true }, { "DOCX", true }, { "log", false } }, IncludeSubDirectories = true });
             Assert.Equal(2, state.UniqueExploredFiles.Count);
             Assert.Contains("dog", state.UniqueWordsSet);
 

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using DocumentFormat.OpenXml.Packaging;
+using DocumentFormat.OpenXml.Wordprocessing;
 using Syrira.Corpus.Common;
 using Syrira.Corpus.Common.UserCategories;
 using Syrira.Infra.CommonExtensions;
@@ -119,14 +121,30 @@ namespace Syrira.Model.OnDemandLearning
         }
 
         /// <summary>
-        /// The words of a text file in reading order, without the punctuation around them; a token
+        /// The text of a file: the paragraphs of a Word document (.docx), one per line, or the whole
+        /// content of any other file read as text.
+        /// </summary>
+        private static string ReadText(string path)
+        {
+            if (!Path.GetExtension(path).IgnoreCaseEquals(".docx"))
+            {
+                return File.ReadAllText(path);
+            }
+            using (var document = WordprocessingDocument.Open(path, false))
+            {
+                return string.Join("\n", document.MainDocumentPart.Document.Body.Descendants<Paragraph>().Select(p => p.InnerText));
+            }
+        }
+
+        /// <summary>
+        /// The words of a file in reading order, without the punctuation around them; a token
         /// counts as a word when it holds a letter and only letters, digits, apostrophes and
         /// hyphens.
         /// </summary>
         private static List<string> ReadWords(string path)
         {
             var words = new List<string>();
-            foreach (var token in File.ReadAllText(path).Split((char[])null, StringSplitOptions.RemoveEmptyEntries))
+            foreach (var token in ReadText(path).Split((char[])null, StringSplitOptions.RemoveEmptyEntries))
             {
                 var word = TokenAnalyzer.KernelizeToken(token);
                 if (!word.IsNullOrEmpty() && word.Any(char.IsLetter) && word.All(c => char.IsLetterOrDigit(c) || c == '\'' || c == '-'))
