@@ -10,7 +10,8 @@ namespace Syrira.Tests.ControlCenter
 
     /// <summary>
     /// Starts the Central Service stand-in on a free loopback port, points the client at it and gives the test its
-    /// own data folder (the product's data dir, read from HKLM\SOFTWARE\Syrira\SyriraDatadir).
+    /// own data folder (the product's data dir, read from HKLM\SOFTWARE\Syrira\SyriraDatadir) and its own per-user
+    /// application data folder (XDG_DATA_HOME under Mono).
     /// </summary>
     public sealed class CentralServiceFixture : IDisposable
     {
@@ -18,6 +19,7 @@ namespace Syrira.Tests.ControlCenter
         {
             Root = Path.Combine(Path.GetTempPath(), "syrira-test-" + Guid.NewGuid().ToString("N"));
             DataFolder = Directory.CreateDirectory(Path.Combine(Root, "Database")).FullName;
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Directory.CreateDirectory(Path.Combine(Root, "AppData")).FullName);
             using (var key = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Syrira"))
             {
                 key.SetValue("SyriraDatadir", DataFolder);
@@ -47,6 +49,7 @@ namespace Syrira.Tests.ControlCenter
         {
             Server.Stop();
             Microsoft.Win32.Registry.LocalMachine.DeleteSubKeyTree(@"SOFTWARE\Syrira", false);
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", null);
             try
             {
                 Directory.Delete(Root, true);

@@ -108,6 +108,24 @@ namespace Syrira.Tests.ControlCenter
         }
 
         [Fact]
+        public void DeepLink_APassWithNoRecentDocumentsLeavesAProgressFileThatEndsTheWait()
+        {
+            AdapterPeripheralsWcfClient.Instance.SetMasterConfiguration(new V2_Configuration_Master
+            {
+                Meta_SyriraEditionType = (int)SyriraEditionType.Professional,
+                General_LetSyriraAccessRecentDocumentsAndEmails = true
+            });
+            ConfigManager.Instance.Initialize();
+            string progressFolder = ControlCenterFileSystemManager.Instance.GetWriteableDeepLinkProgressFolderAppDataPath();
+
+            DeepLinkManager.Instance.RunDeepLink();
+
+            Assert.True(SpinWait.SpinUntil(() => DeepLinkManager.Instance.HowMuchTimeRequiredForWordDocumentsToCompleteInSeconds() == 0, TimeSpan.FromSeconds(20)));
+            Assert.StartsWith(mCentral.Root, progressFolder);
+            Assert.Equal(".", File.ReadAllText(Path.Combine(progressFolder, "progress_0.txt")));
+        }
+
+        [Fact]
         public void ProcessChecks_FindNoCentralServiceOrSecondControlCenterHere()
         {
             Assert.False(PriraDexcessesUtility.Instance.IsCentralServiceRunning());

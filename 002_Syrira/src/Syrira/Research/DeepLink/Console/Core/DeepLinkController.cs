@@ -62,7 +62,7 @@ namespace Syrira.Research.DeepLink.Console.Core
             DateTime oldest = DateTime.Now.AddDays(-maxDaysBack);
 
             var documents = Directory.GetFiles(recentFolder, "*.lnk")
-                .Select(ResolveShortcutHelper.ResolveShortcut)
+                .Select(TryResolveShortcut)
                 .Where(path => path.WithStringContent() && Path.GetExtension(path).IgnoreCaseEquals(".docx") && path.IsFileExists())
                 .Distinct(StringComparer.OrdinalIgnoreCase)
                 .Select(path => new DocumentToLearn { DocumentPath = path, LastEdited = File.GetLastWriteTime(path) })
@@ -83,6 +83,18 @@ namespace Syrira.Research.DeepLink.Console.Core
         #endregion
 
         #region Internal
+
+        private static string TryResolveShortcut(string lnkPath)
+        {
+            try
+            {
+                return ResolveShortcutHelper.ResolveShortcut(lnkPath);
+            }
+            catch
+            {
+                return null;
+            }
+        }
 
         private static string ReadWordDocumentText(string path)
         {
