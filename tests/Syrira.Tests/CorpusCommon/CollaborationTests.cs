@@ -27,6 +27,7 @@ namespace Syrira.Tests.CorpusCommon
 
                 File.WriteAllText(Path.Combine(t.Root, "Config", "config.xml"), "<config/>");
                 Assert.True(CollaborationDirectoryServices.Instance.IsNetworkPassingTheAvailabilitySanityTest());
+                CollaborationDirectoryServices.Instance.Initialize(null);
             }
         }
 
