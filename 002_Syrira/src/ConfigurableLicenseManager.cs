@@ -158,9 +158,9 @@ internal class ConfigurableLicenseManager : ILicensingManager
 
     static private void Extra_AddToCurrentLicense(SyriraLicense License)
     {
-        // Counts extra days as if the licence were activated, unlike the sync manager, which
+        // Counts the days of an activated invite code too, unlike the sync manager, which
         // passes false.
-        int ExtraToAdd = InviteCenterManager.Instance.HowMuchExtraDaysTheUserReceived(considerLicenseActivated: true);
+        int ExtraToAdd = InviteCenterManager.Instance.HowMuchExtraDaysTheUserReceived(countReceivedInviteCode: true);
 
         if (ExtraToAdd > 0)
         {

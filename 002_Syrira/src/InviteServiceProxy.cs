@@ -3,6 +3,7 @@ using Syrira.Infra.CommonExtensions;
 using System;
 using Syrira.Infra.CommonUtilities;
 using System.ServiceModel;
+using System.Configuration;
 using System.Collections.Generic;
 
 /// <summary>
@@ -20,6 +21,18 @@ internal class InviteServiceProxy
     private INVServiceClient _webservice = null;
 
     private InviteServiceProxy() { }
+
+    private static string serviceAddress = ConfigurationManager.AppSettings["INVServiceAddress"] ?? "https://syrira.io/INV/INVService";
+
+    /// <summary>
+    /// The service's address: the appSettings value INVServiceAddress, else the service's own; setting it makes the
+    /// next call build a new client.
+    /// </summary>
+    internal static string ServiceAddress
+    {
+        get { return serviceAddress; }
+        set { serviceAddress = value; Instance.MustCreateNewWCFEndpoint = false; }
+    }
 
     private bool MustCreateNewWCFEndpoint
     {
@@ -107,9 +120,9 @@ internal class InviteServiceProxy
     {
         if (!MustCreateNewWCFEndpoint)
         {
-            // Uses a basic HTTP binding with transport security over HTTPS.
-            var newBinding = WcfServiceInstantiationExtensions.GetDefaultBasicHttpBinding(BasicHttpSecurityMode.Transport);
-            var newAddress = new EndpointAddress("https://syrira.io/INV/INVService");
+            // Uses a basic HTTP binding with transport security over HTTPS (none for a plain http address).
+            var newAddress = new EndpointAddress(ServiceAddress);
+            var newBinding = WcfServiceInstantiationExtensions.GetDefaultBasicHttpBinding(newAddress.Uri.Scheme == Uri.UriSchemeHttps ? BasicHttpSecurityMode.Transport : BasicHttpSecurityMode.None);
             WebService = new INVServiceClient(newBinding, newAddress);
             WebService.Open();
             MustCreateNewWCFEndpoint = true;

@@ -7,9 +7,7 @@ using Syrira.Applications.ControlCenter3.Core.Managers.Configuration;
 using Syrira.Applications.ControlCenter3.Core.Managers.Licensing;
 using Syrira.Data.ConfigurationDB;
 using Syrira.Applications.ControlCenter3.Core.Managers.NetworkStatistics;
-using SemantixTrace;
 using Syrira.Applications.ControlCenter3.Core.Managers.Collaboration;
-using Semantix.Infra.Instrumentation;
 
 internal class LicensingManager : ILicensingManager
 {
@@ -55,7 +53,7 @@ internal class LicensingManager : ILicensingManager
     var fullPath = FullPath_LocalLicense();
 
     // An existing local file takes precedence, and its text is stored as the raw data. If the file
-    // exists but fails to load, the stored raw data is skipped and the trial is used.
+    // is missing or fails to load, the stored raw data is used.
     if (fullPath.IsFileExists())
     {
       var licFromLocalFile = SyriraLicense.Load(fullPath);
@@ -66,7 +64,7 @@ internal class LicensingManager : ILicensingManager
         return licFromLocalFile;
       }
     }
-    else if (master.License_RawImportedLicenseData.WithStringContent())
+    if (master.License_RawImportedLicenseData.WithStringContent())
     {
       var licFromRawData = SyriraLicense.LoadRawData(master.License_RawImportedLicenseData);
       if (licFromRawData != null)

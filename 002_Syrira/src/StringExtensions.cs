@@ -65,7 +65,8 @@ internal static class StringExtensions
         {
             for (int i = 0; i < text.Length; i++)
             {
-                // Convert.ToByte throws OverflowException for characters above 255.
+                // A character above 255 (which Convert.ToByte refuses) matches no checksum.
+                if (text[i] > 255) return string.Empty;
                 sum1 += Convert.ToByte(text[i]);
                 if (sum1 > 255)
                 {

@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
-using Syrira.Applications.ControlCenter3.Core.Properties;
 using Syrira.Infra.CommonExtensions;
 using System.ServiceModel;
 using Syrira.Applications.ControlCenter3.Core.Managers;
-using Syrira.Applications.ControlCenter3.Core.Managers.CentralServer;
 using Syrira.Applications.ControlCenter3.Core.Managers.FileSystem;
 using Syrira.Applications.ControlCenter3.Core.Managers.Logging;
 

@@ -98,7 +98,7 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.InviteCenter
             lock (syncLock)
             {
                 //Checking on extra days received to see if we need to sync at all
-                int ExtraDaysReceivedBeforeSyncing = InviteCenterManager.Instance.HowMuchExtraDaysTheUserReceived(considerLicenseActivated: false);
+                int ExtraDaysReceivedBeforeSyncing = InviteCenterManager.Instance.HowMuchExtraDaysTheUserReceived(countReceivedInviteCode: false);
                 // Skips the network call once the cap is reached; the false return is then
                 // indistinguishable from a failed sync.
                 if (ExtraDaysReceivedBeforeSyncing == InviteCenterManager.Instance.MaxDaysThatCanBeEarnedByTheUser())
@@ -107,9 +107,9 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.InviteCenter
                     return false;
                 }
 
-                bool Success = InviteCenterManager.Instance.SyncInviteNow();
+                bool Success = InviteCenterManager.Instance.ManualSynchronizeStagedInviteSenders();
 
-                int ExtraDaysReceivedAfterSyncing = InviteCenterManager.Instance.HowMuchExtraDaysTheUserReceived(considerLicenseActivated: false);
+                int ExtraDaysReceivedAfterSyncing = InviteCenterManager.Instance.HowMuchExtraDaysTheUserReceived(countReceivedInviteCode: false);
                 if (ExtraDaysReceivedAfterSyncing > ExtraDaysReceivedBeforeSyncing)
                 {
                     // Re-resolving the licence only when days grew avoids saving Master again on
