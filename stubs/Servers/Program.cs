@@ -1,5 +1,6 @@
 // Console entry of the server stand-ins: `SyriraStubServers central <port> [dataFolder]` runs the Central
-// Service stand-in, `SyriraStubServers experience <port>` the experience server stand-in, until Enter is pressed.
+// Service stand-in, `SyriraStubServers experience <port>` the experience server stand-in, `SyriraStubServers invite
+// <port>` the invite service stand-in, until Enter is pressed.
 namespace Syrira.Stubs.Servers
 {
     #region
@@ -7,6 +8,7 @@ namespace Syrira.Stubs.Servers
     using System;
     using Syrira.Stubs.Servers.CentralService;
     using Syrira.Stubs.Servers.ExperienceService;
+    using Syrira.Stubs.Servers.InviteService;
 
     #endregion
 
@@ -36,7 +38,18 @@ namespace Syrira.Stubs.Servers
                 return 0;
             }
 
-            Console.WriteLine("usage: SyriraStubServers central <port> [dataFolder] | experience <port>");
+            if (args.Length >= 2 && args[0] == "invite")
+            {
+                using (var invite = InviteServiceStandIn.Start(int.Parse(args[1])))
+                {
+                    Console.WriteLine("Invite service stand-in at {0}. Press Enter to stop.", invite.Address);
+                    Console.ReadLine();
+                }
+
+                return 0;
+            }
+
+            Console.WriteLine("usage: SyriraStubServers central <port> [dataFolder] | experience <port> | invite <port>");
             return 1;
         }
     }
