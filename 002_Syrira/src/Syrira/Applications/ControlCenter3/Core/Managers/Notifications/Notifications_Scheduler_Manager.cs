@@ -87,13 +87,17 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.Notifications
             var shown = new List<NotificationName>();
             foreach (var scheduler in mSchedulers)
             {
-                if (!scheduler.IsNotificationDue())
-                    continue;
+                // One scheduler that fails (a Win32-only check, say) does not stop the others.
+                SafeCodeRunner.Run(() =>
+                {
+                    if (!scheduler.IsNotificationDue())
+                        return;
 
-                var name = scheduler.GetNotificationName();
-                Notifications_IO_Manager.Instance.MarkNotificationAsShown(name);
-                shown.Add(name);
-                NotificationDue(name);
+                    var name = scheduler.GetNotificationName();
+                    Notifications_IO_Manager.Instance.MarkNotificationAsShown(name);
+                    shown.Add(name);
+                    NotificationDue(name);
+                });
             }
             return shown;
         }
