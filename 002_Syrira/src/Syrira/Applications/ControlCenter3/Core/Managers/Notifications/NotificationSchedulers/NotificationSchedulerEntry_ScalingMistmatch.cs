@@ -5,6 +5,7 @@ using System.Timers;
 using System.Windows.Forms;
 using Syrira.Applications.ControlCenter3.Core.Managers.Collaboration;
 using Syrira.Applications.ControlCenter3.Core.Managers.Configuration;
+using Syrira.Applications.ControlCenter3.Core.Managers.Licensing;
 using Syrira.Applications.ControlCenter3.Core.Managers.NetworkStatistics;
 using Syrira.Applications.ControlCenter3.Core.Utilities;
 using Syrira.Data.ConfigurationDB;
