@@ -28,8 +28,9 @@ namespace Syrira.Model.OnDemandLearning
         #region Scan
 
         /// <summary>
-        /// Reports the state after each file read and the final state at the end; the final state is
-        /// null when the scan failed. Files whose language the detector cannot name are left out.
+        /// Reports the state after each file whose words are kept and the final state at the end; the
+        /// final state is null when the scan failed. Files whose language the detector cannot name
+        /// are left out.
         /// </summary>
         public void AsyncScanItems(List<string> filesOrFolders, ImportConfiguration configuration, Func<List<string>, string> languageDetector, Action<ImportState> progressHandler, Action<ImportState> resultHandler)
         {
