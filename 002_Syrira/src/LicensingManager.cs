@@ -39,7 +39,7 @@ internal class LicensingManager : ILicensingManager
     master.License_IsCurrentLicenseApprovesSyriraUsage = !HasLicenseExpired()
                                                              && IsWithinAllowedNumberOfActiveDevices();
 
-    ConfigManager.Instance.UpdateMaster(master, shouldFireInstantSync: false);
+    ConfigManager.Instance.UpdateMaster(master, broadcastChanges: false);
   }
 
   private static SyriraLicense RetrieveCurrentLicense()
@@ -60,7 +60,7 @@ internal class LicensingManager : ILicensingManager
       if (licFromLocalFile != null)
       {
         master.License_RawImportedLicenseData = fullPath.ReadAllText();
-        ConfigManager.Instance.UpdateMaster(master, shouldFireInstantSync: false);
+        ConfigManager.Instance.UpdateMaster(master, broadcastChanges: false);
         return licFromLocalFile;
       }
     }
@@ -87,7 +87,7 @@ internal class LicensingManager : ILicensingManager
     // Stores the end of today as the start, which postpones the trial start by almost a full day.
     // Once set, the value is reused on every later call.
     master.License_TrialStartTime = DateTime.Today + TimeSpan.FromDays(0.99999);
-    ConfigManager.Instance.UpdateMaster(master, shouldFireInstantSync: false);
+    ConfigManager.Instance.UpdateMaster(master, broadcastChanges: false);
 
     return master.License_TrialStartTime.Value;
   }
