@@ -1,0 +1,42 @@
+using System.Globalization;
+
+/// <summary>
+/// The hidden-string table of the first commit: each call names an entry by its id. The table itself is not among
+/// the files, so nothing is decoded here: every method hands back the id itself as text.
+/// </summary>
+internal static class Module1
+{
+    #region
+
+    internal static T hp<T>(uint id)
+    {
+        return IdAsText<T>(id);
+    }
+
+    internal static T hq<T>(uint id)
+    {
+        return IdAsText<T>(id);
+    }
+
+    internal static T hr<T>(uint id)
+    {
+        return IdAsText<T>(id);
+    }
+
+    internal static T hs<T>(uint id)
+    {
+        return IdAsText<T>(id);
+    }
+
+    internal static T ht<T>(uint id)
+    {
+        return IdAsText<T>(id);
+    }
+
+    private static T IdAsText<T>(uint id)
+    {
+        return (T)(object)id.ToString(CultureInfo.InvariantCulture);
+    }
+
+    #endregion
+}
