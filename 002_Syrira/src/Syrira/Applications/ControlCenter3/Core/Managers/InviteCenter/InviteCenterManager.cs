@@ -71,7 +71,7 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.InviteCenter
             if (accepteds >= InviteCenterManager.MAX_ACCEPTED_INVITES) return 0;
 
             // For example, 5 stored emails with 2 accepted leave 8 - 5 = 3.
-            return maxInvites - counter;
+            return Math.Max(0, maxInvites - counter);
         }
 
         /// <summary>
