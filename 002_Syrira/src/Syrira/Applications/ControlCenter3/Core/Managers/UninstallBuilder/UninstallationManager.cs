@@ -3,7 +3,6 @@ using System.Linq;
 using System.Web.Script.Serialization; 
 using System.Windows.Forms;
 
-using Syrira.Applications.ControlCenter3.Core.Managers.Analysis;
 using Syrira.Applications.ControlCenter3.Core.Managers.DeepLink;
 using Syrira.Applications.ControlCenter3.Core.Managers.FileSystem;
 using Syrira.Applications.ControlCenter3.Core.Managers.Licensing.Query;
