@@ -1,6 +1,5 @@
 using Syrira.Applications.ControlCenter3.Core.Managers.Notifications;
 using Syrira.Applications.ControlCenter3.Core.Managers.Notifications.NotificationSchedulers;
-using Syrira.Applications.ControlCenter3.Core.Managers.Licensing.Operations;
 using Syrira.Applications.ControlCenter3.Core.Managers.InviteCenter;
 using Syrira.Applications.ControlCenter3.Core.Managers.Licensing.Query;
 

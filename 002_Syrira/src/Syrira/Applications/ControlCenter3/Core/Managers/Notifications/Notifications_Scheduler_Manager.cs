@@ -31,7 +31,9 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.Notifications
             new NotificationSchedulerEntry_ScalingMistmatch(),
             new ChromeExtensionUpdatedScheduler(),
             new PersonalTimeAwardScheduler(),
-            new RankPromotionScheduler()
+            new RankPromotionScheduler(),
+            new InviteAdditionalDaysScheduler(),
+            new InviteOfferingScheduler()
         };
 
         private Thread mBackgroundThread;
