@@ -2,13 +2,16 @@ namespace Syrira.Tests.ControlCenter
 {
     using System;
     using System.Collections.Generic;
+    using System.IO;
 
     using Syrira.Adapter.CentralWcfConnector.Clients;
     using Syrira.Applications.ControlCenter3.Core;
+    using Syrira.Applications.ControlCenter3.Core.Managers.ChromeExtension;
     using Syrira.Applications.ControlCenter3.Core.Managers.Configuration;
     using Syrira.Applications.ControlCenter3.Core.Managers.Notifications;
     using Syrira.Data.ConfigurationDB;
     using Syrira.Infra.CommonUtilities;
+    using Syrira.Infra.PortableLibrary;
 
     using Xunit;
 
@@ -69,6 +72,24 @@ namespace Syrira.Tests.ControlCenter
             Assert.Single(raised.FindAll(n => n == NotificationName.System_ChromeExtensionUpdated));
             Assert.False(ConfigManager.Instance.Version.ChromeExtension_ShouldPromptForRefresh);
             Assert.True(Notifications_IO_Manager.Instance.HasEverShownNotification(NotificationName.System_ChromeExtensionUpdated));
+        }
+
+        [Fact]
+        public void ChromeExtensionManager_PollsWhileAPromptCanStillBeDue()
+        {
+            var chrome = ChromeExtensionManager.Instance;
+            Assert.True(chrome.AreTherePotentialNotificationsToShow()); // extension not seen: "missing" can be due
+
+            FlagsMarker.Mark("H4DA351A0");
+            var flag = Path.Combine(SyriraFileMessaging.FileMessagingDirectory(), "H4DA351A0");
+            File.SetLastWriteTime(flag, DateTime.Now.AddHours(-2));
+            Assert.False(chrome.AreTherePotentialNotificationsToShow()); // installed and quiet
+
+            File.SetLastWriteTime(flag, DateTime.Now);
+            Assert.True(chrome.AreTherePotentialNotificationsToShow()); // it asks for a refresh
+            Notifications_IO_Manager.Instance.MarkNotificationAsShown(NotificationName.System_ChromeExtensionMissing);
+            Notifications_IO_Manager.Instance.MarkNotificationAsShown(NotificationName.System_ChromeExtensionRequiresRefresh);
+            Assert.False(chrome.AreTherePotentialNotificationsToShow());
         }
     }
 }

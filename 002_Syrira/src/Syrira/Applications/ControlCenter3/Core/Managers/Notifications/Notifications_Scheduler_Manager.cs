@@ -29,6 +29,8 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.Notifications
         private readonly List<AbsNotificationScheduler> mSchedulers = new List<AbsNotificationScheduler>
         {
             new NotificationSchedulerEntry_ScalingMistmatch(),
+            new ChromeExtensionMissingScheduler(),
+            new ChromeExtensionRefreshScheduler(),
             new ChromeExtensionUpdatedScheduler(),
             new PersonalTimeAwardScheduler(),
             new RankPromotionScheduler(),
