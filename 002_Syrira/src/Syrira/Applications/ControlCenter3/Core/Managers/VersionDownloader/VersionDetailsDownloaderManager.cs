@@ -3,12 +3,20 @@ using Syrira.Data.ConfigurationDB;
 using Syrira.Data.ConfigurationDB.CustomMade;
 using Syrira.Infra.CommonExtensions;
 using System;
+using System.Configuration;
+using System.Globalization;
 
 namespace Syrira.Applications.ControlCenter3.Core.Managers.VersionDownloader
 {
     public class VersionDetailsDownloaderManager
     {
-        const string VERSION_PLACEHOLDER = "__SYRIRAVERSION__";
+        public const string UpdatesServerAddressSettingKey = "UpdatesServerAddress";
+
+        /// <summary>
+        /// The host of the update feed: the appSettings value UpdatesServerAddress, else the
+        /// product's address. May be set before a check.
+        /// </summary>
+        public static string UpdatesServerAddress = ConfigurationManager.AppSettings[UpdatesServerAddressSettingKey] ?? "https://updates.example/";
         
         private VersionDetailsDownloaderManager()
         {
@@ -79,7 +87,7 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.VersionDownloader
             {
                 try
                 {
-                    var url = StringExtentions.SafeFormat("https://updates.example/assets/static/varBin/updates_{0}.0.json?webSafe={1}", Configuration.ConfigManager.Instance.Edition.ToString().ToLower(), VERSION_PLACEHOLDER);
+                    var url = StringExtentions.SafeFormat(UpdatesServerAddress + "assets/static/varBin/updates_{0}.0.json?webSafe={1}", Configuration.ConfigManager.Instance.Edition.ToString().ToLower(), Configuration.ConfigManager.Instance.Version.Syrira_VersionNumber.ToString(CultureInfo.InvariantCulture));
                     var json = wc.DownloadString(url);
                     if (!json.IsNullOrEmpty())
                     {
