@@ -3,76 +3,116 @@ namespace Syrira.Tests.ControlCenter
     using System;
     using System.IO;
     using System.Linq;
+    using System.Net;
+    using System.Net.Sockets;
     using System.Threading.Tasks;
-    using Downloader.Example;
     using ResilientFileDownloader.SingleThreadedDownloader;
+    using Syrira.Adapter.CentralWcfConnector.Clients;
+    using Syrira.Applications.ControlCenter3.Core.Managers.Configuration;
+    using Syrira.Applications.ControlCenter3.Core.Managers.FileSystem;
+    using Syrira.Applications.ControlCenter3.Core.Managers.VersionDownloader;
+    using Syrira.Data.ConfigurationDB;
+    using Syrira.Infra.CommonUtilities;
+    using Syrira.Stubs.Servers.CentralService;
     using Syrira.Stubs.UpdateServer;
     using Xunit;
 
+    [Collection("Central Service")]
     public class DownloaderTests : IDisposable
     {
         private readonly string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
-        private readonly string target;
-        private readonly byte[] installer = new byte[300 * 1024 + 7];
+        private readonly byte[] installer = new byte[2 * 1024 * 1024 + 7];
         private readonly UpdateServer server;
+        private readonly CentralServiceStandIn central;
 
         public DownloaderTests()
         {
-            target = Path.Combine(folder, "target");
-            Directory.CreateDirectory(target);
+            Directory.CreateDirectory(Path.Combine(folder, "assets/static/varBin"));
             new Random(1).NextBytes(installer);
             File.WriteAllBytes(Path.Combine(folder, "setup.exe"), installer);
             server = new UpdateServer(folder);
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            central = CentralServiceStandIn.Start(port);
+            AdapterPeripheralsWcfClient.ServiceAddress = central.Address;
+            AdapterPeripheralsWcfClient.Instance.SetVersionInformation(new V2_Configuration_Version { Syrira_VersionNumber = 2 });
+            ConfigManager.Instance.Edition = SyriraEditionType.Universal;
+            VersionDetailsDownloaderManager.UpdatesServerAddress = server.BaseAddress;
+            Feed("setup.exe");
         }
 
         public void Dispose()
         {
             server.Dispose();
+            central.Dispose();
             Directory.Delete(folder, true);
+            Directory.Delete(ControlCenterFileSystemManager.Instance.GetSessionFolderForDownloads(), true);
         }
 
-        private static T Wait<T>(TaskCompletionSource<T> done)
+        private void Feed(string installerName)
         {
-            Assert.True(done.Task.Wait(TimeSpan.FromSeconds(20)));
+            File.WriteAllText(Path.Combine(folder, "assets/static/varBin/updates_universal.0.json"),
+                "{\"Version\":2.5,\"UniversalInstallerUrl\":\"" + server.BaseAddress + installerName + "\"}");
+            Assert.True(VersionDetailsDownloaderManager.Instance.OnDemandCheckForNewVersion());
+        }
+
+        private string DownloadLatest()
+        {
+            var done = new TaskCompletionSource<string>();
+            Assert.True(SetupFileDownloaderManager.Instance.Async_DownloadLatestSyriraVersion(path => done.SetResult(path), () => done.SetResult(null)));
+            Assert.True(done.Task.Wait(TimeSpan.FromSeconds(30)));
             return done.Task.Result;
+        }
+
+        [Fact]
+        public void NewerVersionInTheFeed_IsReported_AnEqualOneIsNot()
+        {
+            Assert.True(VersionDetailsDownloaderManager.Instance.IsThereNewVersionOfSyriraAvailable());
+            Assert.Equal("?webSafe=2", server.RequestedUrls.Last().Query);
+
+            var version = ConfigManager.Instance.Version;
+            version.Syrira_VersionNumber = 2.5;
+            ConfigManager.Instance.UpdateVersion(version);
+            Assert.False(VersionDetailsDownloaderManager.Instance.IsThereNewVersionOfSyriraAvailable());
         }
 
         [Fact]
         public void MultiPartDownload_WritesTheServedFile_WithProgress()
         {
-            var done = new TaskCompletionSource<string>();
-            MultiPartDownloadProgress last = null;
-            MultiPartDownloader.MultiPartDownload(server.BaseAddress + "setup.exe", target, p => last = p, path => done.SetResult(path), err => done.SetException(err));
-
-            string file = Wait(done);
-            Assert.Equal(installer, File.ReadAllBytes(file));
-            Assert.Equal(300, last.AlreadyDownloadedSizeInKiB);
-            Assert.Equal(300, last.TotalDownloadSizeInKiB);
+            Assert.Equal(installer, File.ReadAllBytes(DownloadLatest()));
+            var progress = AdapterPeripheralsWcfClient.Instance.GetProgress();
+            Assert.Equal("Downloading setup file for version: v2.5", progress.ProgressLabelString);
+            Assert.Equal(2, progress.CurrentlyProcessedItems);
+            Assert.Equal(2, progress.TotalItemsToProcess);
         }
 
         [Fact]
-        public void WithoutRangeSupport_MultiPartFails_AndSingleThreadResumesThePartFile()
+        public void WithoutRangeSupport_TheSingleThreadEngineWritesTheFile()
         {
             server.SupportsRanges = false;
-            var failed = new TaskCompletionSource<Exception>();
-            MultiPartDownloader.MultiPartDownload(server.BaseAddress + "setup.exe", target, p => { }, path => failed.SetResult(null), err => failed.SetResult(err));
-            Assert.NotNull(Wait(failed));
-
-            File.WriteAllBytes(Path.Combine(target, "setup.exe.part"), installer.Take(1000).ToArray());
-            var done = new TaskCompletionSource<string>();
-            SingleThreadedDownloadServices.Instance.DownloadAsync(server.BaseAddress + "setup.exe", target, p => { }, path => done.SetResult(path), err => done.SetException(err));
-            Assert.Equal(installer, File.ReadAllBytes(Wait(done)));
+            Assert.Equal(installer, File.ReadAllBytes(DownloadLatest()));
         }
 
         [Fact]
-        public void MissingFile_EndsInTheErrorCallback()
+        public void MissingInstaller_EndsInTheErrorCallback()
         {
-            var multi = new TaskCompletionSource<Exception>();
-            var single = new TaskCompletionSource<Exception>();
-            MultiPartDownloader.MultiPartDownload(server.BaseAddress + "missing.exe", target, p => { }, path => multi.SetResult(null), err => multi.SetResult(err));
-            SingleThreadedDownloadServices.Instance.DownloadAsync(server.BaseAddress + "missing.exe", target, p => { }, path => single.SetResult(null), err => single.SetResult(err));
-            Assert.NotNull(Wait(multi));
-            Assert.NotNull(Wait(single));
+            Feed("missing.exe");
+            Assert.Null(DownloadLatest());
+            Assert.Null(AdapterPeripheralsWcfClient.Instance.GetProgress().ProgressLabelString);
+        }
+
+        [Fact]
+        public void SingleThreadEngine_ResumesAPartFile_WhenTheServerIgnoresRanges()
+        {
+            server.SupportsRanges = false;
+            File.WriteAllBytes(Path.Combine(folder, "target.exe.part"), new byte[1000]);
+            File.Copy(Path.Combine(folder, "setup.exe"), Path.Combine(folder, "assets/target.exe"));
+            var done = new TaskCompletionSource<string>();
+            SingleThreadedDownloadServices.Instance.DownloadAsync(server.BaseAddress + "assets/target.exe", folder, p => { }, path => done.SetResult(path), err => done.SetException(err));
+            Assert.True(done.Task.Wait(TimeSpan.FromSeconds(30)));
+            Assert.Equal(new byte[1000].Concat(installer.Skip(1000)), File.ReadAllBytes(done.Task.Result));
         }
     }
 }
