@@ -12,6 +12,4 @@ interface IStreamCopier : IDisposable
     event EventHandler<DownloadCompletedEventArgs> Completed;
 
     void Start(Stream source, Stream destination, long skip);
-
-    void Cancel();
 }

@@ -89,6 +89,13 @@ namespace Syrira.Tests.ControlCenter
         }
 
         [Fact]
+        public void ACancel_DoesNotStopTheNextDownload()
+        {
+            SetupFileDownloaderManager.Instance.CancelActiveDownload();
+            Assert.Equal(installer, File.ReadAllBytes(DownloadLatest()));
+        }
+
+        [Fact]
         public void WithoutRangeSupport_TheSingleThreadEngineWritesTheFile()
         {
             server.SupportsRanges = false;
