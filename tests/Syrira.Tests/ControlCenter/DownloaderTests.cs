@@ -110,10 +110,12 @@ namespace Syrira.Tests.ControlCenter
             Assert.Null(AdapterPeripheralsWcfClient.Instance.GetProgress().ProgressLabelString);
         }
 
-        [Fact]
-        public void SingleThreadEngine_ResumesAPartFile_WhenTheServerIgnoresRanges()
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void SingleThreadEngine_KeepsTheBytesOfAPartFile(bool serverSupportsRanges)
         {
-            server.SupportsRanges = false;
+            server.SupportsRanges = serverSupportsRanges;
             File.WriteAllBytes(Path.Combine(folder, "target.exe.part"), new byte[1000]);
             File.Copy(Path.Combine(folder, "setup.exe"), Path.Combine(folder, "assets/target.exe"));
             var done = new TaskCompletionSource<string>();
