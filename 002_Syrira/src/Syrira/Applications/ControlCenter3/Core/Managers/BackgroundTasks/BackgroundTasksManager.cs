@@ -5,28 +5,47 @@ using Syrira.Applications.ControlCenter3.Core.Utilities;
 namespace Syrira.Applications.ControlCenter3.Core.Managers.BackgroundTasks
 {
     /// <summary>
-    /// Runs registered tasks in the background, each once every interval.
+    /// Runs each registered task on a background timer, once every interval. A task registered
+    /// again under the same name replaces the earlier one.
     /// </summary>
     public class BackgroundTasksManager
     {
+        #region Singleton
+
         public static volatile BackgroundTasksManager Instance = new BackgroundTasksManager();
 
-        private readonly List<Timer> mTimers = new List<Timer>();
+        #endregion
+
+        #region Settings
+
+        private readonly Dictionary<ControlCenterTaskName, Timer> mTimers = new Dictionary<ControlCenterTaskName, Timer>();
+
+        #endregion
+
+        #region Init
 
         private BackgroundTasksManager()
         {
         }
 
-        /// <summary>
-        /// The first run comes one interval after registering; a run that throws is logged and the
-        /// task stays scheduled.
-        /// </summary>
+        #endregion
+
+        #region API
+
         public void RegisterTask(ControlCenterTask task)
         {
             lock (mTimers)
             {
-                mTimers.Add(new Timer(state => SafeCodeRunner.Run(task.Action), null, task.Interval, task.Interval));
+                Timer previous;
+                if (mTimers.TryGetValue(task.TaskName, out previous))
+                {
+                    previous.Dispose();
+                }
+
+                mTimers[task.TaskName] = new Timer(state => SafeCodeRunner.Run(task.Action), null, task.Interval, task.Interval);
             }
         }
+
+        #endregion
     }
 }

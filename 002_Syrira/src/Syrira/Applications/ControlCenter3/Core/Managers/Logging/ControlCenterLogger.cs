@@ -4,15 +4,25 @@ using System.Diagnostics;
 namespace Syrira.Applications.ControlCenter3.Core.Managers.Logging
 {
     /// <summary>
-    /// The Control Center log: each line goes to the trace listeners with its time and level.
+    /// The Control Center's log: each entry goes to the trace listeners with its level and time.
     /// </summary>
     public class ControlCenterLogger
     {
+        #region Singleton
+
         public static volatile ControlCenterLogger Instance = new ControlCenterLogger();
+
+        #endregion
+
+        #region Init
 
         private ControlCenterLogger()
         {
         }
+
+        #endregion
+
+        #region API
 
         public void Debug(string msg)
         {
@@ -39,9 +49,15 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.Logging
             Write("FATAL", msg);
         }
 
+        #endregion
+
+        #region Internal
+
         private void Write(string level, string msg)
         {
-            Trace.WriteLine(string.Format("{0:yyyy-MM-dd HH:mm:ss.fff} [{1}] {2}", DateTime.Now, level, msg));
+            Trace.WriteLine(string.Format("{0:yyyy-MM-dd HH:mm:ss} [{1}] {2}", DateTime.Now, level, msg), "ControlCenter");
         }
+
+        #endregion
     }
 }
