@@ -3,8 +3,6 @@ namespace Syrira.Tests.ControlCenter
     using System;
     using System.IO;
     using System.Linq;
-    using System.Net;
-    using System.Net.Sockets;
     using System.Threading.Tasks;
     using ResilientFileDownloader.SingleThreadedDownloader;
     using Syrira.Adapter.CentralWcfConnector.Clients;
@@ -13,17 +11,15 @@ namespace Syrira.Tests.ControlCenter
     using Syrira.Applications.ControlCenter3.Core.Managers.VersionDownloader;
     using Syrira.Data.ConfigurationDB;
     using Syrira.Infra.CommonUtilities;
-    using Syrira.Stubs.Servers.CentralService;
     using Syrira.Stubs.UpdateServer;
     using Xunit;
 
-    [Collection("Central Service")]
     public class DownloaderTests : IDisposable
     {
         private readonly string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
         private readonly byte[] installer = new byte[2 * 1024 * 1024 + 7];
         private readonly UpdateServer server;
-        private readonly CentralServiceStandIn central;
+        private readonly CentralServiceFixture central = new CentralServiceFixture();
 
         public DownloaderTests()
         {
@@ -31,12 +27,6 @@ namespace Syrira.Tests.ControlCenter
             new Random(1).NextBytes(installer);
             File.WriteAllBytes(Path.Combine(folder, "setup.exe"), installer);
             server = new UpdateServer(folder);
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            central = CentralServiceStandIn.Start(port);
-            AdapterPeripheralsWcfClient.ServiceAddress = central.Address;
             AdapterPeripheralsWcfClient.Instance.SetVersionInformation(new V2_Configuration_Version { Syrira_VersionNumber = 2 });
             ConfigManager.Instance.Edition = SyriraEditionType.Universal;
             VersionDetailsDownloaderManager.UpdatesServerAddress = server.BaseAddress;
