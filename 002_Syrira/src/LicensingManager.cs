@@ -7,9 +7,7 @@ using Syrira.Applications.ControlCenter3.Core.Managers.Configuration;
 using Syrira.Applications.ControlCenter3.Core.Managers.Licensing;
 using Syrira.Data.ConfigurationDB;
 using Syrira.Applications.ControlCenter3.Core.Managers.NetworkStatistics;
-using SemantixTrace;
 using Syrira.Applications.ControlCenter3.Core.Managers.Collaboration;
-using Semantix.Infra.Instrumentation;
 
 internal class LicensingManager : ILicensingManager
 {
@@ -41,7 +39,7 @@ internal class LicensingManager : ILicensingManager
     master.License_IsCurrentLicenseApprovesSyriraUsage = !HasLicenseExpired()
                                                              && IsWithinAllowedNumberOfActiveDevices();
 
-    ConfigManager.Instance.UpdateMaster(master, shouldFireInstantSync: false);
+    ConfigManager.Instance.UpdateMaster(master, broadcastChanges: false);
   }
 
   private static SyriraLicense RetrieveCurrentLicense()
@@ -55,18 +53,18 @@ internal class LicensingManager : ILicensingManager
     var fullPath = FullPath_LocalLicense();
 
     // An existing local file takes precedence, and its text is stored as the raw data. If the file
-    // exists but fails to load, the stored raw data is skipped and the trial is used.
+    // is missing or fails to load, the stored raw data is used.
     if (fullPath.IsFileExists())
     {
       var licFromLocalFile = SyriraLicense.Load(fullPath);
       if (licFromLocalFile != null)
       {
         master.License_RawImportedLicenseData = fullPath.ReadAllText();
-        ConfigManager.Instance.UpdateMaster(master, shouldFireInstantSync: false);
+        ConfigManager.Instance.UpdateMaster(master, broadcastChanges: false);
         return licFromLocalFile;
       }
     }
-    else if (master.License_RawImportedLicenseData.WithStringContent())
+    if (master.License_RawImportedLicenseData.WithStringContent())
     {
       var licFromRawData = SyriraLicense.LoadRawData(master.License_RawImportedLicenseData);
       if (licFromRawData != null)
@@ -89,7 +87,7 @@ internal class LicensingManager : ILicensingManager
     // Stores the end of today as the start, which postpones the trial start by almost a full day.
     // Once set, the value is reused on every later call.
     master.License_TrialStartTime = DateTime.Today + TimeSpan.FromDays(0.99999);
-    ConfigManager.Instance.UpdateMaster(master, shouldFireInstantSync: false);
+    ConfigManager.Instance.UpdateMaster(master, broadcastChanges: false);
 
     return master.License_TrialStartTime.Value;
   }
