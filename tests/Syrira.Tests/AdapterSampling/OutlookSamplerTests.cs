@@ -8,6 +8,7 @@ namespace Syrira.Tests.AdapterSampling
     using Syrira.Adapter.Sampling.Factory;
     using Xunit;
 
+    [Collection("AdapterSampling")]
     public class OutlookSamplerTests
     {
         private readonly OutlookApplication mOutlook = new OutlookApplication();

@@ -10,6 +10,7 @@ namespace Syrira.Tests.AdapterSampling
     using Syrira.Adapter.Sampling.Interfaces;
     using Xunit;
 
+    [Collection("AdapterSampling")]
     public class PowerpointSamplerTests
     {
         private readonly PowerPointApplication mPowerPoint = new PowerPointApplication();

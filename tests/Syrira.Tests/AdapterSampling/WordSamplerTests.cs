@@ -12,6 +12,7 @@ namespace Syrira.Tests.AdapterSampling
     using Syrira.Adapter.Sampling.Interfaces;
     using Xunit;
 
+    [Collection("AdapterSampling")]
     public class WordSamplerTests
     {
         private readonly WordApplication mWord = new WordApplication();
