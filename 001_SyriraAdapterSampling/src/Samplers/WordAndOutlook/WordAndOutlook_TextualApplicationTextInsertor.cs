@@ -57,9 +57,16 @@ namespace Syrira.Adapter.Sampling.Samplers.WordAndOutlook
                             if (actualNormalText == prefix2Replace)
                             {
                                 text = text.Substring(1);
-                                selection.Delete();
+                                // An empty selection (a one-letter prefix) would delete the
+                                // character after the caret.
+                                if (prefixLength > 0)
+                                {
+                                    selection.Delete();
+                                }
                             }
                         });
+                        // A prefix left in place keeps its selection; collapse it back to the caret.
+                        selection.Start = selection.End;
                     }
 
                     selection.InsertAfter(text); // auto-complete the suggestion
@@ -128,9 +135,9 @@ namespace Syrira.Adapter.Sampling.Samplers.WordAndOutlook
                                     if (spaceRange.Text == " ")
                                         selection.Delete();
                                 });
-                                // After the deletion, the caret is put back after the delimiter as
-                                // a collapsed selection.
-                                selection.Start = selection.Start + 1;
+                                // The caret is put back after the delimiter as a collapsed
+                                // selection, whether or not a space was deleted.
+                                selection.Start = selection.End + 1;
                                 selection.End = selection.Start;
                             }
                         });
