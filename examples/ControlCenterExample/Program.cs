@@ -8,7 +8,6 @@ namespace Syrira.Examples.ControlCenter
     #region
 
     using System;
-    using System.Collections.Generic;
     using System.Configuration;
     using System.Globalization;
     using System.IO;
@@ -55,8 +54,8 @@ namespace Syrira.Examples.ControlCenter
 
             var central = CentralServiceStandIn.Start(new Uri(AdapterPeripheralsWcfClient.ServiceAddress).Port, Path.Combine(dataFolder, "Central"));
             var invites = InviteServiceStandIn.Start(new Uri(ConfigurationManager.AppSettings["INVServiceAddress"]).Port);
-            string updatesFolder = Directory.CreateDirectory(Path.Combine(dataFolder, "Updates", "assets", "static", "varBin")).Parent.Parent.Parent.FullName;
-            var updates = new Syrira.Stubs.UpdateServer.UpdateServer(updatesFolder);
+            string feedFolder = Directory.CreateDirectory(Path.Combine(dataFolder, "Updates", "assets", "static", "varBin")).FullName;
+            var updates = new Syrira.Stubs.UpdateServer.UpdateServer(Path.Combine(dataFolder, "Updates"));
             try
             {
                 // What the installer left with the Central Service: the edition, the trial start and the installed version.
@@ -126,7 +125,7 @@ namespace Syrira.Examples.ControlCenter
                 Console.WriteLine("network: {0} s gained, typing efficiency {1}%, {2} s typing a day", metrics.Network_SecondsGained, metrics.Network_TypingEfficiency, metrics.Network_DailyTypingTimeAvg_InSeconds);
                 Console.WriteLine("network report:{0}{1}", Environment.NewLine, NetworkStatisticsManager.Instance.Export_NetworkReport(0, 3, null));
 
-                File.WriteAllText(Path.Combine(updatesFolder, "assets", "static", "varBin", "updates_professional.0.json"), "{\"Version\":" + args[4] + ",\"UniversalInstallerUrl\":\"" + updates.BaseAddress + "setup.exe\"}");
+                File.WriteAllText(Path.Combine(feedFolder, "updates_professional.0.json"), "{\"Version\":" + args[4] + ",\"UniversalInstallerUrl\":\"" + updates.BaseAddress + "setup.exe\"}");
                 VersionDetailsDownloaderManager.UpdatesServerAddress = updates.BaseAddress;
                 VersionDetailsDownloaderManager.Instance.OnDemandCheckForNewVersion();
                 Console.WriteLine("version check: installed {0}, update feed {1}, new version available: {2}", ConfigManager.Instance.Version.Syrira_VersionNumber,
