@@ -2,7 +2,6 @@ using Syrira.Deployment.Wix.Setup2.Controllers.Install;
 using Syrira.Deployment.Wix.Setup2.Controllers.Uninstall;
 using Syrira.Infra.CommonExtensions;
 using Syrira.Infra.PortableLibrary.CoreExtensions;
-using Syrira.Model.WixModels;
 using System;
 
 namespace Syrira.Deployment.Wix.Setup2.Extensions

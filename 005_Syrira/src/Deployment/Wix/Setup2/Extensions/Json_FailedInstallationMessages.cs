@@ -1,9 +1,4 @@
 using Syrira.Infra.CommonExtensions;
-using Syrira.UnifiedKernel.Migration;
-using Syrira.UnifiedKernel.Private._Contract;
-using Syrira.UnifiedKernel.ProjectStructure;
-using Syrira.UnifiedKernel.PublicInformationServices;
-using Syrira.UnifiedKernel.TableComposition.Services.Internal.BaseHandlers;
 using System;
 
 namespace Syrira.Deployment.Wix.Setup2.Extensions

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Syrira.Deployment.Wix.Setup2.Bootstrapper.Components;
-using Syrira.Deployment.Wix.Setup2.UpdatePhase;
 using Syrira.Deployment.WiX.Setup.Extensions;
 
 // ReSharper disable once CheckNamespace

@@ -1,11 +1,6 @@
 using Syrira.Deployment.Wix.Setup2.Extensions;
 using Syrira.Infra.CommonExtensions;
 using Syrira.Infra.PortableLibrary.CoreExtensions;
-using Syrira.UnifiedKernel.Migration;
-using Syrira.UnifiedKernel.Private._Contract;
-using Syrira.UnifiedKernel.ProjectStructure;
-using Syrira.UnifiedKernel.PublicInformationServices;
-using Syrira.UnifiedKernel.TableComposition.Services.Internal.BaseHandlers;
 using System;
 using System.Collections.Generic;
 

@@ -39,15 +39,9 @@ namespace Syrira.Deployment.Wix.Setup2.SmartUninstaller
                 return;
             }
 
-            // The folders are resolved again here. The stored list only decides whether to
-            // proceed.
-            var allPossibleFolders = SyriraInstallationPathResolver.Instance.GetAllPossibleFoldersForUserDataRemoval();
-            if (allPossibleFolders.IsNullOrEmpty())
-            {
-                return;
-            }
-
-            foreach (var userFolder in allPossibleFolders)
+            // The folders found while preparing are used: by now the registry cleaner may have
+            // removed the data dir value.
+            foreach (var userFolder in PossibleFoldersForUserData)
             {
                 try
                 {

@@ -34,7 +34,8 @@ namespace Syrira.Deployment.Wix.Setup2.SmartUninstaller
         };
 
         /// <summary>
-        /// Set by SafeDeleteDirectory when an attempt throws, and reset before each attempt.
+        /// Set by SafeDeleteDirectory when an attempt throws or leaves the folder in place, and
+        /// reset before each attempt.
         /// </summary>
         private bool ErrorWhileTryingToRemoveDirectories { get; set; }
 
@@ -102,6 +103,7 @@ namespace Syrira.Deployment.Wix.Setup2.SmartUninstaller
             try
             {
                 DeleteFolderRecursive(new DirectoryInfo(folderName));
+                ErrorWhileTryingToRemoveDirectories |= folderName.DirectoryExists();
             }
             catch
             {

@@ -4,7 +4,6 @@ using System.ServiceProcess;
 using System.Threading;
 using Syrira.Deployment.Uninstaller.Services;
 using Syrira.Deployment.Wix.Setup2.Bootstrapper.Components;
-using Syrira.Deployment.Wix.Setup2.UpdatePhase;
 using Syrira.Infra.PortableLibrary.CoreExtensions;
 
 // ReSharper disable once CheckNamespace

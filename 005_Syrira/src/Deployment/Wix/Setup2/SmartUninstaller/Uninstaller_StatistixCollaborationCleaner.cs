@@ -58,7 +58,7 @@ namespace Syrira.Deployment.Wix.Setup2.SmartUninstaller
 
             filesToDelete.ForEach(L);
             var failedRemovingFilesMap = SafeFileServices.Instance.DeleteFiles(filesToDelete);
-            L("Deleted {0} / {1} Collaboration Files".SafeFormat(failedRemovingFilesMap.SafeCount(), filesToDelete.SafeCount()));
+            L("Deleted {0} / {1} Collaboration Files".SafeFormat(filesToDelete.SafeCount() - failedRemovingFilesMap.SafeCount(), filesToDelete.SafeCount()));
         }
 
         protected override void InternalPrepareForRemoval()
