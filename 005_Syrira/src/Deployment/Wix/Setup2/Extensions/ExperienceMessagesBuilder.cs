@@ -6,7 +6,6 @@ using Syrira.Deployment.Wix.Setup2.SmartUninstaller;
 using Syrira.Infra.CommonExtensions;
 using Syrira.Infra.CommonUtilities.Metadata;
 using Syrira.Infra.PortableLibrary;
-using Syrira.Infra.PortableLibrary.CoreExtensions;
 using Microsoft.Win32;
 using System;
 

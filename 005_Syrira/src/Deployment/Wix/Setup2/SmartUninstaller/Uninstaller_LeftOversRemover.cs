@@ -1,6 +1,5 @@
 using Syrira.Deployment.Wix.Setup2.Extensions;
 using Syrira.Infra.CommonExtensions;
-using Syrira.Infra.PortableLibrary.CoreExtensions;
 using System;
 using System.Collections.Generic;
 
