@@ -7,7 +7,6 @@ using Syrira.Deployment.Wix.Setup2.Controllers;
 using Syrira.Deployment.Wix.Setup2.Controllers.Install;
 using Syrira.Deployment.Wix.Setup2.Controllers.Uninstall;
 using Syrira.Deployment.Wix.Setup2.FileMessaging;
-using Syrira.Deployment.Wix.Setup2.FileMessaging.Messages;
 using Syrira.Deployment.Wix.Setup2.SmartUninstaller.Core;
 using Syrira.Deployment.Wix.Setup2.Utilities;
 using Microsoft.Win32;
@@ -111,8 +110,19 @@ namespace Syrira.Deployment.Wix.Setup2
             Window_LegalInfo.PrivacyPolicy();
         }
 
+        /// <summary>
+        /// A cancel asks whether it really was the user; an error offers the download page and a
+        /// support request at once.
+        /// </summary>
         public void SetAbortStatus(AbortReason reason)
         {
+            var byTheUser = reason == AbortReason.UserCancel ? Visibility.Visible : Visibility.Collapsed;
+
+            Canvas_InstallationAborted_InstallationAbortedByTheUser.Visibility = byTheUser;
+            Canvas_InstallationAborted_InstallationAbortedByTheUser_NoItDidnt.Visibility = byTheUser;
+            Canvas_InstallationAborted_WasntAbortedByMe.Visibility = reason == AbortReason.UserCancel ? Visibility.Collapsed : Visibility.Visible;
+
+            SlideInsideNewCanvas(Canvas_InstallationAborted);
         }
 
         public void StartSyrira()

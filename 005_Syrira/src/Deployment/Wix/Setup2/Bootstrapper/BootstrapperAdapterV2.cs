@@ -1,5 +1,6 @@
 using System;
 using System.Threading;
+using System.Windows.Threading;
 using Syrira.Deployment.Wix.Setup2.Bootstrapper.Components;
 using Syrira.Deployment.Wix.Setup2.FileMessaging;
 using Syrira.Infra.PortableLibrary.CoreExtensions;
@@ -19,7 +20,11 @@ namespace Syrira.Deployment.Wix.Setup2.Bootstrapper
 
         internal BootstrapperApplication App { get; set; }
 
-        internal Windows_Main Window { get; set; }
+        /// <summary>
+        /// The Windows_Main given to SetWindow, held as its WindowsBase type so that the adapter
+        /// loads where WPF is missing (Mono).
+        /// </summary>
+        internal DispatcherObject Window { get; set; }
 
         internal readonly BootstrapperTelemetryManager Telemetry = BootstrapperTelemetryManager.Create();
 
@@ -111,12 +116,8 @@ namespace Syrira.Deployment.Wix.Setup2.Bootstrapper
                                  if (args.ErrorType == ErrorType.Elevate)
                                      TheUserDeniedAdminPermissions = true;
 
+                                 // The abort is reported once, by the ApplyComplete that follows.
                                  SmartError.SmartDisplayErrorToUser(args);
-
-                                 abortedOrErrorEventHandler?.Invoke(AbortReason.Error);
-
-
-                                 VirtualProgress.MarkCompletion(CompletionState.AbortOrError);
                              };
 
                 WireProgressHandling(progressEventHandler);

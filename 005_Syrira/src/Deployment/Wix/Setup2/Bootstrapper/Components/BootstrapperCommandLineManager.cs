@@ -140,7 +140,7 @@ namespace Syrira.Deployment.Wix.Setup2.Bootstrapper.Components
             if (value.IsNullOrEmpty())
                 return false;
 
-            return value.ParseToBoolean();
+            return value.ParseBooleanValue();
         }
 
         internal static Dictionary<BootstrapperCmdArgument, string> SafeExtractCommandLineItems(this IEnumerable<string> arguments)

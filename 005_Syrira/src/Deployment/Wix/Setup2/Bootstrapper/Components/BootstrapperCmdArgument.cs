@@ -1,0 +1,13 @@
+namespace Syrira.Deployment.Wix.Setup2.Bootstrapper.Components
+{
+    public enum BootstrapperCmdArgument
+    {
+        NetworkPath,
+        IsInSilentMode,
+        LicenseKey,
+        ActivateSoundAssistance,
+        IsManagerAccount,
+        EnterKey,
+        RightArrowKey,
+    }
+}

@@ -1,0 +1,10 @@
+namespace Syrira.Deployment.Wix.Setup2.Bootstrapper
+{
+    public enum ScenarioExecutionState
+    {
+        Executing,
+        RequestedCancellation,
+        CancellationAccepted,
+        Completed,
+    }
+}

@@ -1,0 +1,7 @@
+namespace Syrira.Deployment.Wix.Setup2.FileMessaging
+{
+    public enum CommandLineArguments
+    {
+        Independent,
+    }
+}
