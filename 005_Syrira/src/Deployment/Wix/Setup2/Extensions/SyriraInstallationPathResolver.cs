@@ -1,11 +1,6 @@
 using Syrira.Deployment.Wix.Setup2.Controllers.Install.SmartMigrator;
 using Syrira.Deployment.Wix.Setup2.SmartUninstaller.Core;
 using Syrira.Infra.CommonExtensions;
-using Syrira.UnifiedKernel.Migration;
-using Syrira.UnifiedKernel.Private._Contract;
-using Syrira.UnifiedKernel.ProjectStructure;
-using Syrira.UnifiedKernel.PublicInformationServices;
-using Syrira.UnifiedKernel.TableComposition.Services.Internal.BaseHandlers;
 using Microsoft.Win32;
 using System;
 using System.Collections.Generic;
