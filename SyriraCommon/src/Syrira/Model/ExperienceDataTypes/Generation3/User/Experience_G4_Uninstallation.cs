@@ -48,6 +48,12 @@ namespace Syrira.Model.ExperienceDataTypes.Generation3.User
 
         public string Usage_PerApplicationDeepLinkPerformanceInSeconds_DictionaryBetweenStringAndInt_Json { get; set; }
 
+        public string CheckedReasonsToUninstall_JSON_ListOfStrings { get; set; }
+
+        public string OtherReason { get; set; }
+
+        public string EmailForSupport { get; set; }
+
         #endregion
     }
 }
