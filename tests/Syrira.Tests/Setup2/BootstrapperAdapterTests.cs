@@ -1,0 +1,156 @@
+namespace Syrira.Tests.Setup2
+{
+    using System;
+    using System.Collections.Generic;
+    using System.IO;
+    using System.Linq;
+    using System.Threading;
+    using System.Threading.Tasks;
+
+    using Microsoft.Tools.WindowsInstallerXml.Bootstrapper;
+    using Microsoft.Win32;
+
+    using Syrira.Deployment.Wix.Setup2.Bootstrapper;
+    using Syrira.Deployment.Wix.Setup2.Bootstrapper.Components;
+    using Syrira.Deployment.Wix.Setup2.FileMessaging;
+    using Syrira.Infra.CommonUtilities;
+    using Syrira.Infra.PortableLibrary;
+    using Syrira.Stubs.WixEngine;
+
+    using WixBootstrapperApplicationWrapper;
+
+    using Xunit;
+
+    [Collection("Setup2 machine state")]
+    public class BootstrapperAdapterTests : IDisposable
+    {
+        private readonly string dataDir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName(), "Database");
+        private readonly List<double> progress = new List<double>();
+        private readonly List<AbortReason> aborts = new List<AbortReason>();
+        private readonly ManualResetEventSlim ended = new ManualResetEventSlim();
+        private bool succeeded;
+
+        public BootstrapperAdapterTests()
+        {
+            // The installer's file messages go beside this data folder.
+            Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Syrira").SetValue("SyriraDatadir", dataDir);
+        }
+
+        public void Dispose()
+        {
+            Registry.LocalMachine.DeleteSubKeyTree(@"SOFTWARE\Syrira", false);
+            Directory.Delete(Path.GetDirectoryName(dataDir), true);
+        }
+
+        /// <summary>Installer 6.1 on a fresh adapter, as burn starts it; "package" marks Syrira present.</summary>
+        private static StandInBootstrapperEngine Start(LaunchAction action, string existing = null)
+        {
+            BootstrapperAdapterV2.Instance = (BootstrapperAdapterV2) Activator.CreateInstance(typeof(BootstrapperAdapterV2), true);
+            BootstrapperEditionServices.Instance = (BootstrapperEditionServices) Activator.CreateInstance(typeof(BootstrapperEditionServices), true);
+
+            var engine = StandInBootstrapperEngine.Attach(new SyriraBootstrapperApplication(), action);
+            engine.App.Engine.StringVariables["WixBundleVersion"] = "6.1.0.0";
+            engine.Packages["Syrira"] = existing == "package" ? PackageState.Present : PackageState.Absent;
+            if (existing != null && existing != "package")
+                engine.RelatedBundles.Add(Version.Parse(existing));
+
+            BootstrapperAdapterLogger.ConnectAppToLogger(engine.App);
+            BootstrapperAdapterV2.Instance.ConnectBootstrapper(engine.App);
+            return engine;
+        }
+
+        private void Execute()
+        {
+            BootstrapperAdapterV2.Instance.Async_ExecuteScenario(p => { lock (progress) progress.Add(p); },
+                                                                 () => { succeeded = true; ended.Set(); },
+                                                                 r => { lock (aborts) aborts.Add(r); ended.Set(); });
+        }
+
+        [Theory]
+        [InlineData(null, LaunchAction.Install, InstallationScenario.FirstTimeInstallation)]
+        [InlineData("6.0.0.0", LaunchAction.Install, InstallationScenario.UpgradeExistingInstallation)]
+        [InlineData("7.0.0.0", LaunchAction.Install, InstallationScenario.DowngradeExistingInstallation)]
+        [InlineData("package", LaunchAction.Install, InstallationScenario.CurrentVersionIsTheLatestOne)]
+        [InlineData("package", LaunchAction.Uninstall, InstallationScenario.Uninstall)]
+        public void DetectsScenarioFromEngine(string existing, LaunchAction action, InstallationScenario expected)
+        {
+            var engine = Start(action, existing);
+
+            Assert.Equal(expected, BootstrapperAdapterV2.Instance.InstallationMetadata.InstallationScenario);
+            Assert.Equal(new[] { "Detect" }, engine.Calls);
+            var log = SyriraFileMessaging.LoadFileMessage<Json_InstallerCollectedData>(SyriraComponent.ClientInstaller, SyriraMessageTitle.InstallerLog);
+            Assert.Equal(expected.ToString(), log.InstallationScenario);
+        }
+
+        [Fact]
+        public void CommandLineOptionsAreReadForBusinessEditionOnly()
+        {
+            var engine = Start(LaunchAction.Install);
+            engine.App.Engine.NumericVariables["SyriraEditionID"] = (long) SyriraEditionType.Business;
+            var arguments = new[] { "silent", @"network=\\Srv\Share", "LicenceKey=AbC-1", "manager=yes", "enterkey=1", "other=1", "verbose" };
+
+            var items = arguments.SafeExtractCommandLineItems();
+
+            Assert.Equal(5, items.Count);
+            Assert.Equal("true", items[BootstrapperCmdArgument.IsInSilentMode]);
+            Assert.Equal(@"\\Srv\Share", items[BootstrapperCmdArgument.NetworkPath]);
+            Assert.Equal("AbC-1", items[BootstrapperCmdArgument.LicenseKey]);
+            Assert.Equal("False", items[BootstrapperCmdArgument.IsManagerAccount]);
+            Assert.Equal("True", items[BootstrapperCmdArgument.EnterKey]);
+
+            BootstrapperEditionServices.Instance = (BootstrapperEditionServices) Activator.CreateInstance(typeof(BootstrapperEditionServices), true);
+            engine.App.Engine.NumericVariables["SyriraEditionID"] = (long) SyriraEditionType.Professional;
+            Assert.Null(arguments.SafeExtractCommandLineItems());
+        }
+
+        [Fact]
+        public void InstallRunsToSuccessWithProgressUpTo100()
+        {
+            var engine = Start(LaunchAction.Install, "6.0.0.0");
+
+            Execute();
+
+            Assert.True(ended.Wait(10000));
+            Assert.True(succeeded);
+            Assert.Empty(aborts);
+            Assert.Equal(new[] { "Detect", "Plan Install", "Apply" }, engine.Calls);
+            Assert.Equal(RequestState.Absent, Assert.Single(engine.RelatedBundleRequests));
+            Assert.Equal(PackageState.Present, engine.Packages["Syrira"]);
+            lock (progress)
+            {
+                Assert.All(progress, p => Assert.InRange(p, 0, 100));
+                Assert.Equal(100, progress.Max());
+            }
+        }
+
+        [Fact]
+        public void FailedApplyAbortsOnceWithError()
+        {
+            var engine = Start(LaunchAction.Install);
+            engine.FailAtStep = 3;
+
+            Execute();
+
+            Assert.True(ended.Wait(10000));
+            Thread.Sleep(300);
+            Assert.Equal(AbortReason.Error, Assert.Single(aborts));
+            Assert.Equal(PackageState.Absent, engine.Packages["Syrira"]);
+        }
+
+        [Fact]
+        public void CancelAbortsWithUserCancel()
+        {
+            var engine = Start(LaunchAction.Install);
+            engine.ApplySteps = 20;
+
+            Execute();
+            var cancel = Task.Run(() => BootstrapperAdapterV2.Instance.Blocking_CancelScenario());
+
+            Assert.True(cancel.Wait(10000));
+            Assert.True(ended.Wait(10000));
+            Assert.Equal(AbortReason.UserCancel, Assert.Single(aborts));
+            Assert.Equal(ScenarioExecutionState.CancellationAccepted, BootstrapperAdapterV2.Instance.ExecutionState);
+            Assert.False(succeeded);
+        }
+    }
+}
