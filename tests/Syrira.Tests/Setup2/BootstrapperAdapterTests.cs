@@ -141,7 +141,7 @@ namespace Syrira.Tests.Setup2
         public void CancelAbortsWithUserCancel()
         {
             var engine = Start(LaunchAction.Install);
-            engine.ApplySteps = 20;
+            engine.ApplySteps = 50;
 
             Execute();
             var cancel = Task.Run(() => BootstrapperAdapterV2.Instance.Blocking_CancelScenario());
