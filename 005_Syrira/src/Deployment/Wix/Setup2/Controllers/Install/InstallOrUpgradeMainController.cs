@@ -85,9 +85,10 @@ namespace Syrira.Deployment.Wix.Setup2.Controllers.Install
 
             ThreadPool.QueueUserWorkItem(state =>
                                          {
-                                             // Leftovers of an earlier installation are removed first where no
-                                             // question needs to be asked (Business edition or silent run).
-                                             if (BootstrapperEditionServices.Instance.IsJustifyingSilentRemovalBeforeInstallation())
+                                             // Before installing, leftovers of an earlier installation are removed
+                                             // where no question needs to be asked (Business edition or silent run).
+                                             if (Details.InstallationScenario.IsFreshOrUpgradedInstallation() &&
+                                                 BootstrapperEditionServices.Instance.IsJustifyingSilentRemovalBeforeInstallation())
                                              {
                                                  SmartUninstallerManager.Instance.PrepareUninstaller();
                                                  SmartUninstallerManager.Instance.RunCleanupForRecovery();
