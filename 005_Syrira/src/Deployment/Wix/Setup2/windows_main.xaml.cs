@@ -48,8 +48,11 @@ namespace Syrira.Deployment.Wix.Setup2
                 return;
             }
 
-            // Raising Click runs the same handlers a user's click would.
-            Window.Canvas_InstallOrUpgrade_ExecuteButton.RaiseEvent(new RoutedEventArgs(Button.ClickEvent));
+            // Raising Click runs the same handlers a user's click would, on the scenario's screen.
+            var executeButton = BootstrapperAdapterV2.Instance.InstallationMetadata.InstallationScenario == InstallationScenario.Uninstall
+                                    ? Window.Canvas_Uninstall_ExecuteButton
+                                    : Window.Canvas_InstallOrUpgrade_ExecuteButton;
+            executeButton.RaiseEvent(new RoutedEventArgs(Button.ClickEvent));
         }
 
 
