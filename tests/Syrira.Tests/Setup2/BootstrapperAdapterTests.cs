@@ -2,8 +2,10 @@ namespace Syrira.Tests.Setup2
 {
     using System;
     using System.Collections.Generic;
+    using System.Configuration;
     using System.IO;
     using System.Linq;
+    using System.Reflection;
     using System.Threading;
     using System.Threading.Tasks;
 
@@ -33,6 +35,7 @@ namespace Syrira.Tests.Setup2
         public BootstrapperAdapterTests()
         {
             // The installer's file messages go beside this data folder.
+            Directory.CreateDirectory(dataDir);
             Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Syrira").SetValue("SyriraDatadir", dataDir);
         }
 
@@ -64,6 +67,16 @@ namespace Syrira.Tests.Setup2
             BootstrapperAdapterV2.Instance.Async_ExecuteScenario(p => { lock (progress) progress.Add(p); },
                                                                  () => { succeeded = true; ended.Set(); },
                                                                  r => { lock (aborts) aborts.Add(r); ended.Set(); });
+        }
+
+        [Fact]
+        public void BurnLoadsTheStartClassNamedByBootstrapperCoreConfig()
+        {
+            var map = new ExeConfigurationFileMap { ExeConfigFilename = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "BootstrapperCore.config") };
+            var host = (HostSection) ConfigurationManager.OpenMappedExeConfiguration(map, ConfigurationUserLevel.None).GetSection("wix.bootstrapper/host");
+            var typeFromAssembly = typeof(BootstrapperApplicationFactory).GetMethod("GetBootstrapperApplicationTypeFromAssembly", BindingFlags.NonPublic | BindingFlags.Static);
+
+            Assert.Equal(typeof(SyriraBootstrapperApplication), typeFromAssembly.Invoke(null, new object[] { host.AssemblyName }));
         }
 
         [Theory]
