@@ -125,7 +125,7 @@ namespace Syrira.Model.OnDemandLearning
         /// The text of a file: the paragraphs of a Word document (.docx), one per line, or the whole
         /// content of any other file read as text.
         /// </summary>
-        private static string ReadText(string path)
+        internal static string ReadText(string path)
         {
             if (!Path.GetExtension(path).IgnoreCaseEquals(".docx"))
             {

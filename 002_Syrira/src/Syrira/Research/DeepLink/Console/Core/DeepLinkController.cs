@@ -1,17 +1,16 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.IO.Packaging;
 using System.Linq;
-using System.Xml.Linq;
 using Syrira.Infra.CommonExtensions;
 using Syrira.Infra.CommonUtilities;
+using Syrira.Model.OnDemandLearning;
 
 namespace Syrira.Research.DeepLink.Console.Core
 {
     /// <summary>
     /// Picks the documents a user worked on lately, from the shortcuts in the user's Recent folder,
-    /// and reads their text. Word documents (.docx) are read from their package; mail and
+    /// and reads their text. Word documents (.docx) are read as the category import reads them; mail and
     /// spreadsheets need their Office application, which is not read here, so they give no
     /// documents.
     /// </summary>
@@ -24,8 +23,6 @@ namespace Syrira.Research.DeepLink.Console.Core
         #endregion
 
         #region Settings
-
-        private static readonly XNamespace WordMain = "http://schemas.openxmlformats.org/wordprocessingml/2006/main";
 
         private Func<string[], string> mLanguageDetector;
 
@@ -100,16 +97,7 @@ namespace Syrira.Research.DeepLink.Console.Core
         {
             try
             {
-                using (var package = Package.Open(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
-                {
-                    var part = package.GetPart(new Uri("/word/document.xml", UriKind.Relative));
-                    using (var stream = part.GetStream(FileMode.Open, FileAccess.Read))
-                    {
-                        var paragraphs = XDocument.Load(stream).Descendants(WordMain + "p")
-                            .Select(p => string.Concat(p.Descendants(WordMain + "t").Select(t => t.Value)));
-                        return string.Join(Environment.NewLine, paragraphs).Trim();
-                    }
-                }
+                return ImportContentMainService.ReadText(path).Trim();
             }
             catch
             {
