@@ -6,35 +6,23 @@ namespace Syrira.Stubs.Servers.CentralService
     #region
 
     using System;
-    using System.ServiceModel;
     using Syrira.Adapter.CentralWcfConnector.CentralPeripheralsWcfRef;
 
     #endregion
 
-    public class CentralServiceStandIn : IDisposable
+    public class CentralServiceStandIn : LoopbackServiceStandIn
     {
-        #region Fields
-
-        private readonly ServiceHost mHost;
-
-        #endregion
-
         #region Constructors and Destructors
 
         private CentralServiceStandIn(int port, string dataFolder)
         {
-            Address = "http://127.0.0.1:" + port + "/Syrira/CentralPeripherals";
             Service = new CentralPeripheralsService(dataFolder);
-            mHost = new ServiceHost(Service, new Uri(Address));
-            mHost.AddServiceEndpoint(typeof(ICentralPeripheralsWcf), new BasicHttpBinding { MaxReceivedMessageSize = int.MaxValue }, string.Empty);
-            mHost.Open();
+            Open(Service, typeof(ICentralPeripheralsWcf), port, "/Syrira/CentralPeripherals");
         }
 
         #endregion
 
         #region Public Properties
-
-        public string Address { get; private set; }
 
         public CentralPeripheralsService Service { get; private set; }
 
@@ -46,23 +34,6 @@ namespace Syrira.Stubs.Servers.CentralService
         public static CentralServiceStandIn Start(int port, string dataFolder = null)
         {
             return new CentralServiceStandIn(port, dataFolder);
-        }
-
-        public void Stop()
-        {
-            if (mHost.State == CommunicationState.Opened)
-            {
-                mHost.Close();
-            }
-            else
-            {
-                mHost.Abort();
-            }
-        }
-
-        public void Dispose()
-        {
-            Stop();
         }
 
         #endregion

@@ -13,30 +13,19 @@ namespace Syrira.Stubs.Servers.ExperienceService
     #endregion
 
     [ServiceBehavior(InstanceContextMode = InstanceContextMode.Single, ConcurrencyMode = ConcurrencyMode.Multiple)]
-    public class ExperienceServiceStandIn : IExperienceService, IDisposable
+    public class ExperienceServiceStandIn : LoopbackServiceStandIn, IExperienceService
     {
-        #region Fields
-
-        private readonly ServiceHost mHost;
-
-        #endregion
-
         #region Constructors and Destructors
 
         private ExperienceServiceStandIn(int port)
         {
             Received = new List<KeyValuePair<Guid, byte[]>>();
-            Address = "http://127.0.0.1:" + port + "/Syrira/ExperienceService";
-            mHost = new ServiceHost(this, new Uri(Address));
-            mHost.AddServiceEndpoint(typeof(IExperienceService), new BasicHttpBinding { MaxReceivedMessageSize = int.MaxValue }, string.Empty);
-            mHost.Open();
+            Open(this, typeof(IExperienceService), port, "/Syrira/ExperienceService");
         }
 
         #endregion
 
         #region Public Properties
-
-        public string Address { get; private set; }
 
         /// <summary>
         /// The reports received: the user and the zipped content, in arrival order.
@@ -58,23 +47,6 @@ namespace Syrira.Stubs.Servers.ExperienceService
             {
                 Received.Add(new KeyValuePair<Guid, byte[]>(userGuid, content));
             }
-        }
-
-        public void Stop()
-        {
-            if (mHost.State == CommunicationState.Opened)
-            {
-                mHost.Close();
-            }
-            else
-            {
-                mHost.Abort();
-            }
-        }
-
-        public void Dispose()
-        {
-            Stop();
         }
 
         #endregion

@@ -14,30 +14,19 @@ namespace Syrira.Stubs.Servers.InviteService
     #endregion
 
     [ServiceBehavior(InstanceContextMode = InstanceContextMode.Single, ConcurrencyMode = ConcurrencyMode.Multiple)]
-    public class InviteServiceStandIn : IINVService, IDisposable
+    public class InviteServiceStandIn : LoopbackServiceStandIn, IINVService
     {
-        #region Fields
-
-        private readonly ServiceHost mHost;
-
-        #endregion
-
         #region Constructors and Destructors
 
         private InviteServiceStandIn(int port)
         {
             Invites = new Dictionary<string, Dictionary<string, SyriraInviteStatus>>();
-            Address = "http://127.0.0.1:" + port + "/INV/INVService";
-            mHost = new ServiceHost(this, new Uri(Address));
-            mHost.AddServiceEndpoint(typeof(IINVService), new BasicHttpBinding { MaxReceivedMessageSize = int.MaxValue }, string.Empty);
-            mHost.Open();
+            Open(this, typeof(IINVService), port, "/INV/INVService");
         }
 
         #endregion
 
         #region Public Properties
-
-        public string Address { get; private set; }
 
         /// <summary>
         /// The invites submitted: per sender ID, each invited email and its status.
@@ -127,23 +116,6 @@ namespace Syrira.Stubs.Servers.InviteService
         public bool ControlCenter_ActivateInvite(INV_InviteSender inviteReceiverAsSender, string inviteCode)
         {
             return false;
-        }
-
-        public void Stop()
-        {
-            if (mHost.State == CommunicationState.Opened)
-            {
-                mHost.Close();
-            }
-            else
-            {
-                mHost.Abort();
-            }
-        }
-
-        public void Dispose()
-        {
-            Stop();
         }
 
         #endregion
