@@ -1,5 +1,5 @@
-// Example of part 002 (the Control Center core): starts the Central Service and invite stand-ins at the addresses of
-// its appSettings and the update server stand-in over a folder, then does the Control Center's start: configuration,
+// Example of part 002 (the Control Center core): starts the Central Service, invite and update server stand-ins at the
+// addresses of its appSettings, then does the Control Center's start: configuration,
 // post-installation, licence, personal statistics, invites, the network report and the version check.
 // usage: ControlCenterExample <dataFolder> <trialStartedDaysAgo> <minutesGainedToday,Yesterday,...> <installedVersion>
 //        <versionInTheUpdateFeed> <yourEmail> <friendEmail> [<friendEmail>...]
@@ -24,7 +24,6 @@ namespace Syrira.Examples.ControlCenter
     using Syrira.Applications.ControlCenter3.Core.Managers.VersionDownloader;
     using Syrira.Corpus.Common;
     using Syrira.Data.ConfigurationDB;
-    using Syrira.Data.UserDB;
     using Syrira.Infra.CommonUtilities;
     using Syrira.Model.Semantix.IO;
     using Syrira.Stubs.Servers.CentralService;
@@ -55,7 +54,7 @@ namespace Syrira.Examples.ControlCenter
             var central = CentralServiceStandIn.Start(new Uri(AdapterPeripheralsWcfClient.ServiceAddress).Port, Path.Combine(dataFolder, "Central"));
             var invites = InviteServiceStandIn.Start(new Uri(ConfigurationManager.AppSettings["INVServiceAddress"]).Port);
             string feedFolder = Directory.CreateDirectory(Path.Combine(dataFolder, "Updates", "assets", "static", "varBin")).FullName;
-            var updates = new Syrira.Stubs.UpdateServer.UpdateServer(Path.Combine(dataFolder, "Updates"));
+            var updates = new Syrira.Stubs.UpdateServer.UpdateServer(Path.Combine(dataFolder, "Updates"), new Uri(VersionDetailsDownloaderManager.UpdatesServerAddress).Port);
             try
             {
                 // What the installer left with the Central Service: the edition, the trial start and the installed version.
@@ -66,21 +65,20 @@ namespace Syrira.Examples.ControlCenter
                 });
                 central.Service.SetVersionInformation(new V2_Configuration_Version { Syrira_VersionNumber = installed });
 
-                ConfigManager.Instance.Initialize();
-                Console.WriteLine("configuration: edition {0}", ConfigManager.Instance.BrandedEditionString());
-
                 SyriraPostInstallationManager.Instance.RestoreAndSyncExternalConfigurationIfNeeded();
                 Console.WriteLine("post-installation: {0}, installed on {1}", SyriraPostInstallationManager.Instance.LastDetectPostInstallationScenario,
                     AdapterPeripheralsWcfClient.Instance.GetMasterConfiguration().Meta_FirstTimeInstallationDate);
+
+                ConfigManager.Instance.Initialize();
+                Console.WriteLine("configuration: edition {0}", ConfigManager.Instance.BrandedEditionString());
 
                 SyriraLicensingManager.Instance.Sync();
                 Console.WriteLine("licence: trial {0}, {1} days left, usage approved: {2}", SyriraLicensingManager.Instance.IsInTrialMode(),
                     SyriraLicensingManager.Instance.DaysRemaining(), AdapterPeripheralsWcfClient.Instance.GetMasterConfiguration().License_IsCurrentLicenseApprovesSyriraUsage);
 
-                // The Central Service gives the user an ID and receives the adapters' daily usage reports (a quarter of the
-                // keystrokes predicted, 5 keystrokes a second gained); its stand-in is given them here.
-                var user = Guid.NewGuid();
-                central.Service.SetUserEntry(new User_Main { UserGuid = user });
+                // The user's ID, which the Central Service gave the new installation. It receives the adapters' daily usage
+                // reports (a quarter of the keystrokes predicted, 5 keystrokes a second gained); its stand-in is given them here.
+                var user = ConfigManager.Instance.User.UserGuid;
                 for (int day = 0; day < minutesPerDay.Count; day++)
                 {
                     int predicted = minutesPerDay[day] * 60 * 5;
@@ -126,7 +124,6 @@ namespace Syrira.Examples.ControlCenter
                 Console.WriteLine("network report:{0}{1}", Environment.NewLine, NetworkStatisticsManager.Instance.Export_NetworkReport(0, 3, null));
 
                 File.WriteAllText(Path.Combine(feedFolder, "updates_professional.0.json"), "{\"Version\":" + args[4] + ",\"UniversalInstallerUrl\":\"" + updates.BaseAddress + "setup.exe\"}");
-                VersionDetailsDownloaderManager.UpdatesServerAddress = updates.BaseAddress;
                 VersionDetailsDownloaderManager.Instance.OnDemandCheckForNewVersion();
                 Console.WriteLine("version check: installed {0}, update feed {1}, new version available: {2}", ConfigManager.Instance.Version.Syrira_VersionNumber,
                     VersionDetailsDownloaderManager.Instance.NewVersionData().Version, VersionDetailsDownloaderManager.Instance.IsThereNewVersionOfSyriraAvailable());

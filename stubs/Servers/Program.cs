@@ -1,14 +1,14 @@
 // Console entry of the server stand-ins: `SyriraStubServers central <port> [dataFolder]` runs the Central
-// Service stand-in, `SyriraStubServers experience <port>` the experience server stand-in, `SyriraStubServers invite
-// <port>` the invite service stand-in, until Enter is pressed.
+// Service stand-in, `SyriraStubServers invite <port>` the invite service stand-in, `SyriraStubServers updates <port>
+// <folder>` the update web host over the folder, until Enter is pressed.
 namespace Syrira.Stubs.Servers
 {
     #region
 
     using System;
     using Syrira.Stubs.Servers.CentralService;
-    using Syrira.Stubs.Servers.ExperienceService;
     using Syrira.Stubs.Servers.InviteService;
+    using Syrira.Stubs.UpdateServer;
 
     #endregion
 
@@ -27,17 +27,6 @@ namespace Syrira.Stubs.Servers
                 return 0;
             }
 
-            if (args.Length >= 2 && args[0] == "experience")
-            {
-                using (var experience = ExperienceServiceStandIn.Start(int.Parse(args[1])))
-                {
-                    Console.WriteLine("Experience server stand-in at {0}. Press Enter to stop.", experience.Address);
-                    Console.ReadLine();
-                }
-
-                return 0;
-            }
-
             if (args.Length >= 2 && args[0] == "invite")
             {
                 using (var invite = InviteServiceStandIn.Start(int.Parse(args[1])))
@@ -49,7 +38,18 @@ namespace Syrira.Stubs.Servers
                 return 0;
             }
 
-            Console.WriteLine("usage: SyriraStubServers central <port> [dataFolder] | experience <port> | invite <port>");
+            if (args.Length >= 3 && args[0] == "updates")
+            {
+                using (var updates = new UpdateServer(args[2], int.Parse(args[1])))
+                {
+                    Console.WriteLine("Update server stand-in at {0} over {1}. Press Enter to stop.", updates.BaseAddress, args[2]);
+                    Console.ReadLine();
+                }
+
+                return 0;
+            }
+
+            Console.WriteLine("usage: SyriraStubServers central <port> [dataFolder] | invite <port> | updates <port> <folder>");
             return 1;
         }
     }

@@ -1,7 +1,7 @@
 // Stands in for the update web host that VersionDetailsDownloaderManager reads the update feed
 // from (https://updates.example/assets/static/varBin/updates_<edition>.0.json) and that serves the
 // installers the feed names, which SetupFileDownloaderManager downloads. It serves the files of a
-// folder over HTTP on loopback, the URL path naming the file under the folder, answers byte-range
+// folder over HTTP on loopback at the port given, the URL path naming the file under the folder, answers byte-range
 // requests with 206 unless ranges are turned off, and keeps the addresses it was asked for.
 
 namespace Syrira.Stubs.UpdateServer
@@ -10,7 +10,6 @@ namespace Syrira.Stubs.UpdateServer
     using System.Collections.Generic;
     using System.IO;
     using System.Net;
-    using System.Net.Sockets;
     using System.Threading;
 
     public class UpdateServer : IDisposable
@@ -19,14 +18,10 @@ namespace Syrira.Stubs.UpdateServer
         private readonly HttpListener listener = new HttpListener();
         private readonly List<Uri> requestedUrls = new List<Uri>();
 
-        public UpdateServer(string rootFolder)
+        public UpdateServer(string rootFolder, int port)
         {
             this.rootFolder = rootFolder;
             SupportsRanges = true;
-            TcpListener portFinder = new TcpListener(IPAddress.Loopback, 0);
-            portFinder.Start();
-            int port = ((IPEndPoint)portFinder.LocalEndpoint).Port;
-            portFinder.Stop();
             BaseAddress = "http://127.0.0.1:" + port + "/";
             listener.Prefixes.Add(BaseAddress);
             listener.Start();

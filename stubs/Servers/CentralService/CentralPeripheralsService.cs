@@ -1,7 +1,8 @@
 // Stand-in for the Syrira Central Service (a separate program of the product, not among the files): the
 // ICentralPeripheralsWcf service that AdapterPeripheralsWcfClient calls. It keeps what it is given, in memory,
-// and saves the configuration blocks to its data folder (when it has one) so that Config_RestoreUserConfig can
-// bring them back in a later run, as after an upgrade.
+// and saves the configuration blocks to its data folder (when it has one). Each run starts as a new installation
+// of the service: the blocks file it finds at its start is the user's saved configuration, which
+// Config_RestoreUserConfig brings back, as after an upgrade; only the user (and so the user's ID) carries over.
 namespace Syrira.Stubs.Servers.CentralService
 {
     #region
@@ -45,6 +46,8 @@ namespace Syrira.Stubs.Servers.CentralService
 
         private readonly string mDataFolder;
 
+        private readonly string mSavedConfiguration;
+
         private ConfigurationBlocks mBlocks = new ConfigurationBlocks();
 
         private readonly List<PeripheralsStatisticsEntry> mPendingStatistics = new List<PeripheralsStatisticsEntry>();
@@ -63,6 +66,14 @@ namespace Syrira.Stubs.Servers.CentralService
         public CentralPeripheralsService(string dataFolder = null)
         {
             mDataFolder = dataFolder;
+            var path = ConfigurationFilePath();
+            if (path != null && File.Exists(path))
+            {
+                mSavedConfiguration = File.ReadAllText(path);
+                mBlocks.User = mSavedConfiguration.JsonDeserialize<ConfigurationBlocks>().User;
+                mBlocks.FillMissing();
+            }
+
             FedDocuments = new List<FedDocument>();
             AdapterErrors = new List<KeyValuePair<string, string>>();
         }
@@ -188,16 +199,16 @@ namespace Syrira.Stubs.Servers.CentralService
         }
 
         /// <summary>
-        /// Loads the blocks saved in the data folder by an earlier run; without a saved file nothing changes.
+        /// Loads the blocks that an earlier run saved in the data folder, as found at this run's start; without
+        /// them nothing changes.
         /// </summary>
         public void Config_RestoreUserConfig()
         {
             lock (mSync)
             {
-                var path = ConfigurationFilePath();
-                if (path != null && File.Exists(path))
+                if (mSavedConfiguration != null)
                 {
-                    mBlocks = File.ReadAllText(path).JsonDeserialize<ConfigurationBlocks>() ?? mBlocks;
+                    mBlocks = mSavedConfiguration.JsonDeserialize<ConfigurationBlocks>() ?? mBlocks;
                     mBlocks.FillMissing();
                 }
             }
@@ -341,6 +352,13 @@ namespace Syrira.Stubs.Servers.CentralService
             {
                 set(mBlocks);
                 mBlocks.FillMissing();
+
+                // The installation is new once its first installation date is stamped: its user gets an ID.
+                if (mBlocks.User.UserGuid == Guid.Empty && mBlocks.Master.Meta_FirstTimeInstallationDate.IsAValidDateTime())
+                {
+                    mBlocks.User.UserGuid = Guid.NewGuid();
+                }
+
                 var path = ConfigurationFilePath();
                 if (path != null)
                 {

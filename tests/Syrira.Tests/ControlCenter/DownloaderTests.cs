@@ -26,7 +26,7 @@ namespace Syrira.Tests.ControlCenter
             Directory.CreateDirectory(Path.Combine(folder, "assets/static/varBin"));
             new Random(1).NextBytes(installer);
             File.WriteAllBytes(Path.Combine(folder, "setup.exe"), installer);
-            server = new UpdateServer(folder);
+            server = new UpdateServer(folder, CentralServiceFixture.FreePort());
             AdapterPeripheralsWcfClient.Instance.SetVersionInformation(new V2_Configuration_Version { Syrira_VersionNumber = 2 });
             ConfigManager.Instance.Edition = SyriraEditionType.Universal;
             VersionDetailsDownloaderManager.UpdatesServerAddress = server.BaseAddress;

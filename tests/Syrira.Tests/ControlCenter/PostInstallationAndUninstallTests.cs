@@ -15,6 +15,7 @@ namespace Syrira.Tests.ControlCenter
     using Syrira.Infra.CommonUtilities;
     using Syrira.Infra.CommonUtilities.Metadata;
     using Syrira.Model.ExperienceDataTypes.Generation3.User;
+    using Syrira.Stubs.Servers.CentralService;
 
     using Xunit;
 
@@ -51,14 +52,38 @@ namespace Syrira.Tests.ControlCenter
         }
 
         [Fact]
-        public void StartAfterAnUpgrade_KeepsTheUserAndStampsTheUpgradeDate()
+        public void StartAfterAnUpgrade_RestoresTheSavedConfigurationAndUser()
         {
-            AdapterPeripheralsWcfClient.Instance.SetUserEntry(new User_Main { UserGuid = Guid.NewGuid() });
+            int port = new Uri(mCentral.Server.Address).Port;
+            string saved = Path.Combine(mCentral.Root, "Central");
+            mCentral.Server.Stop();
+            V2_Configuration_Master before;
+            Guid user;
+            using (var earlier = CentralServiceStandIn.Start(port, saved))
+            {
+                AdapterPeripheralsWcfClient.ServiceAddress = earlier.Address;
+                SyriraPostInstallationManager.Instance.RestoreAndSyncExternalConfigurationIfNeeded();
+                AdapterPeripheralsWcfClient.Instance.SetInterfaceConfig(new V2_Configuration_Interface { IsSoundAssistanceEnabled = true });
+                before = AdapterPeripheralsWcfClient.Instance.GetMasterConfiguration();
+                user = AdapterPeripheralsWcfClient.Instance.GetUserEntry().UserGuid;
+                Assert.NotEqual(Guid.Empty, user);
+            }
 
-            SyriraPostInstallationManager.Instance.RestoreAndSyncExternalConfigurationIfNeeded();
+            using (var upgraded = CentralServiceStandIn.Start(port, saved))
+            {
+                AdapterPeripheralsWcfClient.ServiceAddress = upgraded.Address;
+                Assert.Equal(user, AdapterPeripheralsWcfClient.Instance.GetUserEntry().UserGuid);
+                Assert.False(AdapterPeripheralsWcfClient.Instance.GetInterfaceConfig().IsSoundAssistanceEnabled);
 
-            Assert.Equal(PostInstallationScenario.UpgradedInstallation, SyriraPostInstallationManager.Instance.LastDetectPostInstallationScenario);
-            Assert.True(AdapterPeripheralsWcfClient.Instance.GetMasterConfiguration().Meta_LastVersionUpgradeDate.IsAValidDateTime());
+                SyriraPostInstallationManager.Instance.RestoreAndSyncExternalConfigurationIfNeeded();
+
+                Assert.Equal(PostInstallationScenario.UpgradedInstallation, SyriraPostInstallationManager.Instance.LastDetectPostInstallationScenario);
+                Assert.True(AdapterPeripheralsWcfClient.Instance.GetInterfaceConfig().IsSoundAssistanceEnabled);
+                var master = AdapterPeripheralsWcfClient.Instance.GetMasterConfiguration();
+                Assert.Equal(before.Meta_FirstTimeInstallationDate, master.Meta_FirstTimeInstallationDate);
+                Assert.True(master.Meta_LastVersionUpgradeDate > before.Meta_LastVersionUpgradeDate);
+                Assert.Equal(user, AdapterPeripheralsWcfClient.Instance.GetUserEntry().UserGuid);
+            }
         }
 
         [Fact]
