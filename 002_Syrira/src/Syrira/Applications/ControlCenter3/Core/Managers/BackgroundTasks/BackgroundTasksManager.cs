@@ -46,6 +46,22 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.BackgroundTasks
             }
         }
 
+        /// <summary>
+        /// Stops every registered task.
+        /// </summary>
+        public void Shutdown()
+        {
+            lock (mTimers)
+            {
+                foreach (var timer in mTimers.Values)
+                {
+                    timer.Dispose();
+                }
+
+                mTimers.Clear();
+            }
+        }
+
         #endregion
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Threading;
+using Syrira.Applications.ControlCenter3.Core.Managers.FileSystem;
 using Syrira.Applications.ControlCenter3.Core.Managers.Notifications.NotificationSchedulers;
 using Syrira.Applications.ControlCenter3.Core.Utilities;
 
@@ -54,8 +55,13 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.Notifications
 
         #region API
 
+        /// <summary>
+        /// Runs a cycle now and then every interval; a notifications-check signal runs one at once.
+        /// </summary>
         public void Start()
         {
+            SignalsFileSystemWatcher.Instance.RequestedOnDemandNotificationsCheck += RequestOnDemandNotificationsCycle;
+            ShouldRun = true;
             mBackgroundThread = new Thread(() =>
             {
                 while (ShouldRun)

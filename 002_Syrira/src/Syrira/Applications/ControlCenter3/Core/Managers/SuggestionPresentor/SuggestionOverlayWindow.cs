@@ -1,3 +1,4 @@
+using System.Media;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
@@ -10,7 +11,7 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.SuggestionPresentor
     /// <summary>
     /// The borderless, click-through, topmost window that shows a suggestion near the caret. Creating
     /// it hands it to the presentor controller, whose show and hide requests it then carries out on
-    /// its own thread.
+    /// its own thread, and whose sound it plays.
     /// </summary>
     public class SuggestionOverlayWindow : Window
     {
@@ -33,6 +34,8 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.SuggestionPresentor
             SuggestionPresentorController.Instance.SuggestionWindow = this;
             SuggestionPresentorController.Instance.ShowSuggestionHandler = ShowSuggestion;
             SuggestionPresentorController.Instance.HideSuggestionHandler = Hide;
+            // No sound file is among the files: the system's default sound.
+            SuggestionPresentorController.Instance.SoundPlayerHandler = SystemSounds.Beep.Play;
         }
 
         /// <summary>
