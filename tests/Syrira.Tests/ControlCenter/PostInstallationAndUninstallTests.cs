@@ -94,7 +94,7 @@ namespace Syrira.Tests.ControlCenter
             string report = ControlCenterFileSystemManager.Instance.UninstallFilePath();
             try
             {
-                File.WriteAllText(Path.Combine(SyriraPathExtensions.SignalFiles_BaseDirectory().EnsureDirectory(), CrossAppSignallingServices.Signal_RequestUninstallationLogData), "1");
+                File.WriteAllText(Path.Combine(SyriraPathExtensions.SignalFiles_BaseDirectory().EnsureDirectory(), CrossAppSignallingServices.Signal_RequestUninstallationLogData), string.Empty);
                 Assert.True(SpinWait.SpinUntil(() => File.Exists(report), TimeSpan.FromSeconds(15)));
             }
             finally

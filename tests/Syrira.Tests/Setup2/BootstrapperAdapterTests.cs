@@ -12,11 +12,13 @@ namespace Syrira.Tests.Setup2
     using Microsoft.Tools.WindowsInstallerXml.Bootstrapper;
     using Microsoft.Win32;
 
+    using Syrira.Applications.ControlCenter2.Startup;
     using Syrira.Deployment.Wix.Setup2.Bootstrapper;
     using Syrira.Deployment.Wix.Setup2.Bootstrapper.Components;
     using Syrira.Deployment.Wix.Setup2.FileMessaging;
     using Syrira.Infra.CommonUtilities;
     using Syrira.Infra.PortableLibrary;
+    using Syrira.Infra.PortableLibrary.CoreExtensions;
     using Syrira.Stubs.WixEngine;
 
     using WixBootstrapperApplicationWrapper;
@@ -46,12 +48,12 @@ namespace Syrira.Tests.Setup2
         }
 
         /// <summary>Installer 6.1 on a fresh adapter, as burn starts it; "package" marks Syrira present.</summary>
-        private static StandInBootstrapperEngine Start(LaunchAction action, string existing = null)
+        private static StandInBootstrapperEngine Start(LaunchAction action, string existing = null, string commandLine = "")
         {
             BootstrapperAdapterV2.Instance = (BootstrapperAdapterV2) Activator.CreateInstance(typeof(BootstrapperAdapterV2), true);
             BootstrapperEditionServices.Instance = (BootstrapperEditionServices) Activator.CreateInstance(typeof(BootstrapperEditionServices), true);
 
-            var engine = StandInBootstrapperEngine.Attach(new SyriraBootstrapperApplication(), action);
+            var engine = StandInBootstrapperEngine.Attach(new SyriraBootstrapperApplication(), action, commandLine);
             engine.App.Engine.StringVariables["WixBundleVersion"] = "6.1.0.0";
             engine.Packages["Syrira"] = existing == "package" ? PackageState.Present : PackageState.Absent;
             if (existing != null && existing != "package")
@@ -114,6 +116,37 @@ namespace Syrira.Tests.Setup2
             BootstrapperEditionServices.Instance = (BootstrapperEditionServices) Activator.CreateInstance(typeof(BootstrapperEditionServices), true);
             engine.App.Engine.NumericVariables["SyriraEditionID"] = (long) SyriraEditionType.Professional;
             Assert.Null(arguments.SafeExtractCommandLineItems());
+        }
+
+        [Fact]
+        public void BusinessInstallHandsTheOptionsReadOnToTheControlCenter()
+        {
+            var network = Path.Combine(Path.GetDirectoryName(dataDir), "Network");
+            var commandLine = "sound=1 enterkey=1 manager=1 network=" + network;
+            var engine = Start(LaunchAction.Install, null, commandLine);
+            engine.App.Engine.NumericVariables["SyriraEditionID"] = (long) SyriraEditionType.Business;
+
+            // Command.GetCommandLineArgs needs shell32, so here the engine's command line is read
+            // through the manager's parser.
+            var items = commandLine.Split(' ').SafeExtractCommandLineItems();
+            var options = BootstrapperAdapterV2.Instance.CommandLine;
+            options.NetworkPath = items.SafeGetValue(BootstrapperCmdArgument.NetworkPath);
+            options.ActivateSoundAssistance = items.SafeGetBooleanValue(BootstrapperCmdArgument.ActivateSoundAssistance);
+            options.IsManagerAccount = items.SafeGetBooleanValue(BootstrapperCmdArgument.IsManagerAccount);
+            options.AcceptPredictionsWithEnter = items.SafeGetBooleanValue(BootstrapperCmdArgument.EnterKey);
+
+            Execute();
+
+            Assert.True(ended.Wait(10000));
+            Assert.True(succeeded);
+            ControlCenterInitConfig config;
+            Assert.True(ControlCenterInitLoader.Instance.TryLoad(out config));
+            Assert.True(config.AgreeToPrivacyPolicy);
+            Assert.True(config.ActivateSoundAssistance);
+            Assert.True(config.AcceptPredictionsUsingEnterKey);
+            Assert.True(config.IsManagerAccount);
+            using (var key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Syrira"))
+                Assert.Equal(network, key.GetValue("SyriraSepPath"));
         }
 
         [Fact]

@@ -248,6 +248,11 @@ namespace Syrira.Deployment.Wix.Setup2.Bootstrapper
                                      Telemetry.MarkScenarioProgress(100);
                                      progressEventHandler(100.0);
 
+                                     // Before success, so the Control Center that the success screen
+                                     // starts finds the options handed on.
+                                     if (InstallationMetadata.InstallationScenario.IsFreshOrUpgradedInstallation())
+                                         CommandLine.HandOnCommandLineArgs();
+
                                      successEventHandler?.Invoke();
 
                                      VirtualProgress.MarkCompletion(CompletionState.Success);

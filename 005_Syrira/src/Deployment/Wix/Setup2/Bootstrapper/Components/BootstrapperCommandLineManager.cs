@@ -1,12 +1,15 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 
 using Syrira.Deployment.Wix.Setup2.FileMessaging;
 using Syrira.Infra.CommonUtilities;
 using Syrira.Infra.PortableLibrary.CoreExtensions;
+using JsonIndependentExtensions = Syrira.Infra.CommonExtensions.JsonIndependentExtensions;
 
 using Microsoft.Tools.WindowsInstallerXml.Bootstrapper;
+using Microsoft.Win32;
 
 namespace Syrira.Deployment.Wix.Setup2.Bootstrapper.Components
 {
@@ -90,6 +93,31 @@ namespace Syrira.Deployment.Wix.Setup2.Bootstrapper.Components
                 }
 
                 UpdateInstallLogger();
+            }
+            catch
+            {
+            }
+        }
+
+        /// <summary>
+        /// Runs once an install or upgrade has succeeded. The options are handed on where the
+        /// Control Center and the uninstaller read them: the others as ControlCenterInitConfig's
+        /// fields in the init file its post-installation applies on its next start, the network path
+        /// in HKLM\SOFTWARE\Syrira\SyriraSepPath. Installing is the only agreement this setup asks
+        /// for, so the file carries the privacy agreement without which it is ignored. Any exception
+        /// is swallowed.
+        /// </summary>
+        public void HandOnCommandLineArgs()
+        {
+            try
+            {
+                if (ActivateSoundAssistance || AcceptPredictionsWithEnter || IsManagerAccount)
+                    File.WriteAllText(SyriraPathExtensions.Databases_BaseDirectory().AppendPath("Syrira.ControlCenterInit.json"),
+                                      JsonIndependentExtensions.NET_JsonSerialize(new { AgreeToPrivacyPolicy = true, ActivateSoundAssistance, AcceptPredictionsUsingEnterKey = AcceptPredictionsWithEnter, IsManagerAccount }));
+
+                if (NetworkPath.WithStringContent())
+                    using (var key = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Syrira"))
+                        key.SetValue("SyriraSepPath", NetworkPath);
             }
             catch
             {

@@ -1,6 +1,7 @@
 #region Using Directives
 
 using System;
+using System.Collections.Generic;
 using System.IO;
 
 using Syrira.Data.ConfigurationDB.CustomMade;
@@ -31,6 +32,11 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.FileSystem
         }
 
         /// <summary>
+        /// When each signal was last raised, by file name.
+        /// </summary>
+        private readonly Dictionary<string, DateTime> mLastRaised = new Dictionary<string, DateTime>();
+
+        /// <summary>
         /// Every event starts with an empty delegate, so raising it never needs a null check, even
         /// with no subscribers.
         /// </summary>
@@ -56,12 +62,13 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.FileSystem
             mSignalsWatcher = new FileSystemWatcher
                                   {
                                       Path = SyriraPathExtensions.SignalFiles_BaseDirectory().EnsureDirectory(),
-                                      NotifyFilter = NotifyFilters.LastWrite,
+                                      NotifyFilter = NotifyFilters.LastWrite | NotifyFilters.FileName,
                                       Filter = "*{0}".SafeFormat(CrossAppSignallingServices.SignalFileExtension)
                                   };
 
             // Add event handlers.
             mSignalsWatcher.Changed += OnChanged;
+            mSignalsWatcher.Created += OnChanged;
 
             // Begin watching.
             mSignalsWatcher.EnableRaisingEvents = true;
@@ -79,9 +86,20 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.FileSystem
         // utils :
         private void OnChanged(object source, FileSystemEventArgs e)
         {
-            // Runs on a FileSystemWatcher thread, not the UI thread. One write can raise Changed
-            // more than once, so a handler may run repeatedly for one signal. Names are compared
+            // Runs on a FileSystemWatcher thread, not the UI thread. A new file raises Created, and
+            // Changed too when it gets content; a write to an existing file raises Changed, at times
+            // more than once. So a signal is raised only when its file was written after the signal's
+            // last raise (a deleted file counts as not written): once per write. Names are compared
             // exactly and case-sensitively, and every check runs, none returns early.
+            lock (mLastRaised)
+            {
+                DateTime lastRaised;
+                if (mLastRaised.TryGetValue(e.Name, out lastRaised) && File.GetLastWriteTimeUtc(e.FullPath) <= lastRaised)
+                    return;
+
+                mLastRaised[e.Name] = DateTime.UtcNow;
+            }
+
             if (e.Name == CrossAppSignallingServices.Signal_RequestUninstallationLogData)
             {
                 RequestedUninstallationLogData();
