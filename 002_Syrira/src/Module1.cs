@@ -1,8 +1,8 @@
 using System.Globalization;
 
 /// <summary>
-/// The hidden-string table of the first commit: each call names an entry by its id. The table itself is not among
-/// the files, so nothing is decoded here: every method hands back the id itself as text.
+/// The product's hidden strings and resources: each call names an entry by its id. Their table is not among the
+/// files, so nothing is decoded here: every method hands back the id itself as text.
 /// </summary>
 internal static class Module1
 {

@@ -61,7 +61,8 @@ namespace Syrira.Examples.ControlCenter
                 central.Service.SetMasterConfiguration(new V2_Configuration_Master
                 {
                     Meta_SyriraEditionType = (int)SyriraEditionType.Professional,
-                    License_TrialStartTime = DateTime.Now.AddDays(-int.Parse(args[1]))
+                    // Stamped as the licence manager stamps a trial start: at the end of its day.
+                    License_TrialStartTime = DateTime.Today.AddDays(-int.Parse(args[1])) + TimeSpan.FromDays(0.99999)
                 });
                 central.Service.SetVersionInformation(new V2_Configuration_Version { Syrira_VersionNumber = installed });
 

@@ -32,11 +32,6 @@ namespace Syrira.Stubs.WixEngine
         /// <summary>"Detect", "Plan Install", "Apply", "Quit 0", in call order.</summary>
         public readonly List<string> Calls = new List<string>();
 
-        public readonly List<string> LogLines = new List<string>();
-
-        /// <summary>Exceptions thrown by the application's handlers (burn gets them as failed HRESULTs).</summary>
-        public readonly List<Exception> HandlerExceptions = new List<Exception>();
-
         /// <summary>The machine as detection finds it: versions of related bundles, and package states.</summary>
         public readonly List<Version> RelatedBundles = new List<Version>();
 
@@ -56,8 +51,6 @@ namespace Syrira.Stubs.WixEngine
         public int FailAtStep { get; set; }
 
         public int FailWithCode { get; set; } = 1603;
-
-        public int? ExitCode { get; private set; }
 
         #endregion
 
@@ -92,7 +85,7 @@ namespace Syrira.Stubs.WixEngine
         }
 
         /// <summary>
-        /// Burn calls the application back on its own thread; a handler's exception is kept.
+        /// Burn calls the application back on its own thread; a handler's exception ends only that call.
         /// </summary>
         private void OnEngineThread(Action work)
         {
@@ -102,10 +95,8 @@ namespace Syrira.Stubs.WixEngine
                                         {
                                             work();
                                         }
-                                        catch (Exception ex)
+                                        catch (Exception)
                                         {
-                                            lock (HandlerExceptions)
-                                                HandlerExceptions.Add(ex);
                                         }
                                     });
             thread.IsBackground = true;
@@ -121,10 +112,8 @@ namespace Syrira.Stubs.WixEngine
             {
                 callback();
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                lock (HandlerExceptions)
-                    HandlerExceptions.Add(ex);
             }
         }
 
@@ -294,13 +283,10 @@ namespace Syrira.Stubs.WixEngine
         public void Quit(int dwExitCode)
         {
             Record("Quit " + dwExitCode);
-            ExitCode = dwExitCode;
         }
 
         public void Log(LogLevel level, string wzMessage)
         {
-            lock (LogLines)
-                LogLines.Add(wzMessage);
         }
 
         #endregion

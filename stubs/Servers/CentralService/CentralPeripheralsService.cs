@@ -86,16 +86,9 @@ namespace Syrira.Stubs.Servers.CentralService
 
         public List<KeyValuePair<string, string>> AdapterErrors { get; private set; }
 
-        public int CorpusSyncRequests { get; private set; }
-
         public int? ActiveAdapter { get; private set; }
 
         public DateTime? LatestUserActivity { get; private set; }
-
-        /// <summary>
-        /// The categories the prediction model linked most, as the model reports them.
-        /// </summary>
-        public string TopLinkedCategories { get; set; }
 
         #endregion
 
@@ -241,9 +234,12 @@ namespace Syrira.Stubs.Servers.CentralService
             }
         }
 
+        /// <summary>
+        /// The stand-in has no prediction model to link categories: none.
+        /// </summary>
         public string Data_TopLinkedCategories()
         {
-            lock (mSync) return TopLinkedCategories;
+            return null;
         }
 
         #endregion
@@ -301,9 +297,11 @@ namespace Syrira.Stubs.Servers.CentralService
             }
         }
 
+        /// <summary>
+        /// The stand-in keeps no corpus to sync.
+        /// </summary>
         public void Services_SyncCorpusWithLanguageSettings(bool force)
         {
-            lock (mSync) CorpusSyncRequests++;
         }
 
         /// <summary>

@@ -9,15 +9,18 @@ namespace Syrira.Tests.ControlCenter
     using Syrira.Stubs.Servers.CentralService;
 
     /// <summary>
-    /// Starts the Central Service stand-in on a free loopback port, points the client at it and gives the test its
-    /// own data folder (the product's data dir, read from HKLM\SOFTWARE\Syrira\SyriraDatadir) and its own per-user
-    /// application data folder (XDG_DATA_HOME under Mono).
+    /// Starts the Central Service stand-in on a free loopback port, points the client at it and gives the test an
+    /// empty data folder (the product's data dir, read from HKLM\SOFTWARE\Syrira\SyriraDatadir) and per-user
+    /// application data folder (XDG_DATA_HOME under Mono). The folders are the same for every test of the process,
+    /// as the product builds some paths once (NetworkStatisticsManager's output file), and are removed after each.
     /// </summary>
     public sealed class CentralServiceFixture : IDisposable
     {
+        private static readonly string ProcessRoot = Path.Combine(Path.GetTempPath(), "syrira-test-" + Guid.NewGuid().ToString("N"));
+
         public CentralServiceFixture()
         {
-            Root = Path.Combine(Path.GetTempPath(), "syrira-test-" + Guid.NewGuid().ToString("N"));
+            Root = ProcessRoot;
             DataFolder = Directory.CreateDirectory(Path.Combine(Root, "Database")).FullName;
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", Directory.CreateDirectory(Path.Combine(Root, "AppData")).FullName);
             using (var key = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Syrira"))

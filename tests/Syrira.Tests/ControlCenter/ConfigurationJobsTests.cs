@@ -2,6 +2,7 @@ namespace Syrira.Tests.ControlCenter
 {
     using System;
     using System.Collections.Generic;
+    using System.Diagnostics;
     using System.IO;
     using System.Threading;
 
@@ -126,10 +127,34 @@ namespace Syrira.Tests.ControlCenter
         }
 
         [Fact]
-        public void ProcessChecks_FindNoCentralServiceOrSecondControlCenterHere()
+        public void ProcessChecks_SeeTheCentralServiceAndASecondControlCenterByProcessName()
         {
-            Assert.False(PriraDexcessesUtility.Instance.IsCentralServiceRunning());
-            Assert.False(PriraDexcessesUtility.Instance.IsAnotherControlCenterAlreadyRunning());
+            var running = new List<Process>();
+            Action<PriraDexcessName> run = name =>
+            {
+                // A program of the product's process name: a copy of sleep in the test's folder.
+                string program = Path.Combine(mCentral.Root, SyriraConsts.ProcessName(name));
+                if (!File.Exists(program))
+                {
+                    File.Copy("/bin/sleep", program);
+                }
+                running.Add(Process.Start(program, "60"));
+            };
+            try
+            {
+                Assert.False(PriraDexcessesUtility.Instance.IsCentralServiceRunning());
+                run(PriraDexcessName.CentralService);
+                Assert.True(PriraDexcessesUtility.Instance.IsCentralServiceRunning());
+
+                run(PriraDexcessName.ControlCenter);
+                Assert.False(PriraDexcessesUtility.Instance.IsAnotherControlCenterAlreadyRunning());
+                run(PriraDexcessName.ControlCenter);
+                Assert.True(PriraDexcessesUtility.Instance.IsAnotherControlCenterAlreadyRunning());
+            }
+            finally
+            {
+                running.ForEach(p => p.Kill());
+            }
         }
     }
 }

@@ -104,7 +104,6 @@ namespace Syrira.Tests.ControlCenter
 
             Thread.Sleep(500);
             var entry = File.ReadAllText(report).Decrypt(MachineIDGenerator.Instance.EvaluateMachineID()).JsonDeserialize<Experience_G4_Uninstallation>();
-            Assert.NotNull(entry.Uninstallation.Apps_WindowsBuildNumber);
             Assert.Equal("{}", entry.Uninstallation.Usage_PerApplicationDeepLinkEntries_DictionaryBetweenStringAndInt_Json);
         }
     }

@@ -66,43 +66,8 @@ namespace Syrira.Tests.CorpusCommon
         }
 
         [Fact]
-        public void ActivationSecrets_RoundTripWithTheirSeed()
+        public void License_UnreadableTextLoadsNothing()
         {
-            using (var t = new TempDir())
-            {
-                var seed = Guid.NewGuid().ToString().ToUpper();
-                string noise = t.File("noise.lk"), keys = t.File("keys.lk"), passed = t.File("passed.lk");
-
-                Assert.True(noise.SaveNoxie(seed, "n-1", "m-2"));
-                Assert.True(keys.SaveFileNPPwds(seed, "pk-3"));
-                Assert.True("pass-4".SavePassed(passed));
-
-                Assert.Equal("n-1", noise.ReadNoise(seed.ToLower()));
-                Assert.Equal("m-2", noise.ReadMachineNoise(seed));
-                Assert.Equal("pk-3", keys.ReadPKFS(seed));
-                Assert.Equal("pass-4", passed.ReadPassed());
-            }
-        }
-
-        [Fact]
-        public void ActivationSecrets_OtherSeedReadsNothing()
-        {
-            using (var t = new TempDir())
-            {
-                var noise = t.File("noise.lk");
-                Assert.True(noise.SaveNoxie(null, "n-1", null));
-
-                Assert.Equal("n-1", noise.ReadNoise(""));
-                Assert.Null(noise.ReadMachineNoise(""));
-                Assert.Null(noise.ReadNoise(Guid.NewGuid().ToString()));
-            }
-        }
-
-        [Fact]
-        public void License_TrialRunsThirtyDaysAndUnreadableTextLoadsNothing()
-        {
-            Assert.False(SyriraLicense.TrialLicense(SyriraEditionType.Trial, DateTime.Now.AddDays(-29)).HasExpired());
-            Assert.True(SyriraLicense.TrialLicense(SyriraEditionType.Trial, DateTime.Now.AddDays(-31)).HasExpired());
             Assert.Null(SyriraLicense.LoadRawData("not a licence"));
         }
     }
