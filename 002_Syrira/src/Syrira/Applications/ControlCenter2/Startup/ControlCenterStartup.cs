@@ -20,6 +20,7 @@ using Syrira.Applications.ControlCenter3.Core.Managers.TrayProgressBar;
 using Syrira.Applications.ControlCenter3.Core.Managers.UninstallBuilder;
 using Syrira.Applications.ControlCenter3.Core.Managers.VersionDownloader;
 using Syrira.Infra.CommonExtensions;
+using Syrira.Infra.CommonUtilities.Metadata;
 using Syrira.Model.Semantix.IO;
 
 namespace Syrira.Applications.ControlCenter2.Startup
@@ -65,13 +66,10 @@ namespace Syrira.Applications.ControlCenter2.Startup
             ControlCenterLogger.Instance.Info("Configuration: edition {0}".SafeFormat(ConfigManager.Instance.BrandedEditionString()));
 
             // The network path the setup registered (005's uninstaller reads it there too).
-            using (var key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Syrira"))
+            var networkPath = SyriraMetadataFinder.ReadRegistryString(Registry.LocalMachine, @"SOFTWARE\Syrira", "SyriraSepPath");
+            if (!networkPath.IsNullOrEmpty())
             {
-                var networkPath = key == null ? null : key.GetValue("SyriraSepPath") as string;
-                if (!networkPath.IsNullOrEmpty())
-                {
-                    CollaborationDirectoryServices.Instance.Initialize(networkPath);
-                }
+                CollaborationDirectoryServices.Instance.Initialize(networkPath);
             }
 
             SyriraLicensingManager.Instance.Sync();

@@ -195,7 +195,7 @@ namespace Syrira.Infra.CommonUtilities.Metadata
         /// <summary>
         /// A string value of the registry, or "" when the key or value is missing or unreadable.
         /// </summary>
-        internal static string ReadRegistryString(RegistryKey root, string path, string name)
+        public static string ReadRegistryString(RegistryKey root, string path, string name)
         {
             return Safe(() =>
                             {
