@@ -120,9 +120,8 @@ namespace Syrira.Corpus.Common
                     if (line.IsNullOrEmpty())
                         continue;
 
-                    var parts = line.Split(':');
-                    // A line must split into exactly two fields. A word containing ':' therefore
-                    // gives three parts and is skipped.
+                    var parts = line.Split(new[] { ':' }, 2);
+                    // Only the first ':' splits the line, so a word containing ':' is kept whole.
                     if (parts.SafeCount() != 2)
                         continue;
 
@@ -175,9 +174,8 @@ namespace Syrira.Corpus.Common
                     if (line.IsNullOrEmpty())
                         continue;
 
-                    var parts = line.Split(':');
-                    // A sequence whose text contains ':' splits into more than two parts and is
-                    // dropped.
+                    var parts = line.Split(new[] { ':' }, 2);
+                    // Only the first ':' splits the line, so a sequence containing ':' is kept whole.
                     if (parts.SafeCount() != 2)
                         continue;
 

@@ -30,8 +30,8 @@ namespace Syrira.Corpus.Common {
 
 		/// <summary>
 		/// Parses lines of the form "frequency:text", e.g. "42:hello world" gives key "hello world"
-		/// with 42. Lines without exactly one colon, with a zero frequency or an empty text are
-		/// skipped; the first occurrence of a duplicate text wins. Returns null for empty content.
+		/// with 42. Only the first colon splits, so the text may hold colons. Lines without a colon,
+		/// with a zero frequency or an empty text are skipped; the first occurrence of a duplicate text wins. Returns null for empty content.
 		/// </summary>
 		static Dictionary<string, uint> CreateLocalSemanticNetworkFromContent(string content) {
 			if (content.IsNullOrEmpty())
@@ -46,7 +46,7 @@ namespace Syrira.Corpus.Common {
 			while (true) {
 				var line = lines[idx];
 				if (!line.IsNullOrEmpty()) {
-					var columns = line.Split(new[] { ':' });
+					var columns = line.Split(new[] { ':' }, 2);
 					if (columns.SafeCount() == 2) {
 						var word = columns[1].Trim();
 						var freq = columns[0].Trim().ParseToInteger();

@@ -74,12 +74,20 @@ namespace Syrira.Corpus.Common
         {
             BusinessStatistixOutput_V2 output;
             string json;
-            // A missing or zero-length file returns null before decompression is attempted.
-            if (!path.IsFileExists()) return null;
-            if (path.SafeFileLengthInBytes() == 0) return null;
-            json = path.SyriraBanksDecompressAndOpenFile(userGuid.ToString().ToLower());
-            if (json.IsNullOrEmpty()) return null;
-            output = json.JsonDeserialize<BusinessStatistixOutput_V2>();
+            try
+            {
+                // A missing or zero-length file returns null before decompression is attempted.
+                // A file that fails to decompress or deserialize also gives null.
+                if (!path.IsFileExists()) return null;
+                if (path.SafeFileLengthInBytes() == 0) return null;
+                json = path.SyriraBanksDecompressAndOpenFile(userGuid.ToString().ToLower());
+                if (json.IsNullOrEmpty()) return null;
+                output = json.JsonDeserialize<BusinessStatistixOutput_V2>();
+            }
+            catch
+            {
+                return null;
+            }
             // A snapshot whose network reports no users is treated as absent, so callers get null
             // rather than an empty object.
             return (output == null || !output.HasNetworkData()) ? null : output;

@@ -47,10 +47,9 @@ namespace Syrira.Tests.CorpusCommon
                 var words = new Dictionary<string, int>();
                 var sequences = new Dictionary<string, int>();
 
-                // A word holding ':' is not a "frequency:text" line and is skipped.
-                Assert.Equal(2, opened.StreamWords(file, (w, f) => words.Add(w, f)));
+                Assert.Equal(3, opened.StreamWords(file, (w, f) => words.Add(w, f)));
                 Assert.Equal(2, opened.StreamSequences(file, (s, f) => sequences.Add(s, f)));
-                Assert.Equal(new Dictionary<string, int> { { "cat", 3 }, { "dog", 2 } }, words);
+                Assert.Equal(new Dictionary<string, int> { { "cat", 3 }, { "dog", 2 }, { "a:b", 9 } }, words);
                 Assert.Equal(new Dictionary<string, int> { { "good day", 4 }, { "so long", 1 } }, sequences);
                 Assert.Equal(guid, file.Name.ParseGuidFromSemantixFilename());
             }

@@ -198,5 +198,21 @@ namespace Syrira.Tests.Setup2
             Assert.Equal(ScenarioExecutionState.CancellationAccepted, BootstrapperAdapterV2.Instance.ExecutionState);
             Assert.False(succeeded);
         }
+
+        [Fact]
+        public void CancelBeforeAnyProgressIsAcceptedWithoutRetry()
+        {
+            var engine = Start(LaunchAction.Install);
+            engine.FailAtStep = 1;
+            engine.StepMilliseconds = 500;
+
+            Execute();
+            var cancel = Task.Run(() => BootstrapperAdapterV2.Instance.Blocking_CancelScenario());
+
+            Assert.True(cancel.Wait(10000));
+            Assert.True(ended.Wait(10000));
+            Assert.Equal(AbortReason.UserCancel, Assert.Single(aborts));
+            Assert.Equal(new[] { "Detect", "Plan Install", "Apply" }, engine.Calls);
+        }
     }
 }

@@ -39,10 +39,11 @@ namespace Syrira.Applications.ControlCenter2.Controllers
 			});
 			// Waits on a pool thread so the UI thread stays free, and sends the fade-out back to
 			// the UI thread. With the defaults, the fade-in takes 0.5 s, the fade-out starts about
-			// 6 s after the call, and the element is gone at about 6.5 s.
+			// 6 s after the call, and the element is gone at about 6.5 s. The opacity checked is the
+			// base value set above, not the value the running fade-in has already raised.
 			ThreadPool.QueueUserWorkItem(state =>
 			{
-				if (element.CrossThreadRead(() => element.Opacity) == 0)
+				if ((Double)element.CrossThreadRead(() => element.GetAnimationBaseValue(UIElement.OpacityProperty)) == 0)
 				{
 					Thread.Sleep(TimeSpan.FromSeconds(durationInSeconds));
 					element.CrossThreadExecute(() => element.FadeOut(fadeInOutDurationInSeconds, () =>

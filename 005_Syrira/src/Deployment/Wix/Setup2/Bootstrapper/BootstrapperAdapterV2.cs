@@ -166,8 +166,10 @@ namespace Syrira.Deployment.Wix.Setup2.Bootstrapper
                                      #region Security Software Detection
 
                                      // An install or upgrade that ended with no reported progress
-                                     // is taken as blocked by security software.
-                                     if (Telemetry.GetMaxProgressValue() == 0 && InstallationMetadata.InstallationScenario.IsFreshOrUpgradedInstallation())
+                                     // is taken as blocked by security software, unless the user
+                                     // asked to cancel it (handled below).
+                                     if (Telemetry.GetMaxProgressValue() == 0 && InstallationMetadata.InstallationScenario.IsFreshOrUpgradedInstallation()
+                                         && ExecutionState != ScenarioExecutionState.RequestedCancellation)
                                      {
                                          // At most one retry, after five seconds, and none when
                                          // elevation was denied.

@@ -127,8 +127,7 @@ namespace Syrira.Deployment.Wix.Setup2.Extensions
                 var finder = SyriraMetadataFinder.Instance;
 
                 // Fields not measured here are set to empty strings rather than left null.
-                // Antivirus and firewall names are joined with commas, so A and B become "A,B".
-                // Input languages are serialized as JSON.
+                // Antivirus and firewall names and input languages are serialized as JSON lists.
                 var installation = new G3_Installation()
                 {
                     Meta_InstallationSuccessful = false,
@@ -148,8 +147,8 @@ namespace Syrira.Deployment.Wix.Setup2.Extensions
 
                     Apps_ChromeVersion = finder.Apps_ChromeVersion(),
                     Apps_DefaultBrowser = finder.Apps_DefaultBrowser(),
-                    Apps_Antivirus_JSON_ListOfStrings = finder.Apps_Antivirus().JoinByString(","),
-                    Apps_Firewall_JSON_ListOfStrings = finder.Apps_Firewall().JoinByString(","),
+                    Apps_Antivirus_JSON_ListOfStrings = finder.Apps_Antivirus().NET_JsonSerialize(),
+                    Apps_Firewall_JSON_ListOfStrings = finder.Apps_Firewall().NET_JsonSerialize(),
 
                     Hardware_DesktopMachineType = (byte)finder.DetectDesktopMachineType(),
                     Hardware_CPU_Model = finder.Hardware_CPU_Model(),

@@ -149,28 +149,30 @@ namespace Syrira.Deployment.Wix.Setup2.SmartUninstaller
             {
                 if (!SyriraServiceInstaller.ServiceIsInstalled(serviceName)) return;
                 L("Attaching ServiceController to Service '{0}'".SafeFormat(serviceName));
-                var sc = new ServiceController(serviceName);
-                // Only a Running service is asked to stop. A service in any other state goes
-                // straight on to uninstall.
-                if (sc.Status == ServiceControllerStatus.Running)
+                using (var sc = new ServiceController(serviceName))
                 {
-                    L("Requesting '{0}' to STOP".SafeFormat(serviceName));
-                    sc.Stop();
-                    L("Waiting for '{0}' until it will have a STOPPED status (max waiting time is {1} seconds)".SafeFormat(serviceName, maxWaitingTimeForServiceToStopInSeconds));
-                    // Throws System.ServiceProcess.TimeoutException once the limit passes (60 s by
-                    // default). The catch below logs it, and the sleep that follows is skipped.
-                    sc.WaitForStatus(ServiceControllerStatus.Stopped, TimeSpan.FromSeconds(maxWaitingTimeForServiceToStopInSeconds));
-                    if (sc.Status == ServiceControllerStatus.Stopped)
+                    // Only a Running service is asked to stop. A service in any other state goes
+                    // straight on to uninstall.
+                    if (sc.Status == ServiceControllerStatus.Running)
                     {
-                        L("Service '{0}' STOPPED SUCCESSFULLY".SafeFormat(serviceName));
+                        L("Requesting '{0}' to STOP".SafeFormat(serviceName));
+                        sc.Stop();
+                        L("Waiting for '{0}' until it will have a STOPPED status (max waiting time is {1} seconds)".SafeFormat(serviceName, maxWaitingTimeForServiceToStopInSeconds));
+                        // Throws System.ServiceProcess.TimeoutException once the limit passes (60 s by
+                        // default). The catch below logs it, and the sleep that follows is skipped.
+                        sc.WaitForStatus(ServiceControllerStatus.Stopped, TimeSpan.FromSeconds(maxWaitingTimeForServiceToStopInSeconds));
+                        if (sc.Status == ServiceControllerStatus.Stopped)
+                        {
+                            L("Service '{0}' STOPPED SUCCESSFULLY".SafeFormat(serviceName));
+                        }
+                        else
+                        {
+                            L("Service '{0}' FAILED TO STOP... Status={1}".SafeFormat(serviceName, sc.Status));
+                        }
+                        // Pauses timeToLetTheServiceWarmupInSeconds (1 s by default) after a stop
+                        // attempt, before the caller uninstalls.
+                        Thread.Sleep(TimeSpan.FromSeconds(timeToLetTheServiceWarmupInSeconds));
                     }
-                    else
-                    {
-                        L("Service '{0}' FAILED TO STOP... Status={1}".SafeFormat(serviceName, sc.Status));
-                    }
-                    // Pauses timeToLetTheServiceWarmupInSeconds (1 s by default) after a stop
-                    // attempt, before the caller uninstalls.
-                    Thread.Sleep(TimeSpan.FromSeconds(timeToLetTheServiceWarmupInSeconds));
                 }
             }
             catch (System.Exception getUnstallException)

@@ -84,11 +84,15 @@ namespace Syrira.Infra.CommonUtilities.Metadata
             string value = "";
             try
             {
-                ManagementObjectSearcher mos = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_ComputerSystemProduct");
-                foreach (ManagementObject mo in mos.Get())
+                using (ManagementObjectSearcher mos = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_ComputerSystemProduct"))
+                using (ManagementObjectCollection rows = mos.Get())
                 {
-                    // Several product rows are concatenated. A row without a UUID adds nothing.
-                    value += mo["UUID"]?.ToString();
+                    foreach (ManagementObject mo in rows)
+                    {
+                        // Several product rows are concatenated. A row without a UUID adds nothing.
+                        using (mo)
+                            value += mo["UUID"]?.ToString();
+                    }
                 }
             }
             catch (Exception) { }
