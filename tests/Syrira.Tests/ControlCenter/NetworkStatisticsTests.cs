@@ -71,6 +71,8 @@ namespace Syrira.Tests.ControlCenter
             Assert.Equal(1800 / 20.0, response.Metrics.Network_DailyTypingTimeAvg_InSeconds);
             Assert.Equal(new[] { 900, 100 }, response.TopUsersGraph_InSeconds);
             Assert.Equal(new double[] { 600, 1500 }, response.OverallTimeGainedGraph_InSeconds.Select(e => e.Value));
+            // The same filters with fewer target points group the two months by quarter, not from the cache.
+            Assert.StartsWith("Q", manager.Query(0, 3, null, 1).OverallTimeGainedGraph_InSeconds[0].Label);
             Assert.Equal(new double[] { 600, 2100 }, manager.BuildAggregatedMonthlyStatisticsGraph().Select(e => e.Value));
 
             foreach (var report in new[] { manager.Export_UserReport(3), manager.Export_NetworkReport(1, 3, "eng") })
@@ -78,6 +80,9 @@ namespace Syrira.Tests.ControlCenter
                 var lines = report.Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
                 Assert.All(lines, l => Assert.Equal(lines[0].Split(';').Length, l.Split(';').Length));
             }
+            // Columns found by their header name hold the month and the minutes (900 s) of that row.
+            var userReport = manager.Export_UserReport(3).Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries).Select(l => l.Split(';').Select(c => c.Trim()).ToList()).ToList();
+            Assert.Contains(userReport, row => row[userReport[0].IndexOf("Date")] == thisMonth.ToString("yyyy/MM") && row[userReport[0].IndexOf("Minutes Gained")] == "15");
             Assert.Equal(3, manager.Export_NetworkReport(1, 3, "eng").Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries).Length);
         }
     }

@@ -10,6 +10,7 @@ namespace Syrira.Tests.ControlCenter
         [InlineData(-30, 1, 0)]
         [InlineData(119, 2, 1)]
         [InlineData(1500, 7, 30)]
+        [InlineData(3000, 8, 45)]
         public void SyriraerLevel_MapsSavedTimeToLevelAndThreshold(double seconds, int level, int minutes)
         {
             Assert.Equal(level, PersonalLevelEvaluator.Instance.SyriraerLevel(seconds, out var minutesForLevel));

@@ -109,7 +109,10 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers
 
         public List<string> GetActiveLanguages()
         {
-            return ActiveLanguages.ToList();
+            lock (ActiveLanguages)
+            {
+                return ActiveLanguages.ToList();
+            }
         }
 
         public void OnDemandSync ()
@@ -121,7 +124,7 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers
             Entries = statistics.ToList();
             // Cached query results were computed from the old entries, so they are dropped
             // together with them.
-            LastQueriesCache.Clear();
+            LastQueriesCache = new ConcurrentDictionary<string, PersonalMetricsResponse>();
 
             // The dashboard is rebuilt before the event so listeners read the new figures.
             UpdateDataForDashboard();
@@ -147,7 +150,10 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers
                 {
                     // Languages are only ever added here, so a language seen in an earlier update
                     // stays listed.
-                    ActiveLanguages.Add(e.Language3Iso);
+                    lock (ActiveLanguages)
+                    {
+                        ActiveLanguages.Add(e.Language3Iso);
+                    }
                     Dashboard.KeystrokesPredicted += e.SyriraedIncrementKeystrokes;
                     Dashboard.TimeGainedInSeconds += e.TotalTimeGainedSeconds;
                     
@@ -190,7 +196,10 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers
 
             // First of all, go check if we haven't already computed this analysis!
             PersonalMetricsResponse result = PersonalMetricsResponse.Empty;
-            if (LastQueriesCache.TryGetValue(queryKey, out result))
+            // Taken once, so a result computed from entries that a poll replaced meanwhile goes to
+            // the dropped cache, not the new one.
+            var queriesCache = LastQueriesCache;
+            if (queriesCache.TryGetValue(queryKey, out result))
             {
                 // Returns the stored instance itself, so every caller with the same filter shares
                 // one object.
@@ -272,7 +281,7 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers
                 result.Metric_DailyTypingTime_InMinutes = (totalTimeInSeconds / 60) / statisticsEntriesToRepresent.Count;
 
                 // Now cache this entire thing to not leave unfinished....
-                LastQueriesCache.TryAdd(queryKey, result);
+                queriesCache.TryAdd(queryKey, result);
 
             });
 

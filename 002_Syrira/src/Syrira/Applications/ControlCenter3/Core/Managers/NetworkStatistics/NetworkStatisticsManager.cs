@@ -200,10 +200,10 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.NetworkStatistics
                 }
 
             NetworkMetricsResponse? retVal = null;
-            // Adapter, time frame and language make up the cache key, and null and empty language
-            // give the same key, matching how FilteredEntries treats both as "any language".
-            // targetDataPoints is not part of the key.
-            string cacheKey = $"adapter{(byte)adapterID}_timeframe{timeFrameInMonthsAgo}_language{language3Iso}";
+            // Adapter, time frame, language, point count and snapshot make up the cache key; null and
+            // empty language give the same key, as FilteredEntries treats both as "any language". A
+            // result computed from a snapshot that a sync replaced meanwhile is never served.
+            string cacheKey = $"adapter{(byte)adapterID}_timeframe{timeFrameInMonthsAgo}_language{language3Iso}_points{targetDataPoints}_sync{Data.LastSync.Ticks}";
             // A result that was never cached (no matching entries) is recomputed on every call and
             // returns null.
             if (LastQueriesCache.TryGetValue(cacheKey, out retVal))

@@ -52,7 +52,7 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.PersonalLevels
                 minutesSavedForLevel = 30;
                 return 7;
             }
-            if (minutesSaved <= 45)
+            if (minutesSaved < 60)
             {
                 minutesSavedForLevel = 45;
                 return 8;
