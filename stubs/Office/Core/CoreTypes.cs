@@ -35,6 +35,11 @@ namespace Microsoft.Office.Core
         ParagraphFormat2 ParagraphFormat { get; }
     }
 
+    public enum MsoFillType
+    {
+        msoFillSolid = 1
+    }
+
     public interface ParagraphFormat2
     {
         MsoParagraphAlignment Alignment { get; }

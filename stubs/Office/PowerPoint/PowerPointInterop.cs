@@ -147,6 +147,10 @@ namespace Microsoft.Office.Interop.PowerPoint
 
     public interface FillFormat
     {
+        MsoTriState Visible { get; }
+
+        MsoFillType Type { get; }
+
         float Transparency { get; }
 
         ColorFormat ForeColor { get; }

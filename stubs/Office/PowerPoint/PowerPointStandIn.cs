@@ -503,6 +503,13 @@ namespace OfficeStandIn.PowerPoint
     public class PowerPointFill : Microsoft.Office.Interop.PowerPoint.FillFormat, ColorFormat
     {
         /// <summary>
+        /// Shown and solid unless set otherwise.
+        /// </summary>
+        public MsoTriState Visible { get; set; } = MsoTriState.msoTrue;
+
+        public MsoFillType Type { get; set; } = MsoFillType.msoFillSolid;
+
+        /// <summary>
         /// 0 is opaque, 1 fully transparent.
         /// </summary>
         public float Transparency { get; set; }

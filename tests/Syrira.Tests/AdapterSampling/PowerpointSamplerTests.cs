@@ -41,6 +41,10 @@ namespace Syrira.Tests.AdapterSampling
             Assert.Equal(10, sampler.Scoping_CurrentCaretIndexInDocument());
             Assert.Equal("Goals\nShip it", sampler.Textual_Current_Textblock_Text());
             Assert.Equal("Plan\r\nGoals\rShip it\r\nSpeak slowly\r\nThanks\r\n".Replace("\r\n", System.Environment.NewLine), sampler.Textual_MainDocumentEntireText());
+            mPresentation.Window.Selection.SelectText(mShape.Slide.AddTextBox(string.Empty), 0);
+            sampler.ProgressToNextRound();
+            Assert.Equal(string.Empty, sampler.Textual_Current_Textblock_Text());
+            mPresentation.Window.Selection.SelectText(mShape, 9);
             mShape.Rotation = 90;
             sampler.ProgressToNextRound();
             Assert.Equal(string.Empty, sampler.Textual_Current_Textblock_Text());
@@ -69,6 +73,16 @@ namespace Syrira.Tests.AdapterSampling
             var args = new PrefixReplacementArgs { StartIndexToRemoveString = 5, CharactersToRemove = 3, StringToRemove = "hel" };
             Assert.False(sampler.Textual_InsertTextIntoCurrentCaret("hello", args));
             Assert.Equal("Say hello there", mShape.Text);
+            Assert.Equal(9, mPresentation.Window.Selection.Caret);
+        }
+
+        [Fact]
+        public void Insert_ReplacesAnAccentedPrefixNearTheShapeStart()
+        {
+            var sampler = Open("A ele", 5);
+            var args = new PrefixReplacementArgs { StartIndexToRemoveString = 3, CharactersToRemove = 3, StringToRemove = "ele" };
+            sampler.Textual_InsertTextIntoCurrentCaret("\u00e9l\u00e9gant", args);
+            Assert.Equal("A \u00e9l\u00e9gant", mShape.Text);
             Assert.Equal(9, mPresentation.Window.Selection.Caret);
         }
 
@@ -109,6 +123,9 @@ namespace Syrira.Tests.AdapterSampling
             mShape.Fill.RGB = 0x00FF00;
             sampler.ProgressToNextRound();
             Assert.Equal(0x00FF00, sampler.Visual_DocumentBackgroundColorInRGB());
+            mShape.Fill.Visible = MsoTriState.msoFalse;
+            sampler.ProgressToNextRound();
+            Assert.Equal(0x0000FF, sampler.Visual_DocumentBackgroundColorInRGB());
         }
     }
 }

@@ -80,6 +80,7 @@ namespace Syrira.Tests.AdapterSampling
             var args = new PrefixReplacementArgs { StartIndexToRemoveString = 18, CharactersToRemove = 3, StringToRemove = "hex" };
             Assert.True(sampler.Textual_InsertTextIntoCurrentCaret("hexagon", args));
             Assert.Equal("First one.\rSecond helhexagon X\r", mDocument.Text);
+            Assert.Equal(29, mDocument.Selection.Start);
             Assert.Equal(29, mDocument.Selection.End);
         }
 

@@ -121,14 +121,17 @@ namespace Syrira.Adapter.Sampling.Samplers.Outlook
                             try
                             {
                                 // If Current Item is Null, Nothing to Check
-                                if (inspector.CurrentItem == null)
+                                object currentItem = inspector.CurrentItem;
+                                if (currentItem == null)
                                 { 
                                     return;
                                 }
 
-                                // Process Mail Item
-                                Outlook.MailItem mailItem = inspector.CurrentItem as Outlook.MailItem;
+                                // Process Mail Item (the item is read once, and released here when
+                                // it is not a mail item)
+                                Outlook.MailItem mailItem = currentItem as Outlook.MailItem;
                                 if (mailItem == null) {
+                                    ComSafetyExtensions.SafeComRelease(currentItem, (item) => { });
                                     return;
                                 }
 

@@ -72,7 +72,7 @@ namespace Syrira.Adapter.Sampling.Samplers.Outlook
                                 // Update Progress
                                 AdapterPeripheralsWcfClient.Instance.SetProgress(
                                             "Initializing Prediction Model",
-                                            counter + 1,
+                                            Math.Min(counter + 1, cap),
                                             cap);
 
                                 counter++;
@@ -80,10 +80,14 @@ namespace Syrira.Adapter.Sampling.Samplers.Outlook
                                 // Parse Item
                                 ParseMailItem parsedItem = null;
                                 // Non-mail items such as meeting requests give a null parsedItem
-                                // and are skipped without counting.
-                                ComSafetyExtensions.SafeComRelease(item as Outlook.MailItem, (mailItem) =>
+                                // and are skipped without counting; every item is released.
+                                ComSafetyExtensions.SafeComRelease(item, (anyItem) =>
                                 {
-                                    parsedItem = mailItem.ParseMailItem();
+                                    Outlook.MailItem mailItem = anyItem as Outlook.MailItem;
+                                    if (mailItem != null)
+                                    {
+                                        parsedItem = mailItem.ParseMailItem();
+                                    }
                                 });
 
                                 // Zero Check

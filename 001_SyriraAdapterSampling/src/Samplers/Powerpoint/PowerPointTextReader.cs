@@ -29,8 +29,8 @@ namespace Syrira.Adapter.Sampling.Samplers.Powerpoint
                         return null;
                     }
 
-                    // The slide-part count is used as the bound for indexing SlideIdList, so the
-                    // two are assumed to match.
+                    // The SlideIdList's own length bounds the loop, so a slide part missing from
+                    // the list is not read and no listed slide is skipped.
                     int slideCount = presentationDocument.CountSlides();
 
                     int actualSlideCount = slideCount;
@@ -62,8 +62,8 @@ namespace Syrira.Adapter.Sampling.Samplers.Powerpoint
         }
 
         /// <summary>
-        /// Returns zero when there is no presentation part, which makes the reader return an empty
-        /// string.
+        /// Counts the slides in SlideIdList. Returns zero when there is no presentation part or
+        /// slide list, which makes the reader return an empty string.
         /// </summary>
         private static int CountSlides(this PresentationDocument presentationDocument)
         {
@@ -71,7 +71,7 @@ namespace Syrira.Adapter.Sampling.Samplers.Powerpoint
             PresentationPart presentationPart = presentationDocument.PresentationPart;
             if (presentationPart != null)
             {
-                slidesCount = presentationPart.SlideParts.Count();
+                slidesCount = presentationPart.Presentation.SlideIdList?.ChildElements.Count ?? 0;
             }
             return slidesCount;
         }

@@ -53,10 +53,6 @@ namespace Syrira.Adapter.Sampling.Samplers.Powerpoint
                                         // rest of the prefix is removed, so the two edits happen
                                         // separately.
                                         firstCharacter.InsertAfter(text[0].ToString());
-
-                                        // if true it means that the returning result was the first replacement (the one at index 0)
-                                        if (replacementArgs.StartIndexToRemoveString <= 3)
-                                            replacementArgs.StartIndexToRemoveString--;
                                     }
                                 });
                             }

@@ -1,3 +1,4 @@
+using Microsoft.Office.Core;
 using Microsoft.Office.Interop.PowerPoint;
 
 using Syrira.Infra.Auditing;
@@ -37,8 +38,9 @@ namespace Syrira.Adapter.Sampling.Samplers.Powerpoint
                             shape.Fill.SafeComRelease(shapeFill =>
                             {
                                 // Transparency runs from 0 to 1, so 0.3 means the fill is at least
-                                // 70% opaque and takes the place of the slide colour.
-                                if (shapeFill.Transparency <= 0.3)//less than 30% transparency
+                                // 70% opaque and takes the place of the slide colour. A hidden or
+                                // non-solid fill, as in a plain text box, keeps the slide colour.
+                                if (shapeFill.Visible == MsoTriState.msoTrue && shapeFill.Type == MsoFillType.msoFillSolid && shapeFill.Transparency <= 0.3)//less than 30% transparency
                                 {
                                     shapeFill.ForeColor.SafeComRelease(shapeForecolor =>
                                     {

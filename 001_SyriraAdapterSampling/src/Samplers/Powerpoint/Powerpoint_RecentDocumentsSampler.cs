@@ -54,15 +54,15 @@ namespace Syrira.Adapter.Sampling.Samplers.Powerpoint
             try
             {
                 int progressCounter = 0;
-                // Progress total is capped at maxItems, although skipped files still advance the
-                // counter, so the shown count can pass the total.
+                // Progress total is capped at maxItems, and as skipped files still advance the
+                // counter, the shown count is held at that total.
                 int max = Math.Min(recentPptxDocuments.Count, maxItems);
 
                 foreach (var recentDocumentFileInfo in recentPptxDocuments)
                 {
                     try
                     {
-                        AdapterPeripheralsWcfClient.Instance.SetProgress("Initializing Prediction Model", progressCounter + 1, max);
+                        AdapterPeripheralsWcfClient.Instance.SetProgress("Initializing Prediction Model", Math.Min(progressCounter + 1, max), max);
                         progressCounter++;
 
                         // Files come newest first, so once dates pass maxDaysAgo the rest are
@@ -176,7 +176,7 @@ namespace Syrira.Adapter.Sampling.Samplers.Powerpoint
         /// Recent PPTX shortcuts are located in the user's Recent special folder.
         /// Each entry is a shortcut, and the actual file is found by resolving it.
         /// </summary>
-        /// <returns>Returns the existing recent PPTX files, newest first, or null if none were found</returns>
+        /// <returns>Returns the existing recent PPTX files, newest first, or null if none were found or the lookup failed (logged)</returns>
         private List<FileInfo> GetRecentDocumentsViaRecentFiles()
         {
             try
@@ -214,8 +214,9 @@ namespace Syrira.Adapter.Sampling.Samplers.Powerpoint
                 // first.
                 return fileInfos.OrderByDescending(f => f.RecentDocumentFileDate(30)).ToList();
             }
-            catch
+            catch (Exception exc)
             {
+                M.W("Sampler|PowerPoint|RecentPresentations: Exception While Collecting Recent Files. Details = {0}", exc.ToString());
                 return null;
             }
         }

@@ -58,11 +58,10 @@ namespace Syrira.Adapter.Sampling.Samplers.Powerpoint
                                                 // Paragraph breaks are normalised from CR to LF;
                                                 // "a\rb" becomes "a\nb".
                                                 text = text.Replace("\r", "\n");
-                                                // Empty text leaves the cache unset for this round,
-                                                // so the next call in the same round reads the shape
-                                                // again.
-                                                mTextblockText.SetValue(text, Accessor.RoundAccessor.Round);
                                             }
+                                            // Empty text is cached too, so an earlier round's text
+                                            // is not returned for an empty shape.
+                                            mTextblockText.SetValue(text, Accessor.RoundAccessor.Round);
                                         }));
                                     },
                                 true);

@@ -51,8 +51,8 @@ namespace Syrira.Adapter.Sampling.Samplers.Word
                     try
                     {
                         // Progress is reported before the file is examined, as a 1-based position,
-                        // and counts skipped files too.
-                        AdapterPeripheralsWcfClient.Instance.SetProgress("Initializing Prediction Model", progressCounter + 1, maxProgressValue);
+                        // and counts skipped files too, so it is held at the bar's maximum.
+                        AdapterPeripheralsWcfClient.Instance.SetProgress("Initializing Prediction Model", Math.Min(progressCounter + 1, maxProgressValue), maxProgressValue);
                         progressCounter++;
 
                         var dateOfDoc = file.RecentDocumentFileDate(30);

@@ -59,9 +59,9 @@ namespace Syrira.Adapter.Sampling.Samplers.WordAndOutlook
                         float MAXSIZE = 150;
                         if (size > MAXSIZE)
                             size = mFontSize.Value;
-                        // Italic is a COM int rather than a bool, so any nonzero value counts as
-                        // italic.
-                        Boolean italic = font.Italic != 0;
+                        // Italic is a COM int rather than a bool: -1 is true, 0 false, and a
+                        // selection of mixed italic gives wdUndefined, which counts as not italic.
+                        Boolean italic = font.Italic == -1;
                         mFontName.SetValue(name, Accessor.Round);
                         mFontSize.SetValue(size, Accessor.Round);
                         mFontItalic.SetValue(italic, Accessor.Round);

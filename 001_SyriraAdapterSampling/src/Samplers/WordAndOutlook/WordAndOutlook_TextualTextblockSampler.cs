@@ -116,8 +116,8 @@ namespace Syrira.Adapter.Sampling.Samplers.WordAndOutlook
         
         public int Textual_Current_Textblock_Index()
         {
-            // The current sentence has no reset on failure, so a failed read returns the value
-            // from an earlier round.
+            // A read that finds no sentence resets the index to -1 and the text to null, like
+            // the neighbours, rather than keeping an earlier round's values.
             if (mCurrentSentenceStartingIndex.ShouldEvaluate(Accessor.Round))
             {
                 SmartOfficeRunner.Run("WordAndOutlook_TextualTextblockSampler|Textual_Current_Textblock_Index", () =>
@@ -135,6 +135,11 @@ namespace Syrira.Adapter.Sampling.Samplers.WordAndOutlook
                             });
                         });
                     });
+                    if (mCurrentSentenceStartingIndex.ShouldEvaluate(Accessor.Round))
+                    {
+                        mCurrentSentenceStartingIndex.SetValue(-1, Accessor.Round);
+                        mCurrentSentenceText.SetValue(null, Accessor.Round);
+                    }
                 });
             }
             return mCurrentSentenceStartingIndex.Value;
@@ -159,6 +164,11 @@ namespace Syrira.Adapter.Sampling.Samplers.WordAndOutlook
                             });
                         });
                     });
+                    if (mCurrentSentenceStartingIndex.ShouldEvaluate(Accessor.Round))
+                    {
+                        mCurrentSentenceStartingIndex.SetValue(-1, Accessor.Round);
+                        mCurrentSentenceText.SetValue(null, Accessor.Round);
+                    }
                 });
             }
             return mCurrentSentenceText.Value;
