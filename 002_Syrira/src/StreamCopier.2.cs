@@ -10,20 +10,27 @@ partial class StreamCopier
     public event EventHandler<DownloadCompletedEventArgs> Completed;
 
     /// <summary>
-    /// Runs on the worker thread. False when the copy was cancelled before it began; the finished
-    /// event is reset only while a copy runs.
+    /// Runs on the worker thread. False when the copy was cancelled or disposed before it began;
+    /// the finished event is reset only while a copy runs.
     /// </summary>
     private bool TryBegin()
     {
-        finishedEvent.Reset();
-        if (GetState() != CopyState.Started)
+        lock (finishedEvent)
         {
-            finishedEvent.Set();
-            return false;
+            if (disposed)
+            {
+                return false;
+            }
+            finishedEvent.Reset();
+            if (GetState() != CopyState.Started)
+            {
+                finishedEvent.Set();
+                return false;
+            }
+            ThreadId = Thread.CurrentThread.ManagedThreadId;
+            progressTimer.Start();
+            return true;
         }
-        ThreadId = Thread.CurrentThread.ManagedThreadId;
-        progressTimer.Start();
-        return true;
     }
 
     /// <summary>

@@ -134,7 +134,15 @@ partial class StreamCopier: IDisposable, IStreamCopier
 
         logger.LogVerbose(Module1.hs<string>(169826637u));
         
-        finishedEvent.Set();
+        // Under the lock that Dispose closes the event in, so a copy that outlives Dispose
+        // does not set a closed event.
+        lock (finishedEvent)
+        {
+            if (!disposed)
+            {
+                finishedEvent.Set();
+            }
+        }
         OnCompleted(new DownloadCompletedEventArgs(){State = completedState,Error = error});
     }
 
@@ -190,8 +198,12 @@ partial class StreamCopier: IDisposable, IStreamCopier
 
         if (disposing)
         {
-            progressTimer.Dispose();
-            finishedEvent.Close();
+            lock (finishedEvent)
+            {
+                progressTimer.Dispose();
+                finishedEvent.Close();
+                disposed = true;
+            }
             TrySetState(CopyState.Finished);
             CloseStream(ref sourceStream);
             CloseStream(ref destinationStream);

@@ -3,6 +3,7 @@ namespace Syrira.Tests.ControlCenter
     using System;
     using System.IO;
     using System.Linq;
+    using System.Threading;
     using System.Threading.Tasks;
     using ResilientFileDownloader.SingleThreadedDownloader;
     using Syrira.Adapter.CentralWcfConnector.Clients;
@@ -112,6 +113,38 @@ namespace Syrira.Tests.ControlCenter
             SingleThreadedDownloadServices.Instance.DownloadAsync(server.BaseAddress + "assets/target.exe", folder, p => { }, path => done.SetResult(path), err => done.SetException(err));
             Assert.True(done.Task.Wait(TimeSpan.FromSeconds(30)));
             Assert.Equal(new byte[1000].Concat(installer.Skip(1000)), File.ReadAllBytes(done.Task.Result));
+        }
+
+        [Fact]
+        public void DisposingTheCopierDuringACopy_EndsItWithCompleted()
+        {
+            var source = new SlowStream();
+            var completed = new ManualResetEvent(false);
+            var copier = new StreamCopier();
+            copier.Completed += (sender, e) => completed.Set();
+            copier.Start(source, new MemoryStream(), 0);
+            Assert.True(source.Reading.WaitOne(10000));
+            copier.Dispose();
+            Assert.True(completed.WaitOne(10000));
+        }
+
+        /// <summary>
+        /// Hands out one byte per read, slowly, so a copy is still running when the test acts.
+        /// </summary>
+        private class SlowStream : MemoryStream
+        {
+            public readonly ManualResetEvent Reading = new ManualResetEvent(false);
+
+            public SlowStream() : base(new byte[1024 * 1024])
+            {
+            }
+
+            public override int Read(byte[] buffer, int offset, int count)
+            {
+                Reading.Set();
+                Thread.Sleep(10);
+                return base.Read(buffer, offset, 1);
+            }
         }
     }
 }
