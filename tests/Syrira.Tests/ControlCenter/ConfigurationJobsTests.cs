@@ -81,7 +81,10 @@ namespace Syrira.Tests.ControlCenter
         public void SignalFile_RaisesItsEventAndTrayProgressFollowsTheService()
         {
             var signalled = new ManualResetEventSlim();
+            int shutdowns = 0;
+            Action onShutdown = () => Interlocked.Increment(ref shutdowns);
             SignalsFileSystemWatcher.Instance.RequestedOnDemandNotificationsCheck += signalled.Set;
+            SignalsFileSystemWatcher.Instance.RequestedTheCurrentInstanceOfControlCenterToShutdown += onShutdown;
             SignalsFileSystemWatcher.Instance.Start();
             var changed = new List<double>();
             var completed = new ManualResetEventSlim();
@@ -89,8 +92,13 @@ namespace Syrira.Tests.ControlCenter
             TrayProgressBarManager.Instance.ProgressCompleted += completed.Set;
             try
             {
+                File.WriteAllText(Path.Combine(SyriraPathExtensions.SignalFiles_BaseDirectory(), CrossAppSignallingServices.Signal_RequestTheCurrentInstanceToAvoidShutdown), "1");
                 File.WriteAllText(Path.Combine(SyriraPathExtensions.SignalFiles_BaseDirectory(), CrossAppSignallingServices.Signal_RequestOnNotificationCheck), "1");
                 Assert.True(signalled.Wait(TimeSpan.FromSeconds(10)));
+                Thread.Sleep(1000);
+                Assert.Equal(0, shutdowns);
+                File.WriteAllText(Path.Combine(SyriraPathExtensions.SignalFiles_BaseDirectory(), CrossAppSignallingServices.Signal_RequestTheCurrentInstanceOfControlCenterToShutdown), "1");
+                Assert.True(SpinWait.SpinUntil(() => shutdowns == 1, TimeSpan.FromSeconds(10)));
 
                 AdapterPeripheralsWcfClient.Instance.SetProgress("Learning", 1, 4);
                 TrayProgressBarManager.Instance.Start();
@@ -105,6 +113,7 @@ namespace Syrira.Tests.ControlCenter
                 TrayProgressBarManager.Instance.Shutdown();
                 SignalsFileSystemWatcher.Instance.Shutdown();
                 SignalsFileSystemWatcher.Instance.RequestedOnDemandNotificationsCheck -= signalled.Set;
+                SignalsFileSystemWatcher.Instance.RequestedTheCurrentInstanceOfControlCenterToShutdown -= onShutdown;
             }
         }
 

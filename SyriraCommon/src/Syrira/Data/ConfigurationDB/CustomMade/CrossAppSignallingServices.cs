@@ -26,6 +26,8 @@ namespace Syrira.Data.ConfigurationDB.CustomMade
 
         public const string Signal_RequestTheCurrentInstanceToAvoidShutdown = "RequestTheCurrentInstanceToAvoidShutdown" + SignalFileExtension;
 
+        public const string Signal_RequestTheCurrentInstanceOfControlCenterToShutdown = "RequestTheCurrentInstanceOfControlCenterToShutdown" + SignalFileExtension;
+
         public const string Signal_RequestOnNotificationCheck = "RequestOnNotificationCheck" + SignalFileExtension;
 
         public const string Signal_RequestLicenseImport = "RequestLicenseImport" + SignalFileExtension;

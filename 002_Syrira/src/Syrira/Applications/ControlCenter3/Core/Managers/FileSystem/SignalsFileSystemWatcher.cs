@@ -115,7 +115,7 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.FileSystem
                 RequestedTheCurrentInstanceOfControlCenterToMaximizeItself();
             } // end of if
 
-            if (e.Name == CrossAppSignallingServices.Signal_RequestTheCurrentInstanceToAvoidShutdown)
+            if (e.Name == CrossAppSignallingServices.Signal_RequestTheCurrentInstanceOfControlCenterToShutdown)
             {
                 RequestedTheCurrentInstanceOfControlCenterToShutdown();
             }// end of if
