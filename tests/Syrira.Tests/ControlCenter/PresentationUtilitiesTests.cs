@@ -29,5 +29,19 @@ namespace Syrira.Tests.ControlCenter
             Thread.Sleep(1500);
             Assert.Equal(1, runs);
         }
+
+        [Fact]
+        public void DynamicWaitRunsAgainForAChangeMadeWhileTheActionRuns()
+        {
+            int runs = 0;
+            var running = new ManualResetEvent(false);
+            var release = new ManualResetEvent(false);
+            var wait = DynamicWaitUtility.Create(() => { if (Interlocked.Increment(ref runs) == 1) { running.Set(); release.WaitOne(10000); } }, 1, 1);
+            wait.PerformOperationWhenThereAreXSecondsWithNoChanges();
+            Assert.True(running.WaitOne(10000));
+            wait.PerformOperationWhenThereAreXSecondsWithNoChanges();
+            release.Set();
+            Assert.True(SpinWait.SpinUntil(() => runs == 2, 10000));
+        }
     }
 }

@@ -65,10 +65,11 @@ namespace Syrira.Applications.ControlCenter3.UI.Controllers._14_PredictionProfil
                         mAutoResetEvent.WaitOne(TimeSpan.FromSeconds(TimeToWaitBetweenCheckingWhetherThereWereChanges_InSeconds));
                     }
 
-                    UpdateAction.Invoke();
                     ForceRefresh = false;
-                    // Until this flag clears, calls only move LastChange and start no new thread.
+                    // Cleared before the action runs, so a change made while it runs starts a new
+                    // thread and a force refresh made meanwhile stays set, instead of being lost.
                     CreatedUpdatedThread = false;
+                    UpdateAction.Invoke();
                     LastChange = DateTime.Now;
                 });
             }
