@@ -78,6 +78,8 @@ namespace Syrira.Applications.CaretG2.UI.Wcf
                 // disposes it once the wait ends.
                 using (var host = ServiceHost = CreateAndConfigureHostInstance())
                 {
+                    // A host that faults ends the wait too, so the next heartbeat opens a new one.
+                    host.Faulted += (sender, e) => mAutoResetEvent.Set();
                     ServiceHost.Open();
 
                     foreach (var endpoint in ServiceHost.Description.Endpoints)
@@ -87,8 +89,8 @@ namespace Syrira.Applications.CaretG2.UI.Wcf
 
                     ControlCenterLoggerExtensions.Info("WCF host on {0} opened".SafeFormat(typeof(T).Name));
 
-                    // Blocks with no timeout; only Shutdown setting the event releases it and
-                    // closes the host.
+                    // Blocks with no timeout; Shutdown or a fault of the host sets the event,
+                    // releasing it and closing the host.
                     mAutoResetEvent.WaitOne(-1);
                 }
             }
