@@ -19,14 +19,14 @@ internal class HostLifecycleManager
 
   internal void Start2()
   {
-    SuggestionPresentorWcf = new SuggestionPresentorWcfHost();
+    var host = SuggestionPresentorWcf = new SuggestionPresentorWcfHost();
 
     WcfConfigurationThread = new SyriraFixedIntervalThread(CentralConfigurationRepository.Instance.Threads.GetThread(CentralThreadName.ExpStoreDataDownloader));
     // The heartbeat runs on the interval thread, so it fires only after Start2 has created the
-    // host.
+    // host; it keeps that host, so a round after Stop cleared the field finds it shut down.
     WcfConfigurationThread.NewRoundEvent += (a, b) =>
     {
-      SuggestionPresentorWcf.Heartbeat(a, b);
+      host.Heartbeat(a, b);
     };
     WcfConfigurationThread.Start();
   }

@@ -70,7 +70,7 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.DeepLink
                     if (RunDeepLink_Internal(DeepLinkApplication.Outlook, false)
                         || RunDeepLink_Internal(DeepLinkApplication.Outlook365, false))
                         AdapterPeripheralsWcfClient.Instance.Services_SyncCorpusWithLanguageSettings(true);
-                });
+                }) { IsBackground = true };
             m_DeepLinkThread.Start();
         }
 
@@ -151,8 +151,9 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.DeepLink
 
                 // Keeps the first count seen per application.
                 // HowMuchTimeRequiredForWordDocumentsToCompleteInSeconds uses it as the baseline.
-                if (!m_OnTopOfPreviouslyLearnt.ContainsKey(application))
-                    m_OnTopOfPreviouslyLearnt.Add(application,articlesToLearn.SafeCount());
+                lock (m_OnTopOfPreviouslyLearnt)
+                    if (!m_OnTopOfPreviouslyLearnt.ContainsKey(application))
+                        m_OnTopOfPreviouslyLearnt.Add(application,articlesToLearn.SafeCount());
 
                 if (articlesToLearn.SafeAny())
                 {
@@ -197,12 +198,12 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.DeepLink
             if (DeepLinkApplication.Word.HasDocumentsFile())
                 return 0;
 
-            if (!m_OnTopOfPreviouslyLearnt.ContainsKey(DeepLinkApplication.Word))
-                return Daysmuch; 
+            int previouslyLearnt;
+            lock (m_OnTopOfPreviouslyLearnt)
+                if (!m_OnTopOfPreviouslyLearnt.TryGetValue(DeepLinkApplication.Word, out previouslyLearnt))
+                    return Daysmuch; 
 
             int adapterValue = (int)DeepLinkApplication.Word.ToAdapterName();
-
-            int previouslyLearnt = m_OnTopOfPreviouslyLearnt[DeepLinkApplication.Word];
 
             return AdapterPeripheralsWcfClient.Instance.Services_TimeLeftToFeedRemainingDocuments(adapterValue,
                 previouslyLearnt);

@@ -56,7 +56,7 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.ChromeExtension.Detec
             {
                 int processId;
                 GetWindowThreadProcessId(GetForegroundWindow(), out processId);
-                return Process.GetProcessById(processId);
+                return processId == 0 ? null : Process.GetProcessById(processId);
             }
             catch
             {

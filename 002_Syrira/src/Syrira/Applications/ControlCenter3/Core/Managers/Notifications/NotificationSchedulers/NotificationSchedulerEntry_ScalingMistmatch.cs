@@ -113,21 +113,25 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.Notifications.Notific
             if (baseKey == null || baseKey.SubKeyCount == 0)
               continue;
 
-            var parentKey = baseKey.OpenSubKey(keyPath);
-            if (parentKey == null || parentKey.SubKeyCount == 0)
-              continue;
-
-            foreach (var subKeyName in parentKey.GetSubKeyNames())
+            using (var parentKey = baseKey.OpenSubKey(keyPath))
             {
-              var subKey = parentKey.OpenSubKey(subKeyName);
-              if (subKey == null || subKey.ValueCount == 0)
+              if (parentKey == null || parentKey.SubKeyCount == 0)
                 continue;
 
-              var matchingValueName = subKey.GetValueNames().FirstOrDefault(name => name.IgnoreCaseEquals(valueName));
-
-              if (matchingValueName != null && !valuesPerSubKey.ContainsKey(subKeyName))
+              foreach (var subKeyName in parentKey.GetSubKeyNames())
               {
-                valuesPerSubKey.Add(subKeyName, subKey.GetValue(matchingValueName).ToString());
+                using (var subKey = parentKey.OpenSubKey(subKeyName))
+                {
+                  if (subKey == null || subKey.ValueCount == 0)
+                    continue;
+
+                  var matchingValueName = subKey.GetValueNames().FirstOrDefault(name => name.IgnoreCaseEquals(valueName));
+
+                  if (matchingValueName != null && !valuesPerSubKey.ContainsKey(subKeyName))
+                  {
+                    valuesPerSubKey.Add(subKeyName, subKey.GetValue(matchingValueName).ToString());
+                  }
+                }
               }
             }
           }

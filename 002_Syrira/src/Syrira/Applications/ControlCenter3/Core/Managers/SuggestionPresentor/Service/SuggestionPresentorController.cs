@@ -124,11 +124,11 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.SuggestionPresentor.S
 			{
 				result = SuggestionPresentationCoordinator.Instance.Present(SuggestionWindow, suggestion);
 			});
+			// The flag is set before the show step is queued, so a HideSuggestion arriving before
+			// that step runs queues its hide after it.
+			IsSuggestionOpen = true;
 			((UIElement)SuggestionWindow).AsyncCrossThreadExecute(delegate
 			{
-				// The flag becomes true only when this queued step runs. A HideSuggestion arriving
-				// earlier sees false and does nothing.
-				IsSuggestionOpen = true;
 				ShowSuggestionHandler(result);
 			});
 			return result;

@@ -20,9 +20,9 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.SuggestionPresentor.S
 
             // The 75x15 area starts at the caret point, so it covers the region to the right of
             // and below the caret.
-            ThemeMode mode = Sample(
-                                        FetchArea(caret.X, caret.Y, 75, 15, 0, 0)
-                                        );
+            ThemeMode mode;
+            using (var area = FetchArea(caret.X, caret.Y, 75, 15, 0, 0))
+                mode = Sample(area);
 
 
             if (mode == ThemeMode.Dark)
