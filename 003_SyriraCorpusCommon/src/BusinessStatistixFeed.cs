@@ -49,8 +49,7 @@ namespace Syrira.Corpus.Common
 
         /// <summary>
         /// Returns null when the file name without extension is not a GUID, the file is
-        /// zero-length, or the content is empty. Unlike V2, errors from reading or deserializing
-        /// are not caught.
+        /// zero-length, the content is empty, or reading or deserializing fails, as V2 does.
         /// </summary>
         public static BusinessStatistixFeed Load(FileInfo fileInfo)
         {
@@ -64,14 +63,21 @@ namespace Syrira.Corpus.Common
             if (fileInfo.FullName.SafeFileLengthInBytes() == 0)
                 return null;
 
-            var content =
-                fileInfo.FullName.Feeds_Business_StatistixFeed(guid.ToString().ToLower());
+            try
+            {
+                var content =
+                    fileInfo.FullName.Feeds_Business_StatistixFeed(guid.ToString().ToLower());
 
-            if (content.IsNullOrEmpty())
+                if (content.IsNullOrEmpty())
+                    return null;
+
+                return
+                    content.JsonDeserialize<BusinessStatistixFeed>();
+            }
+            catch
+            {
                 return null;
-
-            return
-                content.JsonDeserialize<BusinessStatistixFeed>();
+            }
         }
     }
 }
