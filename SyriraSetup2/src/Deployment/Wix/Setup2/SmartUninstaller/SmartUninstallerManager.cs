@@ -21,7 +21,7 @@ namespace Syrira.Deployment.Wix.Setup2.SmartUninstaller
             // Prepare Uninstallers:
             var stx_coll = new Uninstaller_StatistixCollaborationCleaner();
             var srv = new Uninstaller_RemoveSyriraServices();
-            var fromx86 = new Uninstaller_RemovePriraDexgramFilesX86 ();
+            var fromx86 = new Uninstaller_RemoveProgramFilesX86 ();
             var userdata = new Uninstaller_RemoveUserDataExceptFromFMsgDirectory();
             var reg = new Uninstaller_RemoveAllRegistryEntries();
             var replace_db = new Uninstaller_RemoveOnlyReplaceableDatabaseFiles();

@@ -10,7 +10,7 @@ namespace Syrira.Deployment.Wix.Setup2.SmartUninstaller
     /// Deletes the product folders under both Program Files paths, retrying each up to five times
     /// with short pauses.
     /// </summary>
-    public class Uninstaller_RemovePriraDexgramFilesX86 : SyriraUninstallerComponent
+    public class Uninstaller_RemoveProgramFilesX86 : SyriraUninstallerComponent
     {
         protected override string ComponentFriendlyName
         {
