@@ -40,11 +40,7 @@ namespace Syrira.Deployment.Wix.Setup2.Bootstrapper.Components
 
         public static BootstrapperCommandLineManager Create()
         {
-            var result = new BootstrapperCommandLineManager
-            {
-            };
-
-            return result;
+            return new BootstrapperCommandLineManager();
         }
 
         #endregion
@@ -183,12 +179,12 @@ namespace Syrira.Deployment.Wix.Setup2.Bootstrapper.Components
                 // The lowered copy is used only for the bare-word check. The split uses the
                 // original text, so values such as the license key and network path keep their
                 // case.
-                var aa = argument.ToLower();
+                var loweredArgument = argument.ToLower();
 
-                if (!aa.Contains("="))
+                if (!loweredArgument.Contains("="))
                 {
                     // A bare "silent" means the same as silent=true; other bare words are ignored.
-                    if (aa == "silent")
+                    if (loweredArgument == "silent")
                         result.SafeAddKey(BootstrapperCmdArgument.IsInSilentMode, "true");
                     continue;
                 }
