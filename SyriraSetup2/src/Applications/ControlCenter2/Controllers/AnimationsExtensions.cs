@@ -92,7 +92,7 @@ namespace Syrira.Applications.ControlCenter2.Controllers
 			var sb = new Storyboard();
 			sb.FillBehavior = FillBehavior.HoldEnd;
 			var kfs = new StringAnimationUsingKeyFrames();
-			kfs.Duration = (Duration)TimeSpan.FromSeconds(durationInSeconds);
+			kfs.Duration = TimeSpan.FromSeconds(durationInSeconds);
 
 			var val = String.Empty;
 			foreach (var c in text)

@@ -42,14 +42,12 @@ namespace Syrira.Deployment.Wix.Setup2.Bootstrapper
         /// </summary>
         public static BoostrapperVirtualProgressManager Create(TimeSpan maxProgressTime)
         {
-            var result = new BoostrapperVirtualProgressManager
+            return new BoostrapperVirtualProgressManager
                             {
                                 MaxProgressTime = maxProgressTime,
                                 CurrentSecond = 0,
                                 MaxSeconds = (int) maxProgressTime.TotalSeconds,
                             };
-
-            return result;
         }
 
         public void Initialize(Action<double> progressEventHandler)

@@ -71,7 +71,7 @@ namespace Syrira.Deployment.Wix.Setup2.Bootstrapper.Components
 					BootstrapperAdapterV2.Instance.App.Engine.NumericVariables != null &&
 					BootstrapperAdapterV2.Instance.App.Engine.NumericVariables.Contains("SyriraBrandID"))
 				{
-					return (SyriraBrandType)(Int32)BootstrapperAdapterV2.Instance.App.Engine.NumericVariables["SyriraBrandID"];
+					return (SyriraBrandType)BootstrapperAdapterV2.Instance.App.Engine.NumericVariables["SyriraBrandID"];
 				}
 			}
 			catch (Exception) { }

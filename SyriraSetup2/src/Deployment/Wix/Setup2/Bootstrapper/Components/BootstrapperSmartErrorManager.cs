@@ -1,5 +1,4 @@
 using System;
-using Syrira.Deployment.Wix.Setup2;
 using Microsoft.Tools.WindowsInstallerXml.Bootstrapper;
 using Syrira.Deployment.WiX.Setup.Extensions;
 using Syrira.Infra.CommonExtensions;
@@ -15,8 +14,7 @@ namespace Syrira.Deployment.Wix.Setup2.Bootstrapper.Components
 		//-------------------------------------------------------------------------------
 		public static BootstrapperSmartErrorManager Create()
 		{
-			var result = new BootstrapperSmartErrorManager();
-			return result;
+			return new BootstrapperSmartErrorManager();
 		}
 		//-------------------------------------------------------------------------------
 		private bool PresentedErrorToUser { get; set; }

@@ -8,8 +8,7 @@ namespace Syrira.Deployment.Wix.Setup2.Bootstrapper.Components
 		//-------------------------------------------------------------------------------
 		public static BootstrapperTelemetryManager Create()
 		{
-			var result = new BootstrapperTelemetryManager();
-			return result;
+			return new BootstrapperTelemetryManager();
 		}
 		private BootstrapperTelemetryManager()
 		{
