@@ -95,7 +95,7 @@ namespace Syrira.Adapter.Sampling.Samplers.NativeWinApi
         {
             // Thread id 0 asks for the foreground thread, so this measures the caret in whatever
             // window has focus, not in this process.
-            GetGUIThreadInfo((uint)0, out win32api_GuiThreadInfo);
+            GetGUIThreadInfo(0, out win32api_GuiThreadInfo);
             uint top = win32api_GuiThreadInfo.rcCaret.Top;
             uint bottom = win32api_GuiThreadInfo.rcCaret.Bottom;
             // Unsigned subtraction followed by a cast to int: for example Top 100 and Bottom 116
@@ -111,7 +111,7 @@ namespace Syrira.Adapter.Sampling.Samplers.NativeWinApi
         {
             // Thread id 0 selects the foreground thread. When that thread has no caret, rcCaret
             // and hwndCaret are zero.
-            GetGUIThreadInfo((uint)0, out win32api_GuiThreadInfo);
+            GetGUIThreadInfo(0, out win32api_GuiThreadInfo);
             win32api_CaretPosition.X = (int)win32api_GuiThreadInfo.rcCaret.Left;
             win32api_CaretPosition.Y = (int)win32api_GuiThreadInfo.rcCaret.Top;
 

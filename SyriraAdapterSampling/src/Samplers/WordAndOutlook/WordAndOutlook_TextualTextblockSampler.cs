@@ -48,7 +48,7 @@ namespace Syrira.Adapter.Sampling.Samplers.WordAndOutlook
                                     {
                                         previousSentences[1].SafeComRelease((Range previousSentence) =>
                                         {
-                                            var index = (int)previousSentence.Start;
+                                            var index = previousSentence.Start;
                                             var text = previousSentence.Text;
                                             mPreviousSentenceStartingIndex.SetValue(index, Accessor.Round);
                                             mPreviousSentenceText.SetValue(text, Accessor.Round);
@@ -93,7 +93,7 @@ namespace Syrira.Adapter.Sampling.Samplers.WordAndOutlook
                                     {
                                         previousSentences[1].SafeComRelease((Range previousSentence) =>
                                         {
-                                            var index = (int)previousSentence.Start;
+                                            var index = previousSentence.Start;
                                             var text = previousSentence.Text;
                                             mPreviousSentenceStartingIndex.SetValue(index, Accessor.Round);
                                             mPreviousSentenceText.SetValue(text, Accessor.Round);
@@ -129,7 +129,7 @@ namespace Syrira.Adapter.Sampling.Samplers.WordAndOutlook
                             sentences[1].SafeComRelease((Range currentSentence) =>
                             {
                                 var text = currentSentence.Text;
-                                var index = (int)currentSentence.Start;
+                                var index = currentSentence.Start;
                                 mCurrentSentenceText.SetValue(text, Accessor.Round);
                                 mCurrentSentenceStartingIndex.SetValue(index, Accessor.Round);
                             });
@@ -158,7 +158,7 @@ namespace Syrira.Adapter.Sampling.Samplers.WordAndOutlook
                             sentences[1].SafeComRelease((Range currentSentence) =>
                             {
                                 var text = currentSentence.Text;
-                                var index = (int)currentSentence.Start;
+                                var index = currentSentence.Start;
                                 mCurrentSentenceText.SetValue(text, Accessor.Round);
                                 mCurrentSentenceStartingIndex.SetValue(index, Accessor.Round);
                             });
@@ -194,7 +194,7 @@ namespace Syrira.Adapter.Sampling.Samplers.WordAndOutlook
                                     {
                                         nextSentences[1].SafeComRelease((Range nextSentence) =>
                                         {
-                                            int index = (int)nextSentence.Start;
+                                            int index = nextSentence.Start;
                                             string text = nextSentence.Text;
                                             mNextSentenceStartingIndex.SetValue(index, Accessor.Round);
                                             mNextSentenceText.SetValue(text, Accessor.Round);
@@ -233,7 +233,7 @@ namespace Syrira.Adapter.Sampling.Samplers.WordAndOutlook
                                     {
                                         nextSentences[1].SafeComRelease((Range nextSentence) =>
                                         {
-                                            int index = (int)nextSentence.Start;
+                                            int index = nextSentence.Start;
                                             string text = nextSentence.Text;
                                             mNextSentenceStartingIndex.SetValue(index, Accessor.Round);
                                             mNextSentenceText.SetValue(text, Accessor.Round);
