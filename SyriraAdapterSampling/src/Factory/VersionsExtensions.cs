@@ -19,7 +19,7 @@ namespace Syrira.Adapter.Sampling.Factory
         return false;
       }
       var majorVersion = versionString.Split('.')[0];
-      return majorVersion == "14" ? true : false;
+      return majorVersion == "14";
     }
   }
 }

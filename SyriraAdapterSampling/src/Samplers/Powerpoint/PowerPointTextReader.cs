@@ -4,7 +4,6 @@ using System.Text;
 using DocumentFormat.OpenXml.Drawing;
 using DocumentFormat.OpenXml.Packaging;
 using DocumentFormat.OpenXml.Presentation;
-using Syrira.Adapter.Sampling.Samplers.Word;
 using Syrira.Infra.Auditing;
 using Syrira.Infra.CommonExtensions;
 using Text = DocumentFormat.OpenXml.Drawing.Text;
@@ -33,9 +32,7 @@ namespace Syrira.Adapter.Sampling.Samplers.Powerpoint
                     // the list is not read and no listed slide is skipped.
                     int slideCount = presentationDocument.CountSlides();
 
-                    int actualSlideCount = slideCount;
-
-                    for (int slideIndex = 0; slideIndex < actualSlideCount; slideIndex++)
+                    for (int slideIndex = 0; slideIndex < slideCount; slideIndex++)
                     {
                         PresentationPart pp = presentationDocument.PresentationPart;
                         // Slides are read in the order of SlideIdList, which is presentation order

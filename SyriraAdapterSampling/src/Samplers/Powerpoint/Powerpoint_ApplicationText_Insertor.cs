@@ -90,8 +90,7 @@ namespace Syrira.Adapter.Sampling.Samplers.Powerpoint
 
                     Accessor.WorkWithCurrentShape(shape => shape.TextFrame2.SafeComRelease(frame => frame.TextRange.SafeComRelease(range =>
                     {
-                        string str = range.Text;
-                        entireShapeText = str;
+                        entireShapeText = range.Text;
                     })));
 
                     int rangeStart = -1;
