@@ -37,9 +37,9 @@ namespace Syrira.Adapter.Sampling.Samplers.Outlook
                 bool foundPosition = false;
 
                 // Get Active Inspector
-                ComSafetyExtensions.SafeComRelease(ApplicationAccessor.Outlook.ActiveInspector(), (p) => {
+                ComSafetyExtensions.SafeComRelease(ApplicationAccessor.Outlook.ActiveInspector(), (inspector) => {
                     // Inner Release Scope
-                    ComSafetyExtensions.SafeComRelease(p.WordEditor as Microsoft.Office.Interop.Word.Document, (document) =>
+                    ComSafetyExtensions.SafeComRelease(inspector.WordEditor as Microsoft.Office.Interop.Word.Document, (document) =>
                     {
                         ComSafetyExtensions.SafeComRelease(document.Windows, (windows) => {
                             ComSafetyExtensions.SafeComRelease(document.ActiveWindow, (window) => {
@@ -48,18 +48,18 @@ namespace Syrira.Adapter.Sampling.Samplers.Outlook
                                     {
                                         ComSafetyExtensions.SafeComRelease(selection.Range, (range) =>
                                         {
-                                            int mouseX;
-                                            int mouseY;
-                                            int xBook;
-                                            int yBook;
+                                            int left;
+                                            int top;
+                                            int width;
+                                            int height;
 
                                             // GetPoint writes screen coordinates of the selection
                                             // range; only the left and top are used.
-                                            window.GetPoint(out mouseX, out mouseY, out xBook, out yBook, range);
+                                            window.GetPoint(out left, out top, out width, out height, range);
                                 
                                             // Screen position of the range
-                                            mCaretPosition.X = mouseX;
-                                            mCaretPosition.Y = mouseY;
+                                            mCaretPosition.X = left;
+                                            mCaretPosition.Y = top;
                                 
                                             foundPosition = true;
                                         });

@@ -70,10 +70,10 @@ namespace Syrira.Adapter.Sampling.Samplers.Powerpoint
                                                                                                         frame.TextRange.SafeComRelease(
                                                                                                             text =>
                                                                                                                 {
-                                                                                                                    string texttext = text.Text;
-                                                                                                                    if (texttext.WithStringContent())
+                                                                                                                    string shapeText = text.Text;
+                                                                                                                    if (shapeText.WithStringContent())
                                                                                                                     {
-                                                                                                                        sb.AppendLine(texttext);
+                                                                                                                        sb.AppendLine(shapeText);
                                                                                                                     }
                                                                                                                 });
                                                                                                     }
@@ -115,7 +115,7 @@ namespace Syrira.Adapter.Sampling.Samplers.Powerpoint
                     return string.Empty;
                 }
 
-                var slideNodes = string.Empty;
+                var slideNotes = string.Empty;
                 int length = 0;
 
                 slide.NotesPage.SafeComRelease(
@@ -151,7 +151,7 @@ namespace Syrira.Adapter.Sampling.Samplers.Powerpoint
                                                                                     var text = range.Text;
                                                                                     if (text.WithStringContent())
                                                                                     {
-                                                                                        slideNodes = text;
+                                                                                        slideNotes = text;
                                                                                         length = range.Length;
                                                                                     }
                                                                                 }
@@ -163,7 +163,7 @@ namespace Syrira.Adapter.Sampling.Samplers.Powerpoint
                             }
                         }));
 
-                return slideNodes;
+                return slideNotes;
             }
             catch (System.Exception)
             {

@@ -72,9 +72,9 @@ namespace Syrira.Adapter.Sampling.Samplers.Telneren
         {
             // This uses only the last inline. Offset 1 skips the element start tag, so the text is
             // read from the start of that run up to the caret.
-            var paragraph = Accessor.Document.CaretPosition.Paragraph.Inlines.LastInline;
+            var lastInline = Accessor.Document.CaretPosition.Paragraph.Inlines.LastInline;
             var EndOfWord = Accessor.Document.CaretPosition;
-            TextRange CurrentWord = new TextRange(paragraph.ContentStart.GetPositionAtOffset(1, LogicalDirection.Forward), EndOfWord);
+            TextRange CurrentWord = new TextRange(lastInline.ContentStart.GetPositionAtOffset(1, LogicalDirection.Forward), EndOfWord);
 
             string currentWord = CurrentWord.Text;
             // Matches "x ." style endings: the last character is a delimiter and the one before it
@@ -89,7 +89,7 @@ namespace Syrira.Adapter.Sampling.Samplers.Telneren
 
                 // The caret is put back at an offset of currentWord.Length from the run start, so
                 // it ends right after the rewritten text.
-                TextRange Beginning = new TextRange(paragraph.ContentStart.GetPositionAtOffset(1, LogicalDirection.Forward), paragraph.ContentStart.GetPositionAtOffset(currentWord.Length, LogicalDirection.Forward));
+                TextRange Beginning = new TextRange(lastInline.ContentStart.GetPositionAtOffset(1, LogicalDirection.Forward), lastInline.ContentStart.GetPositionAtOffset(currentWord.Length, LogicalDirection.Forward));
                 Accessor.Document.CaretPosition = Beginning.End;
 
                 return true;
@@ -99,11 +99,11 @@ namespace Syrira.Adapter.Sampling.Samplers.Telneren
 
         private bool ReplaceText(string text, PrefixReplacementArgs replacementArgs)
         {
-            var paragraph = Accessor.Document.CaretPosition.Paragraph.Inlines.FirstInline.ContentStart;
+            var firstInlineStart = Accessor.Document.CaretPosition.Paragraph.Inlines.FirstInline.ContentStart;
             var EndOfWord = Accessor.Document.CaretPosition;
             // StartIndexToRemoveString is taken as a symbol offset from the first inline's content
             // start, so it only lines up when the paragraph starts with that run.
-            TextRange CurrentWord = new TextRange(paragraph.GetPositionAtOffset(replacementArgs.StartIndexToRemoveString , LogicalDirection.Forward), EndOfWord);
+            TextRange CurrentWord = new TextRange(firstInlineStart.GetPositionAtOffset(replacementArgs.StartIndexToRemoveString , LogicalDirection.Forward), EndOfWord);
                         
             string currentWord = CurrentWord.Text;
             // The replacement runs only when the tail of the range still equals StringToRemove. If

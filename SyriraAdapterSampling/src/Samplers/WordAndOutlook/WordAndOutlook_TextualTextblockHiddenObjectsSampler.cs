@@ -229,8 +229,8 @@ namespace Syrira.Adapter.Sampling.Samplers.WordAndOutlook
                                 string lockdownString = string.Empty;
                                 string mLockdownString1_2back = string.Empty;
                                 string mLockdownString1_back = string.Empty;
-                                string mLockdownString1_1forward = string.Empty;
-                                string mLockdownString1_2forward = string.Empty;
+                                string mLockdownString1_4back = string.Empty;
+                                string mLockdownString1_3back = string.Empty;
 
                                 // Each step walks one unit further back; if a Previous range is
                                 // missing, the deeper ones are skipped and their parts stay empty.
@@ -242,10 +242,10 @@ namespace Syrira.Adapter.Sampling.Samplers.WordAndOutlook
                                         mLockdownString1_2back = r1_2back.Text;
                                         r1_2back.Previous(Type.Missing, Type.Missing).SafeComRelease(delegate(Range r1_3back)
                                         {
-                                            mLockdownString1_2forward = r1_3back.Text;
+                                            mLockdownString1_3back = r1_3back.Text;
                                             r1_3back.Previous(Type.Missing, Type.Missing).SafeComRelease(delegate(Range r1_4back)
                                             {
-                                                mLockdownString1_1forward = r1_4back.Text;
+                                                mLockdownString1_4back = r1_4back.Text;
                                                 r1_4back.Previous(Type.Missing, Type.Missing).SafeComRelease(delegate(Range r1_5back)
                                                 {
                                                     lockdownString = r1_5back.Text;
@@ -258,8 +258,8 @@ namespace Syrira.Adapter.Sampling.Samplers.WordAndOutlook
                                 // Order is farthest back first, so the result reads in document
                                 // order: 5th, 4th, 3rd, 2nd, then 1st range before the selection.
                                 lockdownString = lockdownString +
-                                                 mLockdownString1_1forward +
-                                                 mLockdownString1_2forward +
+                                                 mLockdownString1_4back +
+                                                 mLockdownString1_3back +
                                                  mLockdownString1_2back +
                                                  mLockdownString1_back;
 
