@@ -41,8 +41,7 @@ namespace Syrira.Adapter.Sampling.Samplers.Powerpoint
                             {
                                 // PowerPoint character indexes are 1-based, so this is the single
                                 // character at the start index of the prefix.
-                                var nextChar = range[replacementArgs.StartIndexToRemoveString, 1];
-                                nextChar.SafeComRelease(firstCharacter =>
+                                range[replacementArgs.StartIndexToRemoveString, 1].SafeComRelease(firstCharacter =>
                                 {
 
                                     //The only scenario that we support prefix deletion using \ at startIndexToRemove is \ character followed by another \ character that we handle here.                                
@@ -59,8 +58,7 @@ namespace Syrira.Adapter.Sampling.Samplers.Powerpoint
 
                             // Covers the prefix after its first character: with start 5 and 4
                             // characters to remove, this takes characters 6 to 8.
-                            var chars = range[replacementArgs.StartIndexToRemoveString + 1, replacementArgs.CharactersToRemove - 1];
-                            chars.SafeComRelease(prefixRange =>
+                            range[replacementArgs.StartIndexToRemoveString + 1, replacementArgs.CharactersToRemove - 1].SafeComRelease(prefixRange =>
                             {
                                 //Compare normalized form because if result is american decimal point "." then selection will not equal range for some reason.
                                 if (prefixRange.Text.NormalizeOfficeText() == replacementArgs.StringToRemove.Substring(1))
@@ -144,14 +142,14 @@ namespace Syrira.Adapter.Sampling.Samplers.Powerpoint
                     {
                         // Start is 1-based, so start - 1 is the character just before the caret
                         // and start - 2 is the one before that.
-                        range[start - 1, 1].SafeComRelease(nextChar =>
+                        range[start - 1, 1].SafeComRelease(prevChar =>
                         {
-                            if (TokenAnalyzer.IsAutoSpaceDeletionFollowingDelimiter(nextChar.Text[0]))
+                            if (TokenAnalyzer.IsAutoSpaceDeletionFollowingDelimiter(prevChar.Text[0]))
                             {
-                                range[start - 2, 1].SafeComRelease(chars =>
+                                range[start - 2, 1].SafeComRelease(spaceRange =>
                                 {
-                                    if (chars.Text[0] == ' ')
-                                        chars.Delete();
+                                    if (spaceRange.Text[0] == ' ')
+                                        spaceRange.Delete();
                                 });
                             }
                         });
