@@ -139,7 +139,7 @@ namespace Syrira.Tests.ControlCenter
         public void ProcessChecks_SeeTheCentralServiceAndASecondControlCenterByProcessName()
         {
             var running = new List<Process>();
-            Action<PriraDexcessName> run = name =>
+            Action<SyriraProcessName> run = name =>
             {
                 // A program of the product's process name: a copy of sleep in the test's folder.
                 string program = Path.Combine(mCentral.Root, SyriraConsts.ProcessName(name));
@@ -152,12 +152,12 @@ namespace Syrira.Tests.ControlCenter
             try
             {
                 Assert.False(PriraDexcessesUtility.Instance.IsCentralServiceRunning());
-                run(PriraDexcessName.CentralService);
+                run(SyriraProcessName.CentralService);
                 Assert.True(PriraDexcessesUtility.Instance.IsCentralServiceRunning());
 
-                run(PriraDexcessName.ControlCenter);
+                run(SyriraProcessName.ControlCenter);
                 Assert.False(PriraDexcessesUtility.Instance.IsAnotherControlCenterAlreadyRunning());
-                run(PriraDexcessName.ControlCenter);
+                run(SyriraProcessName.ControlCenter);
                 Assert.True(PriraDexcessesUtility.Instance.IsAnotherControlCenterAlreadyRunning());
             }
             finally

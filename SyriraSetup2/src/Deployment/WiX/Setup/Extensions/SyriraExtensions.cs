@@ -26,7 +26,7 @@ namespace Syrira.Deployment.WiX.Setup.Extensions
         {
             try
             {
-                foreach (var process in Process.GetProcessesByName(SyriraConsts.ProcessName(PriraDexcessName.ControlCenter)))
+                foreach (var process in Process.GetProcessesByName(SyriraConsts.ProcessName(SyriraProcessName.ControlCenter)))
                 {
                     try
                     {

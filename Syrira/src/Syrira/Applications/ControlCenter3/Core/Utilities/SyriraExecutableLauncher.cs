@@ -20,7 +20,7 @@ namespace Syrira.Applications.ControlCenter3.Core.Utilities
         /// </summary>
         public Process LaunchTelneRen()
         {
-            return Process.Start("{0}".SafeFormat(PriraDexcessName.TelneRen.ExecutableFullPath()));
+            return Process.Start("{0}".SafeFormat(SyriraProcessName.TelneRen.ExecutableFullPath()));
         }
 
         /// <summary>

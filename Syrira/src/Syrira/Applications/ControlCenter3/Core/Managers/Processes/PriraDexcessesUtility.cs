@@ -20,8 +20,8 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.Processes
                 {
                     try
                     {
-                        if (process.ProcessName == SyriraConsts.ProcessName(PriraDexcessName.CentralService)||
-                            process.ProcessName == SyriraConsts.ProcessName(PriraDexcessName.AntiviralCentralService))
+                        if (process.ProcessName == SyriraConsts.ProcessName(SyriraProcessName.CentralService)||
+                            process.ProcessName == SyriraConsts.ProcessName(SyriraProcessName.AntiviralCentralService))
                         {
                             foundProcesses++;
                         }
@@ -52,7 +52,7 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.Processes
                 {
                     try
                     {
-                        if (process.ProcessName == SyriraConsts.ProcessName(PriraDexcessName.ControlCenter))
+                        if (process.ProcessName == SyriraConsts.ProcessName(SyriraProcessName.ControlCenter))
                         {
                             foundProcesses++;
                         }

@@ -10,7 +10,7 @@ namespace Syrira.Infra.CommonUtilities
     /// <summary>
     /// The product's executables.
     /// </summary>
-    public enum PriraDexcessName
+    public enum SyriraProcessName
     {
         CentralService,
         AntiviralCentralService,
@@ -25,7 +25,7 @@ namespace Syrira.Infra.CommonUtilities
         /// <summary>
         /// The process name (the executable file name without ".exe") of a product executable.
         /// </summary>
-        public static string ProcessName(PriraDexcessName name)
+        public static string ProcessName(SyriraProcessName name)
         {
             return "Syrira." + name;
         }
@@ -33,7 +33,7 @@ namespace Syrira.Infra.CommonUtilities
         #endregion
     }
 
-    public static class PriraDexcessNameExtensions
+    public static class SyriraProcessNameExtensions
     {
         #region Public Methods and Operators
 
@@ -41,7 +41,7 @@ namespace Syrira.Infra.CommonUtilities
         /// The full path of a product executable; the executables are installed side by side, in the
         /// folder of the running program.
         /// </summary>
-        public static string ExecutableFullPath(this PriraDexcessName name)
+        public static string ExecutableFullPath(this SyriraProcessName name)
         {
             return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, SyriraConsts.ProcessName(name) + ".exe");
         }
