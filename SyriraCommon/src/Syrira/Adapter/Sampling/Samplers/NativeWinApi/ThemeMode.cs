@@ -1,6 +1,3 @@
-using Syrira.Infra.CommonExtensions;
-using Syrira.Infra.CommonUtilities;
-
 namespace Syrira.Adapter.Sampling.Samplers.NativeWinApi
 {
   /// <summary>
