@@ -42,16 +42,16 @@ partial class ChromeExtensionMissingScheduler : AbsNotificationScheduler
             return false;
         }
 
-        bool cu = ChromeExtensionManager.Instance.Is_ChromeExtension_Missing();
+        bool isMissing = ChromeExtensionManager.Instance.Is_ChromeExtension_Missing();
 
         // The missing status is cleared as soon as it is reported, so the notice is raised once
         // per detection.
-        if (cu)
+        if (isMissing)
         {
             HasAlreadyBeenChecked = true;
             ChromeExtensionManager.Instance.ClearMissingStatus();
         }
 
-        return cu;
+        return isMissing;
     }
 }

@@ -41,15 +41,15 @@ partial class ChromeExtensionRefreshScheduler : AbsNotificationScheduler
             return false;
         }
 
-        bool cu = ChromeExtensionManager.Instance.GetRequiresRefreshStatus();
+        bool requiresRefresh = ChromeExtensionManager.Instance.GetRequiresRefreshStatus();
         // The requires-refresh status is cleared as soon as it is reported, so a second check does
         // not report the same request again.
-        if (cu)
+        if (requiresRefresh)
         {
             HasAlreadyBeenChecked = true;
             ChromeExtensionManager.Instance.ClearRequiresRefreshStatus();
 
         }
-        return cu;
+        return requiresRefresh;
     }
 }

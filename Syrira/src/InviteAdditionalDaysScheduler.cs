@@ -37,16 +37,16 @@ class InviteAdditionalDaysScheduler : AbsNotificationScheduler
             return false;
         }
 
-        NotificationState_InviteDaysEarned nsbt = Notifications_State_Manager.Instance.Get_InviteEarnedDays_State();
-        int h = InviteCenterManager.Instance.HowMuchExtraDaysTheUserReceived(false);
+        NotificationState_InviteDaysEarned state = Notifications_State_Manager.Instance.Get_InviteEarnedDays_State();
+        int daysEarned = InviteCenterManager.Instance.HowMuchExtraDaysTheUserReceived(false);
 
 
         // The new count is stored before returning true, so the same total does not raise the
         // notice again on the next check.
-        if (nsbt.IsAboveDaysEarned(h))
+        if (state.IsAboveDaysEarned(daysEarned))
         {
-            nsbt.AssignDaysEarned(h);
-            Notifications_State_Manager.Instance.Set_InviteEarnedDays_State(nsbt);
+            state.AssignDaysEarned(daysEarned);
+            Notifications_State_Manager.Instance.Set_InviteEarnedDays_State(state);
             return true;
         }
 

@@ -33,14 +33,14 @@ class PersonalTimeAwardScheduler : AbsNotificationScheduler
         {
             return false;
         }
-        NotificationState_PersonalTimeAward nsbt = Notifications_State_Manager.Instance.Get_PersonalTimeAward_State();
-        bool shouldShow = nsbt.ShouldCelebrateRecord(gainedLevel);
+        NotificationState_PersonalTimeAward state = Notifications_State_Manager.Instance.Get_PersonalTimeAward_State();
+        bool shouldShow = state.ShouldCelebrateRecord(gainedLevel);
         // The level is saved as notified only when the notice is due, so a level that was skipped
         // stays eligible on a later check.
         if (shouldShow)
         {
-            nsbt.Set_NotifiedRecord(gainedLevel);
-            Notifications_State_Manager.Instance.Set_PersonalTimeAward_State(nsbt);
+            state.Set_NotifiedRecord(gainedLevel);
+            Notifications_State_Manager.Instance.Set_PersonalTimeAward_State(state);
         }
         return shouldShow;
     }

@@ -38,31 +38,31 @@ class RankPromotionScheduler : AbsNotificationScheduler
         {
             return false;
         }
-        int cc = myPersonalRank.Value;
+        int rank = myPersonalRank.Value;
 
-        NotificationState_RankPromotion nsbt = Notifications_State_Manager.Instance.Get_L4B_RankPromotion_State();
+        NotificationState_RankPromotion state = Notifications_State_Manager.Instance.Get_L4B_RankPromotion_State();
         // The first check only records the current rank as the baseline and shows nothing, so a
         // user is never congratulated on the rank they already held.
-        if (nsbt.IsFirstTimeChecking())
+        if (state.IsFirstTimeChecking())
         {
-            nsbt.SetMinimumDesiredRank(cc);
-            Notifications_State_Manager.Instance.Set_L4B_RankPromotion_State(nsbt);
+            state.SetMinimumDesiredRank(rank);
+            Notifications_State_Manager.Instance.Set_L4B_RankPromotion_State(state);
             return false;
         }
 
 
 
-        bool shouldShow = nsbt.ShouldShow(cc);
+        bool shouldShow = state.ShouldShow(rank);
 
 
         // The baseline moves to the current rank when the notice is due, or while it has never
         // been shown, so until the first showing the comparison is against the latest rank rather
         // than the first one recorded.
-        if (shouldShow || nsbt.HasNeverShownNotification())
+        if (shouldShow || state.HasNeverShownNotification())
         {
 
-            nsbt.SetMinimumDesiredRank(cc);
-            Notifications_State_Manager.Instance.Set_L4B_RankPromotion_State(nsbt);
+            state.SetMinimumDesiredRank(rank);
+            Notifications_State_Manager.Instance.Set_L4B_RankPromotion_State(state);
         }
 
         return shouldShow;
