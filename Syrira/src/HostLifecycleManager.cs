@@ -17,12 +17,12 @@ internal class HostLifecycleManager
   {
   } 
 
-  internal void Start2()
+  internal void Start()
   {
     var host = SuggestionPresentorWcf = new SuggestionPresentorWcfHost();
 
     WcfConfigurationThread = new SyriraFixedIntervalThread(CentralConfigurationRepository.Instance.Threads.GetThread(CentralThreadName.ExpStoreDataDownloader));
-    // The heartbeat runs on the interval thread, so it fires only after Start2 has created the
+    // The heartbeat runs on the interval thread, so it fires only after Start has created the
     // host; it keeps that host, so a round after Stop cleared the field finds it shut down.
     WcfConfigurationThread.NewRoundEvent += (a, b) =>
     {

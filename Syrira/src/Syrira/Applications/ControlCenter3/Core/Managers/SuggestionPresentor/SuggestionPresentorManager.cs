@@ -13,7 +13,7 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.SuggestionPresentor
 
 		public void Start()
 		{
-			HostLifecycleManager.Instance.Start2();
+			HostLifecycleManager.Instance.Start();
 		}
 
 		public void Shutdown()
