@@ -185,11 +185,11 @@ partial class StreamCopier: IDisposable, IStreamCopier
 
     public void Dispose()
     {
-        Dispose2(true);
+        Dispose(true);
         GC.SuppressFinalize(this);
     }
 
-    protected virtual void Dispose2(bool disposing)
+    protected virtual void Dispose(bool disposing)
     {
         if (disposed)
         {
