@@ -17,7 +17,7 @@ internal class InviteServiceProxy
     /// <summary>
     /// False means a new client must be created before the next call.
     /// </summary>
-    private bool _mustCreateNewWCFEndpoint = false;
+    private bool _isWCFEndpointCreated = false;
     private INVServiceClient _webservice = null;
 
     private InviteServiceProxy() { }
@@ -31,13 +31,13 @@ internal class InviteServiceProxy
     internal static string ServiceAddress
     {
         get { return serviceAddress; }
-        set { serviceAddress = value; Instance.MustCreateNewWCFEndpoint = false; }
+        set { serviceAddress = value; Instance.IsWCFEndpointCreated = false; }
     }
 
-    private bool MustCreateNewWCFEndpoint
+    private bool IsWCFEndpointCreated
     {
-        get { return _mustCreateNewWCFEndpoint; }
-        set { _mustCreateNewWCFEndpoint = value; }
+        get { return _isWCFEndpointCreated; }
+        set { _isWCFEndpointCreated = value; }
     }
 
     private INVServiceClient WebService
@@ -110,7 +110,7 @@ internal class InviteServiceProxy
         {
             // Setting the flag to false makes the next check build and open a new client in place
             // of the failed one.
-            MustCreateNewWCFEndpoint = false;
+            IsWCFEndpointCreated = false;
             CheckForNewWCFEndpoint();
         }
         return false;
@@ -118,14 +118,14 @@ internal class InviteServiceProxy
 
     private void CheckForNewWCFEndpoint()
     {
-        if (!MustCreateNewWCFEndpoint)
+        if (!IsWCFEndpointCreated)
         {
             // Uses a basic HTTP binding with transport security over HTTPS (none for a plain http address).
             var newAddress = new EndpointAddress(ServiceAddress);
             var newBinding = WcfServiceInstantiationExtensions.GetDefaultBasicHttpBinding(newAddress.Uri.Scheme == Uri.UriSchemeHttps ? BasicHttpSecurityMode.Transport : BasicHttpSecurityMode.None);
             WebService = new INVServiceClient(newBinding, newAddress);
             WebService.Open();
-            MustCreateNewWCFEndpoint = true;
+            IsWCFEndpointCreated = true;
         }
     }
 
