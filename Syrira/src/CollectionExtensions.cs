@@ -28,36 +28,36 @@ static class CollectionExtensions {
     /// FirstOrDefault over a Dictionary follows its enumeration order, so if several keys contain
     /// "Intent" which one wins is not fixed; when none match, the default pair yields a null list.
     /// </summary>
-    public static List<string> FirstListMatchOne(this Dictionary<string, System.Collections.Generic.List<string>> dict) {
+    public static List<string> FirstIntentList(this Dictionary<string, System.Collections.Generic.List<string>> dict) {
         return dict.FirstOrDefault(x => x.Key.Contains("Intent")).Value;
     }
     
-    public static List<string> FirstListMatchTwo(this Dictionary<string, System.Collections.Generic.List<string>> dict) {
+    public static List<string> FirstActionList(this Dictionary<string, System.Collections.Generic.List<string>> dict) {
         return dict.FirstOrDefault(x => x.Key.Contains("Action")).Value;
     }
     
-    public static List<string> FirstListMatchThree(this Dictionary<string, System.Collections.Generic.List<string>> dict) {
+    public static List<string> FirstShiftList(this Dictionary<string, System.Collections.Generic.List<string>> dict) {
         return dict.FirstOrDefault(x => x.Key.Contains("Shift")).Value;
     }
     
-    public static List<string> FirstListMatchFour(this Dictionary<string, System.Collections.Generic.List<string>> dict) {
+    public static List<string> FirstLikeList(this Dictionary<string, System.Collections.Generic.List<string>> dict) {
         return dict.FirstOrDefault(x => x.Key.Contains("Like")).Value;
     }
     
-    public static List<string> FirstListMatchFive(this Dictionary<string, System.Collections.Generic.List<string>> dict) {
+    public static List<string> FirstLearnList(this Dictionary<string, System.Collections.Generic.List<string>> dict) {
         return dict.FirstOrDefault(x => x.Key.Contains("Learn")).Value;
     }
     
-    public static List<string> FirstListMatchSix(this Dictionary<string, System.Collections.Generic.List<string>> dict) {
+    public static List<string> FirstSentimentList(this Dictionary<string, System.Collections.Generic.List<string>> dict) {
         return dict.FirstOrDefault(x => x.Key.Contains("Sentiment")).Value;
     }
     
-    public static List<string> FirstListMatchSeven(this Dictionary<string, System.Collections.Generic.List<string>> dict) {
+    public static List<string> FirstCourteousList(this Dictionary<string, System.Collections.Generic.List<string>> dict) {
         // Matches "Courteous", not "Courtesy", and Contains is case-sensitive.
         return dict.FirstOrDefault(x => x.Key.Contains("Courteous")).Value;
     }
     
-    public static List<string> FirstListMatchEight(this Dictionary<string, System.Collections.Generic.List<string>> dict) {
+    public static List<string> FirstVerbosityList(this Dictionary<string, System.Collections.Generic.List<string>> dict) {
         return dict.FirstOrDefault(x => x.Key.Contains("Verbosity")).Value;
     }
 }
