@@ -61,7 +61,7 @@ internal class BackgroundColorStep : PresentationStepBase
 	Color ConvertColorToWpfColor(int rgb)
 	{
 		return Color.FromArgb(
-				(Byte)((Byte)(255)),
+				(Byte)255,
 				(Byte)(rgb >> 16 & 255),
 				(Byte)(rgb >> 8 & 255),
 				(Byte)(rgb >> 0 & 255));

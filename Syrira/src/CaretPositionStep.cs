@@ -51,10 +51,10 @@ internal class CaretPositionStep : PresentationStepBase
 		{
 			// Upward moves up by 60% of the height and left by half the width. Height 20 moves up
 			// 12; width 100 moves left 50.
-			var upwardInsertionYDelta = (double)PresenterRequest.Window_TextBlockSize_Wpf.Height * UpwardHeightRatio;
+			var upwardInsertionYDelta = PresenterRequest.Window_TextBlockSize_Wpf.Height * UpwardHeightRatio;
 			windowsDraftPointInWpfTransform.Y -= upwardInsertionYDelta;
 
-			var upwardInsertionXDelta = ((double)PresenterRequest.Window_TextBlockSize_Wpf.Width * UpwardWidthRatio);
+			var upwardInsertionXDelta = (PresenterRequest.Window_TextBlockSize_Wpf.Width * UpwardWidthRatio);
 			windowsDraftPointInWpfTransform.X -= upwardInsertionXDelta;
 		}
 

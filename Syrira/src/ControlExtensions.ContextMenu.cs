@@ -38,10 +38,9 @@ internal static partial class ControlExtensions
 			},
 		};
 
-		Action _action_ = action;
 		// Every click on this item runs the action, and the handler keeps the delegate alive for
 		// as long as the item exists.
-		freshItem.Click += ( sender, args ) => _action_();
+		freshItem.Click += ( sender, args ) => action();
 
 		button.ContextMenu.Items.Add( freshItem );
 	}

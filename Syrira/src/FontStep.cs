@@ -26,7 +26,7 @@ internal class FontStep : PresentationStepBase
 
 		var inSize = SuggestionInput.FontSize;
 		// ZoomFactor is a percentage, so 150 becomes 1.5.
-		var inZoom = (float)SuggestionInput.ZoomFactor / (float)100;
+		var inZoom = (float)SuggestionInput.ZoomFactor / 100;
 		
 		// Reads the mode, so this step must run after RenderingModeStep.
 		var stateFactor = PresenterRequest.Visual_RenderingMode == RenderingMode.Inline ? InlineFontScale : UpwardFontScale;
