@@ -34,7 +34,7 @@ internal static class BusinessStatisticsExtensions
 		output.Network_WordsPerMinute = result.WordsCreated.WordPerMinute(result.TotalWorkingSeconds);
 		// Average daily typing time is total working seconds divided by distinct working days,
 		// e.g. 36000 seconds over 10 days gives 3600.
-		output.Network_DailyTypingTimeAvg_InSeconds = ( double ) result.TotalWorkingSeconds / ( double ) result.DistinctWorkingDays;
+		output.Network_DailyTypingTimeAvg_InSeconds = ( double ) result.TotalWorkingSeconds / result.DistinctWorkingDays;
 
 		return output;
 	}
@@ -75,8 +75,7 @@ internal static class BusinessStatisticsExtensions
 			return new List<int>();
 
 		// Only the totals are returned, without user ids, highest first and at most rows long.
-		var op_AllUsers_OrderedData_TimeSaving = perUserAggregations.Values.OrderByDescending(ab => ab);
-		return op_AllUsers_OrderedData_TimeSaving.SafeTake(rows).SafeToList();
+		return perUserAggregations.Values.OrderByDescending(ab => ab).SafeTake(rows).SafeToList();
 	}
 
 	internal static List<LabelValueEntry> ToActivityLabelValues(this List<BusinessStatistixEntry> entries, int numOfMonths)
