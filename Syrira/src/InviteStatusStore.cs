@@ -36,7 +36,7 @@ internal class InviteStatusStore
     }
 
     /// <summary> Gives the invitations whose status is still the one given when they were added. </summary>
-    internal string[] GetAcceptedEmails()
+    internal string[] GetPendingEmails()
     {
         Dictionary<string, SyriraInviteStatus> CurrentDictionary = ReadInviteStatuses();
         if (CurrentDictionary.IsNullOrEmpty()) return null;

@@ -186,7 +186,7 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.InviteCenter
             if (sender == null) return false;
 
             // retrieve the emails to request from the remote server.
-            var emailsToBeRequested = InviteStatusStore.Instance.GetAcceptedEmails();
+            var emailsToBeRequested = InviteStatusStore.Instance.GetPendingEmails();
             if (emailsToBeRequested.IsNullOrEmpty()) return false;
 
             // retrieve the current status of the invitations
