@@ -12,7 +12,7 @@ internal class FlowDirectionStep : PresentationStepBase
 		var inDirection = SuggestionInput.TextDirection;
 		// Unknown input is resolved from the last line before the caret. Otherwise the last
 		// wordgram token decides.
-		var composeDirection = ComposeAnyContextBasedLocationContextIfRequired(inDirection);
+		var composeDirection = FindTextDirectionFromContext(inDirection);
 		
 		// Null means no direction was detected, so the input direction is kept.
 		if (composeDirection == TextDirection.Null)
@@ -32,7 +32,7 @@ internal class FlowDirectionStep : PresentationStepBase
 		return true;
 	}
 
-	private TextDirection ComposeAnyContextBasedLocationContextIfRequired(TextDirection inDirection)
+	private TextDirection FindTextDirectionFromContext(TextDirection inDirection)
 	{
 		if (inDirection == TextDirection.Unknown)
 		{
