@@ -1082,7 +1082,7 @@ namespace Syrira.Corpus.Common.LKCompression
         {
             try
             {
-                // The file is text encrypted with CustomCategoryKey. SaveNugget writes that same
+                // The file is text encrypted with CustomCategoryKey. SaveCustomCategoryPacket writes that same
                 // format, and any failure returns null.
                 return pathtodpm.ReadAllText().Decrypt(CustomCategoryKey()).JsonDeserialize<CustomCategory>();
             }
@@ -1092,13 +1092,13 @@ namespace Syrira.Corpus.Common.LKCompression
             }
         }
 
-        internal static bool SaveNugget(this CustomCategory nugget, string path2save)
+        internal static bool SaveCustomCategoryPacket(this CustomCategory category, string path2save)
         {
             try
             {
                 // This is the inverse of ReadCustomCategoryPacket. The object is serialized to
                 // JSON, encrypted with the same key and written as text.
-                nugget.JsonSerialize().Encrypt(CustomCategoryKey()).WriteAllText(path2save);
+                category.JsonSerialize().Encrypt(CustomCategoryKey()).WriteAllText(path2save);
 
                 return true;
             }

@@ -78,7 +78,7 @@ namespace Syrira.Corpus.Common.UserCategories
         {
             var saveToPath = CustomCategoryDirectoryServices.Instance.GenerateCategoryFilePath(CustomCategoryName);
             
-            if (this.SaveNugget(saveToPath))
+            if (this.SaveCustomCategoryPacket(saveToPath))
                 return saveToPath;
 
             return null;
