@@ -52,7 +52,7 @@ namespace Syrira.Model.Semantix.IO
         /// </summary>
         public string Local_ConfigurationFullPath()
         {
-            return LocalPathServicesDirFirst().AppendPath(CollaborationFilenameServices.ConfigFilename);
+            return Local_ConfigDirectory().AppendPath(CollaborationFilenameServices.ConfigFilename);
         }
         /// <summary>
         /// Also creates the Config folder under the network root. The file at this path is only
@@ -60,7 +60,7 @@ namespace Syrira.Model.Semantix.IO
         /// </summary>
         public string Network_Configuration_ReferenceOnly_FullPath()
         {
-            return NetworkPathServicesDirFirst().AppendPath(CollaborationFilenameServices.ConfigFilename);
+            return Network_ConfigDirectory().AppendPath(CollaborationFilenameServices.ConfigFilename);
         }
 
         public string Local_LicenseFullPath()
@@ -84,12 +84,12 @@ namespace Syrira.Model.Semantix.IO
                                 AppendPath(CollaborationFilenameServices.LicenseFilname);
         }
 
-        string LocalPathServicesDirFirst()
+        string Local_ConfigDirectory()
         {
             return LocalPath.AppendPath(Token_Config).EnsureDirectory();
         }
 
-        string NetworkPathServicesDirFirst()
+        string Network_ConfigDirectory()
         {
             return NetworkPath.AppendPath(Token_Config).EnsureDirectory();
         }
@@ -157,20 +157,20 @@ namespace Syrira.Model.Semantix.IO
 
         public string Local_Statistix_OutputDirectory()
         {
-            return Local_StatistixRootFolder(LocalPath).AppendPath(Token_Output);
+            return StatistixRootFolder(LocalPath).AppendPath(Token_Output);
         }
 
         /// <summary>
         /// Used for both the local and the network root.
         /// </summary>
-        string Local_StatistixRootFolder(string root)
+        string StatistixRootFolder(string root)
         {
             return root.AppendPath(Token_Statistix);
         }
 
         string Statistix_FeedDirectory(string root)
         {
-            return Local_StatistixRootFolder(root).AppendPath(Token_Feed);
+            return StatistixRootFolder(root).AppendPath(Token_Feed);
         }
 
         /// <summary>
