@@ -105,9 +105,9 @@ namespace Syrira.Corpus.Common.UserCategories
 		}
 
 
-		private List<CustomCategory> ReadSelectedCategories(List<FileInfo> listAllPersonalCategories, List<string> listOfSelectedFilenames)
+		private List<CustomCategory> ReadSelectedCategories(List<FileInfo> listAllCategories, List<string> listOfSelectedFilenames)
 		{
-			if (listAllPersonalCategories.IsNullOrEmpty())
+			if (listAllCategories.IsNullOrEmpty())
 			{
 				return null;
 			}
@@ -120,14 +120,14 @@ namespace Syrira.Corpus.Common.UserCategories
 			// Selection matches full file names including the extension. Lowercasing both sides
 			// makes "Pets.LKCAT" match "pets.lkcat", and duplicate selections collapse in the set.
 			var hashSet = new HashSet<string>(listOfSelectedFilenames.SafeConvertAll(e => e.ToLower()));
-			var listOfPersonalFilesWhichAreSelecte = listAllPersonalCategories.Where(e => hashSet.Contains(e.Name.ToLower())).SafeToList();
-			if (listOfPersonalFilesWhichAreSelecte.IsNullOrEmpty())
+			var listOfSelectedFiles = listAllCategories.Where(e => hashSet.Contains(e.Name.ToLower())).SafeToList();
+			if (listOfSelectedFiles.IsNullOrEmpty())
 			{
 				return null;
 			}
 
 			var result = new List<CustomCategory>();
-			foreach (var item in listOfPersonalFilesWhichAreSelecte)
+			foreach (var item in listOfSelectedFiles)
 			{
 				// Files that fail to load or hold an empty category are skipped, so the result can
 				// be shorter than the selection or even empty. Null instead means nothing was
