@@ -107,8 +107,7 @@ namespace Syrira.Corpus.Common.UserCategories
 
             try
             {
-                var ret = PerLanguageEntriesJson.JsonDeserialize<Dictionary<string, CustomCategoryLanguageEntry>>();
-                return ret;
+                return PerLanguageEntriesJson.JsonDeserialize<Dictionary<string, CustomCategoryLanguageEntry>>();
             }
             catch
             {
