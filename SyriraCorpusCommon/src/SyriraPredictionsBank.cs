@@ -27,15 +27,13 @@ namespace Syrira.Corpus.Common {
 			using (var enumerator = bank.GetEnumerator()) {
 				while (enumerator.MoveNext()) {
 					var kvp = enumerator.Current;
-					var key = kvp.Key;
 					var value = new List<string>();
 					using (var enumerator2 = kvp.Value.GetEnumerator()) {
 						while (enumerator2.MoveNext()) {
-							var text = enumerator2.Current;
-							value.Add(RootFriendlyName(text));
+							value.Add(RootFriendlyName(enumerator2.Current));
 						}
 					}
-					result.Add(key, value);
+					result.Add(kvp.Key, value);
 				}
 			}
 			return result;
