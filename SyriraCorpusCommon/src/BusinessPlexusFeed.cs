@@ -77,18 +77,18 @@ namespace Syrira.Corpus.Common
         public void SaveToFile(string destFilePath)
         {
             string wordsString = null;
-            string sequensesString = null;
+            string sequencesString = null;
 
             if (Words.SafeAny())
                 wordsString = Words.SafeConvertAll(e =>
                     "{0}:{1}".SafeFormat(e.Frequency, e.WordString)).JoinByString(Environment.NewLine);
 
             if (Sequences.SafeAny())
-                sequensesString = Sequences.SafeConvertAll(e => "{0}:{1}".SafeFormat(e.Frequency, e.Words.JoinByString(" "))).JoinByString(Environment.NewLine);
+                sequencesString = Sequences.SafeConvertAll(e => "{0}:{1}".SafeFormat(e.Frequency, e.Words.JoinByString(" "))).JoinByString(Environment.NewLine);
        
             // The lower-case GUID string here must match the one StreamWords and StreamSequences
             // pass when extracting.
-            destFilePath.LkSafeCreatePertLanguageCorpusCompressedFile(Header.UserGuid.ToString().ToLower(), wordsString, sequensesString);
+            destFilePath.LkSafeCreatePertLanguageCorpusCompressedFile(Header.UserGuid.ToString().ToLower(), wordsString, sequencesString);
         }
 
         #region Streaming API
