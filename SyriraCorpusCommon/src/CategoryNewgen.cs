@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Syrira.Infra.CommonExtensions;
-using Syrira.Corpus.Common;
 
 namespace Syrira.Corpus.Common
 {

@@ -1,5 +1,4 @@
 using Syrira.Infra.CommonExtensions;
-using Syrira.Model.Semantix.IO;
 using Syrira.Corpus.Common;
 using System;
 
