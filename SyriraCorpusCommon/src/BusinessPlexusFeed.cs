@@ -88,7 +88,7 @@ namespace Syrira.Corpus.Common
        
             // The lower-case GUID string here must match the one StreamWords and StreamSequences
             // pass when extracting.
-            destFilePath.LkSafeCreatePertLanguageCorpusCompressedFile(Header.UserGuid.ToString().ToLower(), wordsString, sequencesString);
+            destFilePath.LkSafeCreatePerLanguageCorpusCompressedFile(Header.UserGuid.ToString().ToLower(), wordsString, sequencesString);
         }
 
         #region Streaming API

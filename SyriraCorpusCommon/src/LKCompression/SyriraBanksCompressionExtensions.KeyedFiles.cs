@@ -24,7 +24,7 @@ namespace Syrira.Corpus.Common.LKCompression
             path.WriteKeyedFile(key, CorpusWordsEntry, words, CorpusSequencesEntry, sequences);
         }
 
-        public static void LkSafeCreatePertLanguageCorpusCompressedFile(this string path, string userGuidKey, string words, string sequences)
+        public static void LkSafeCreatePerLanguageCorpusCompressedFile(this string path, string userGuidKey, string words, string sequences)
         {
             SaveToFile(path, userGuidKey, words, sequences);
         }
