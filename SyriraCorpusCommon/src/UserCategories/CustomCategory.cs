@@ -78,7 +78,7 @@ namespace Syrira.Corpus.Common.UserCategories
         {
             var saveToPath = CustomCategoryDirectoryServices.Instance.GenerateCategoryFilePath(CustomCategoryName);
             
-            if (this.SaveNugget(saveToPath))
+            if (this.SaveCustomCategoryPacket(saveToPath))
                 return saveToPath;
 
             return null;
@@ -107,8 +107,7 @@ namespace Syrira.Corpus.Common.UserCategories
 
             try
             {
-                var ret = PerLanguageEntriesJson.JsonDeserialize<Dictionary<string, CustomCategoryLanguageEntry>>();
-                return ret;
+                return PerLanguageEntriesJson.JsonDeserialize<Dictionary<string, CustomCategoryLanguageEntry>>();
             }
             catch
             {
