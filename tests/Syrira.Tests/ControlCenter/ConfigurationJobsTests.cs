@@ -151,14 +151,14 @@ namespace Syrira.Tests.ControlCenter
             };
             try
             {
-                Assert.False(PriraDexcessesUtility.Instance.IsCentralServiceRunning());
+                Assert.False(ProcessesUtility.Instance.IsCentralServiceRunning());
                 run(PriraDexcessName.CentralService);
-                Assert.True(PriraDexcessesUtility.Instance.IsCentralServiceRunning());
+                Assert.True(ProcessesUtility.Instance.IsCentralServiceRunning());
 
                 run(PriraDexcessName.ControlCenter);
-                Assert.False(PriraDexcessesUtility.Instance.IsAnotherControlCenterAlreadyRunning());
+                Assert.False(ProcessesUtility.Instance.IsAnotherControlCenterAlreadyRunning());
                 run(PriraDexcessName.ControlCenter);
-                Assert.True(PriraDexcessesUtility.Instance.IsAnotherControlCenterAlreadyRunning());
+                Assert.True(ProcessesUtility.Instance.IsAnotherControlCenterAlreadyRunning());
             }
             finally
             {

@@ -3,13 +3,13 @@ using System.Diagnostics;
 
 namespace Syrira.Applications.ControlCenter3.Core.Managers.Processes
 {
-    public class PriraDexcessesUtility
+    public class ProcessesUtility
     {
-        private PriraDexcessesUtility()
+        private ProcessesUtility()
         {
         }
 
-        public static volatile PriraDexcessesUtility Instance = new PriraDexcessesUtility();
+        public static volatile ProcessesUtility Instance = new ProcessesUtility();
 
         public bool IsCentralServiceRunning()
         {
