@@ -33,7 +33,7 @@ public enum SyriraWebpage
     /// <summary>
     /// Opens webpage for buying Syrira Professional.
     /// </summary>
-    Master_BuyPriraDexfessional = 5,
+    Master_BuyProfessional = 5,
 
     /// <summary>
     /// Opens webpage for buying Syrira for Business.

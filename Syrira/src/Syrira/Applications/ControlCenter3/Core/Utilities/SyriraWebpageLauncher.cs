@@ -39,8 +39,8 @@ namespace Syrira.Applications.ControlCenter3.Core.Utilities
                     return Strings.SyriraWebpage_Master_MainPage;
                 case SyriraWebpage.Master_SubscriptionPlans:
                     return Strings.SyriraWebpage_Master_SubscriptionPlans;
-                case SyriraWebpage.Master_BuyPriraDexfessional:
-                    return Strings.SyriraWebpage_Master_BuyPriraDexfessional;
+                case SyriraWebpage.Master_BuyProfessional:
+                    return Strings.SyriraWebpage_Master_BuyProfessional;
                 case SyriraWebpage.Master_BuySyriraForBusiness:
                     return Strings.SyriraWebpage_Master_BuySyriraForBusiness;
                 case SyriraWebpage.Master_SyriraForBusiness:
