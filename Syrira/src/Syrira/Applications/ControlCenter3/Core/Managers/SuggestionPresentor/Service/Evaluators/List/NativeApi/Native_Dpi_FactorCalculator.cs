@@ -5,11 +5,6 @@ using System.Linq;
 using Syrira.Applications.CaretG2.UI.IntelligetCaret2;
 using Syrira.Applications.ControlCenter3.Core.Utilities;
 using System.Windows.Forms;
-using DReal = System.Double;
-using DRate = System.Double;
-using DInt = System.Double;
-using Int = System.Int32;
-using Int32 = System.Int32;
 using Syrira.Infra.CommonExtensions;
 using Syrira.Applications.ControlCenter3.Core.Managers.PostInstallation;
 
@@ -28,7 +23,7 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.SuggestionPresentor.S
         /// <summary>
         /// An office adapter gets 4/3 of the DPI factor. For example, 1.25 becomes about 1.667.
         /// </summary>
-        DInt ExtraPerOfficeDpiFactor = 1.3333333333333333;
+        double ExtraPerOfficeDpiFactor = 1.3333333333333333;
 
 
         private Native_DpiFontScalingFactor_Calculator()
@@ -39,7 +34,7 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.SuggestionPresentor.S
         /// The out value is the plain DPI factor. The return value also applies the office
         /// multiplier when IsOfficeAdapter holds.
         /// </summary>
-        public DInt GetFontSizeDpiFactor(byte adapterName, out DReal dpiFactor)
+        public double GetFontSizeDpiFactor(byte adapterName, out double dpiFactor)
         {
 
             dpiFactor = Internal_GetFontSizeDpiFactor(adapterName);
@@ -62,7 +57,7 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.SuggestionPresentor.S
         /// DPI support). Otherwise it returns the active screen's percentage over the baseline, for
         /// example 150 / 100 = 1.5.
         /// </summary>
-        public DReal Internal_GetFontSizeDpiFactor(byte adapterName)
+        public double Internal_GetFontSizeDpiFactor(byte adapterName)
         {
             var screenData = SmartDpiExtensions.EvaluateScalingFactorInfo();
 
@@ -72,11 +67,11 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.SuggestionPresentor.S
             }
             else
             {
-                DReal baseLine = Internal_EvaluateBaselineDivider(screenData);
+                double baseLine = Internal_EvaluateBaselineDivider(screenData);
 
                 // baseLine is a double, so the division keeps fractions: 125 / 100 gives 1.25, not
                 // 1.
-                DReal factor = screenData.ActiveScreen.ScalingFactor / baseLine;
+                double factor = screenData.ActiveScreen.ScalingFactor / baseLine;
 
                 return factor;
 
@@ -94,7 +89,7 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.SuggestionPresentor.S
         /// the first jump of 50 or more. For 100, 125, 200 the result is 125. For 100, 150 it is
         /// 100.
         /// </summary>
-        public Int Internal_EvaluateBaselineDivider(ScreenScalingFactorInfo screenData)
+        public int Internal_EvaluateBaselineDivider(ScreenScalingFactorInfo screenData)
         {
             var allresolutions = screenData.AllScreens;
 
@@ -121,13 +116,13 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.SuggestionPresentor.S
             {
                 //Analyze gaps in different sizes
 
-                Int lastScalingFactor = filteredList[0].ScalingFactor;
+                int lastScalingFactor = filteredList[0].ScalingFactor;
 
                 for (int i = 1; i < filteredList.Count; i += 1)
                 {
-                    Int newScalingFactor = filteredList[i].ScalingFactor;
+                    int newScalingFactor = filteredList[i].ScalingFactor;
 
-                    Int gap = newScalingFactor - lastScalingFactor;
+                    int gap = newScalingFactor - lastScalingFactor;
 
                     if (gap < 50)
                     {
@@ -315,9 +310,9 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.SuggestionPresentor.S
 
     public class ScreenExtendedInfo
     {
-        public Int ScalingFactor { get; set; }
+        public int ScalingFactor { get; set; }
 
-        public Int Resolution { get; set; }
+        public int Resolution { get; set; }
     }
 
 }
