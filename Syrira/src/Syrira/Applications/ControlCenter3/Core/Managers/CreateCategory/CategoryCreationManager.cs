@@ -87,7 +87,7 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.CreateCategory
                 { // Progress Handler
                     w.CrossThreadExecute(delegate
                         {
-                            progressHandler(percents.Percent((double)total));
+                            progressHandler(percents.Percent(total));
                         }); // void
                 }),
                 (delegate(string resultingFilePath)
