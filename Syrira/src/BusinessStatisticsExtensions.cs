@@ -119,7 +119,7 @@ internal static class BusinessStatisticsExtensions
 		var uniqueMonthIdentifiers = new HashSet<string>();
 		foreach ( var entry in entries )
 		{
-			var identifier = ApplicationResources.CharacterTyped_122.SafeFormat(entry.Year, entry.Month);
+			var identifier = ApplicationResources.MonthIdentifierFormat.SafeFormat(entry.Year, entry.Month);
 			uniqueMonthIdentifiers.Add(identifier);
 		}
 

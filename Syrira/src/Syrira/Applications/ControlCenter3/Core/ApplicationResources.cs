@@ -8,6 +8,6 @@ namespace Syrira.Applications.ControlCenter3.Core
         /// <summary>
         /// Year and month as one key: {0} year, {1} month.
         /// </summary>
-        internal const string CharacterTyped_122 = "{0}/{1}";
+        internal const string MonthIdentifierFormat = "{0}/{1}";
     }
 }
