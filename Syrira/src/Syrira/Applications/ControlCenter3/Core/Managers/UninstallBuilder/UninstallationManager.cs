@@ -29,7 +29,7 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.UninstallBuilder
 
     #endregion
 
-    private const int MaxIntOfTwoDigits = 9999;                      //Model accepts up to 4-digits for this 
+    private const int MaxIntOfFourDigits = 9999;                      //Model accepts up to 4-digits for this 
 
     private static string FlagFileName_IsChromeExtensionInstalled = "H4DA351A0";
 
@@ -101,7 +101,7 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.UninstallBuilder
 
       // Days left are capped at 9999 because the report model holds at most four digits; 12000
       // days is stored as 9999, and negative values pass unchanged.
-      uninstallation.License_DaysLeftForLicenseExpiration = System.Math.Min(MaxIntOfTwoDigits, SyriraLicensingManager.Instance.DaysRemaining());
+      uninstallation.License_DaysLeftForLicenseExpiration = System.Math.Min(MaxIntOfFourDigits, SyriraLicensingManager.Instance.DaysRemaining());
     }
 
     #endregion
