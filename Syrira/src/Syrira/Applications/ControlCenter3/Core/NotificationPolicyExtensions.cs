@@ -57,9 +57,7 @@ namespace Syrira.Applications.ControlCenter3.Core
 
 				// Fractional days are compared, so 1.5 days passed against an interval of 2 still
 				// blocks the notification.
-				var hww = how_much_time_passed_since_last.Value.TotalDays;
-
-				if ( hww < interval_time )
+				if ( how_much_time_passed_since_last.Value.TotalDays < interval_time )
 					return false;
 			}
 
