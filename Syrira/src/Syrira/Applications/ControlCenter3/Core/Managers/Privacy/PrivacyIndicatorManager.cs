@@ -27,16 +27,16 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.Privacy
         /// </summary>
         public void EnsurePrivacyFlag()
         {
-            SafeCodeRunner.Run(EnsureDataEcgFlagStepTwo);
+            SafeCodeRunner.Run(EnsurePrivacyFlag_Internal);
         }
 
-        private void EnsureDataEcgFlagStepTwo()
+        private void EnsurePrivacyFlag_Internal()
         {
-            V2_Configuration_Master dataEcg = AdapterPeripheralsWcfClient.Instance.GetMasterConfiguration();
+            V2_Configuration_Master masterConfiguration = AdapterPeripheralsWcfClient.Instance.GetMasterConfiguration();
             // Without configuration the marker file is left as it is.
-            if (dataEcg == null)
+            if (masterConfiguration == null)
                 return;
-            if (dataEcg.General_SendStatisticalAndUsageData)
+            if (masterConfiguration.General_SendStatisticalAndUsageData)
             {
                 // An existing marker is not rewritten, so it keeps the version recorded when it
                 // was first saved even if the agreed version changes later.
@@ -44,7 +44,7 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.Privacy
                 {
                     SyriraFileMessaging.SaveToFileMessage(new FMSyriraPrivacyInstance
                                                                 {
-                                                                    AgreedVersion = dataEcg.Meta_LastAgreedPrivacyPolicyVersion
+                                                                    AgreedVersion = masterConfiguration.Meta_LastAgreedPrivacyPolicyVersion
                                                                 }, Component, Title);
                 }
             }
