@@ -1,5 +1,5 @@
-// Stand-in for the Microsoft.Office.Core types of office.dll that part 001 calls and that its
-// decompiled copies (Font2.cs, MsoEnums.cs) do not hold: only the members 001 calls.
+// Stand-in for the Microsoft.Office.Core types of office.dll that part 001 calls and does not
+// declare itself (Font2 and the Mso enums are 001's own, linked in): only the members 001 calls.
 
 namespace Microsoft.Office.Core
 {
