@@ -12,6 +12,7 @@ namespace Syrira.Examples.CorpusCommon
     using Microsoft.Win32;
     using Syrira.Corpus.Common;
     using Syrira.Corpus.Common.UserCategories;
+    using Syrira.Infra.CommonExtensions;
     using Syrira.Model.Semantix.IO;
     using Syrira.Model.TextAnalysis.Sequencing;
 
@@ -57,7 +58,7 @@ namespace Syrira.Examples.CorpusCommon
             Console.WriteLine("category read: '{0}' ({1}), {2} entries: words {3}; sequences {4}",
                 readCategory.CustomCategoryName, readCategory.FriendlyCategoryType(), readCategory.PerLanguageEntriesMetadata["eng"],
                 string.Join(", ", entry.ExportWords().Select(w => w.WordString + "=" + w.Frequency)),
-                string.Join(", ", (entry.ExportSequences() ?? new List<Sequence>()).Select(s => string.Join(" ", s.Words) + "=" + s.Frequency)));
+                string.Join(", ", entry.ExportSequences().SafeConvertAll(s => string.Join(" ", s.Words) + "=" + s.Frequency)));
 
             // Statistics feed (V2): this month's entry of the user, as if each word's letters were predicted.
             var month = new BusinessStatistixEntry
